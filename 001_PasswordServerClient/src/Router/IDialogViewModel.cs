@@ -1,0 +1,17 @@
+using PasswordServer.Client.ViewModels.Dialogs;
+using System.Threading.Tasks;
+
+namespace PasswordServer.Client.Router
+{
+    /// <summary>
+    /// Dialog view models receive the OK and Cancel presses. OnClose does nothing unless an
+    /// implementation overrides it.
+    /// </summary>
+    public interface IDialogViewModel : IViewModel
+    {
+        Task OnOkButtonPressedAsync(DialogEventArgs args);
+        void OnCancelButtonPressed(DialogEventArgs args);
+
+        public void OnClose() { }
+    }
+}

@@ -1,0 +1,7 @@
+namespace PasswordServer.Client.Services.Interfaces
+{
+    public interface IBrowserService
+    {
+        Task OpenAsync(string url);
+    }
+}

@@ -1,0 +1,6 @@
+namespace PasswordServer.Client.Services.Interfaces;
+
+public interface ILanguageService
+{
+    IEnumerable<PasswordServer.Client.Data.LanguageData> AvailableLanguages();
+}

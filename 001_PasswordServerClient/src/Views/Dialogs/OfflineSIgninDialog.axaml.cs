@@ -1,0 +1,21 @@
+using Avalonia.Controls;
+using Avalonia.Markup.Xaml;
+
+namespace PasswordServer.Client.Views.Dialogs
+{
+    /// <summary>
+    /// Name must stay identical to x:Class in the paired markup file.
+    /// </summary>
+    public class OfflineSIgninDialog : UserControl
+    {
+        public OfflineSIgninDialog()
+        {
+            InitializeComponent();
+        }
+
+        private void InitializeComponent()
+        {
+            AvaloniaXamlLoader.Load(this);
+        }
+    }
+}
