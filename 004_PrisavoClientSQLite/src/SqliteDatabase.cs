@@ -1,5 +1,6 @@
 using System.Linq.Expressions;
 using SQLite;
+using SQLiteNetExtensions.Extensions;
 using SQLiteNetExtensionsAsync.Extensions;
 
 namespace Prisavo.Client.SQLite;
@@ -143,12 +144,12 @@ public class SqliteDatabase : DatabaseBase
         return await Connection.Table<T>().Where(filter).ToListAsync();
     }
 
-    public override async Task<T?> FirstOrDefaultAsync<T>()
+    public override async Task<T?> FirstOrDefaultAsync<T>() where T : default
     {
         return await Connection.Table<T>().FirstOrDefaultAsync();
     }
 
-    public override async Task<T?> FirstOrDefaultAsync<T>(Expression<Func<T, bool>> filter)
+    public override async Task<T?> FirstOrDefaultAsync<T>(Expression<Func<T, bool>> filter) where T : default
     {
         return await Connection.Table<T>().Where(filter).FirstOrDefaultAsync();
     }
@@ -159,7 +160,7 @@ public class SqliteDatabase : DatabaseBase
     }
 
     public override async Task<T?> ReadWithChildrenAsync<T>(
-        Guid id)
+        Guid id) where T : default
     {
         return await Connection.FindWithChildrenAsync<T>(id, true);
     }
@@ -197,7 +198,7 @@ public class SqliteDatabase : DatabaseBase
         return entities;
     }
 
-    public override async Task<TModel?> ReadAsync<TModel>(object id)
+    public override async Task<TModel?> ReadAsync<TModel>(object id) where TModel : class
     {
         return await Connection.GetWithChildrenAsync<TModel>(id, true);
     }
