@@ -212,7 +212,7 @@ public class App : Application
             // TryAddEnumerable skips the registration if this provider is already present, so it
             // cannot be added twice.
             loggingBuilder.Services.TryAddEnumerable(ServiceDescriptor.Singleton<ILoggerProvider, LoggerProvider>());
-            loggingBuilder.Services.RegisterProviderOptions<LogConfiguration, LoggerProvider>();
+            LoggerProviderOptions.RegisterProviderOptions<LogConfiguration, LoggerProvider>(loggingBuilder.Services);
 
             loggingBuilder.Services.Configure<LogConfiguration>(logConfiguration =>
             {

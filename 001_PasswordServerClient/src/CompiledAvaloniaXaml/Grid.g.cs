@@ -14,7 +14,6 @@ using Avalonia.Styling;
 
 namespace CompiledAvaloniaXaml
 {
-    [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     public partial class os
     {
         public static void ehp(global::System.IServiceProvider sp, global::Avalonia.Styling.Styles parent)

@@ -140,7 +140,7 @@ namespace CompiledAvaloniaXaml {
             /// Wraps TemplateBinding. A null converter passes values through unchanged, and Default
             /// mode keeps the property's own default direction.
             /// </summary>
-            private static IBinding FromTemplate(AvaloniaProperty property, IValueConverter? converter = null, BindingMode mode = BindingMode.Default) {
+            private static BindingBase FromTemplate(AvaloniaProperty property, IValueConverter? converter = null, BindingMode mode = BindingMode.Default) {
                 return new TemplateBinding(property) { Converter = converter, Mode = mode };
             }
 
@@ -148,12 +148,10 @@ namespace CompiledAvaloniaXaml {
             /// Every call creates a new binding object. Bindings cannot be shared between targets,
             /// so each target needs its own.
             /// </summary>
-            private static IBinding TextPresenterHeight(INameScope nameScope) {
-                // The scope is held weakly, so the binding does not keep the template's names
-                // alive after the template is discarded.
+            private static BindingBase TextPresenterHeight(INameScope nameScope) {
+                // The element is found in the template's name scope when the binding is applied.
                 return new Binding("Bounds.Height") {
-                    ElementName = "PART_TextPresenter",
-                    NameScope = new WeakReference<INameScope>(nameScope)
+                    ElementName = "PART_TextPresenter"
                 };
             }
 

@@ -15,7 +15,6 @@ using Material.Icons.Avalonia;
 
 namespace CompiledAvaloniaXaml
 {
-    [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     public partial class os
     {
         // Styles/ControlStyles/Notification.axaml

@@ -1,5 +1,6 @@
 using Avalonia;
 using Avalonia.Controls.Primitives;
+using Avalonia.Metadata;
 
 namespace PasswordServer.Client.Controls
 {
@@ -17,6 +18,7 @@ namespace PasswordServer.Client.Controls
         public static readonly StyledProperty<object?> ContentProperty = AvaloniaProperty.Register<FormSection, object?>(nameof(Content));
 
         public string? Header { get => GetValue(HeaderProperty); set => SetValue(HeaderProperty, value); }
+        [Content]
         public object? Content { get => GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
     }
 }

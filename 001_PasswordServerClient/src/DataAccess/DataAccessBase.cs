@@ -12,7 +12,6 @@ using PasswordServer.Client.Extensions;
 using PasswordServer.Client.Providers.Interfaces;
 using PasswordServer.Client.Services.Interfaces;
 using Refit;
-using PasswordServer.Client.Tools.Services;
 using Prisavo.Client.Authentication;
 using Prisavo.Client.SQLite;
 

@@ -58,7 +58,7 @@ namespace PasswordServer.Client.Extensions
                 {
                     Title = title,
                 },
-                confirmText: LocalizableStrings.PasswordGeneratorDialog_SaveSelectionToEntryLabel);
+                okText: LocalizableStrings.PasswordGeneratorDialog_SaveSelectionToEntryLabel);
         }
 
         public static async Task<OfflineSignInResult> ShowOfflineSignIn(this IDialogService dialog, string message, string username = null, string server = null)
@@ -96,10 +96,10 @@ namespace PasswordServer.Client.Extensions
                     SplitLines = splitLines
                 },
                 title: title,
-                confirmText: okText,
-                showConfirmButton: showOkButton,
+                okText: okText,
+                ok: showOkButton,
                 cancelText: cancelText,
-                showCancelButton: hasCancelButtonText);
+                cancel: hasCancelButtonText);
             return result;
         }
 
@@ -120,8 +120,8 @@ namespace PasswordServer.Client.Extensions
                     Attachments = attachments,
                     Editable = isEditable
                 },
-                confirmText: LocalizableStrings.AttachmentListDialog_Close,
-                showCancelButton: false);
+                okText: LocalizableStrings.AttachmentListDialog_Close,
+                cancel: false);
         }
 
         /// <summary>
@@ -134,7 +134,7 @@ namespace PasswordServer.Client.Extensions
                 {
                     PinLength = pinLength
                 },
-                confirmText: LocalizableStrings.SetupWorkspaceDialog_OkText);
+                okText: LocalizableStrings.SetupWorkspaceDialog_OkText);
         }
         public static async Task<bool> ShowUnlockWorkspaceDialog(this IDialogService dialog, int pinLength)
         {
@@ -143,10 +143,9 @@ namespace PasswordServer.Client.Extensions
                 {
                     PinLength = pinLength
                 },
-                confirmText: LocalizableStrings.UnlockWorkspace_OkText,
-                showConfirmNoBusy: true,
+                okText: LocalizableStrings.UnlockWorkspace_OkText,
                 cancelText: LocalizableStrings.MessageBox_Cancel,
-                showCancelButton: true);
+                cancel: true);
         }
         /// <summary>
         /// Yes and No map to true and false; used by CertificateHelper to decide whether to store
@@ -157,11 +156,10 @@ namespace PasswordServer.Client.Extensions
             return await dialog.ShowDialog<UntrustedCertificateDialogViewModel, TempCert, bool>(
                 data,
                 title: LocalizableStrings.CertificateHelper_UntrustedCertificateAlertTitle,
-                showConfirmButton: true,
-                confirmText: LocalizableStrings.MessageBox_Yes,
-                showCancelButton: true,
-                cancelText: LocalizableStrings.MessageBox_No,
-                showConfirmNoBusy: false
+                ok: true,
+                okText: LocalizableStrings.MessageBox_Yes,
+                cancel: true,
+                cancelText: LocalizableStrings.MessageBox_No
             );
         }
     }

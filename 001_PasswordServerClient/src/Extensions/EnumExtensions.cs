@@ -1,4 +1,4 @@
-using PasswordServer.Client.Resources.Enums;
+using static PasswordServer.Client.Resources.Enums;
 using MurrayGrant.ReadablePassphrase;
 
 namespace PasswordServer.Client.Extensions

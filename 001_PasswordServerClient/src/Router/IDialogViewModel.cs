@@ -14,4 +14,11 @@ namespace PasswordServer.Client.Router
 
         public void OnClose() { }
     }
+
+    /// <summary>
+    /// A dialog that is initialized with settings before it is shown.
+    /// </summary>
+    public interface IDialogViewModel<TSettings> : IDialogViewModel, IViewModel<TSettings>
+    {
+    }
 }

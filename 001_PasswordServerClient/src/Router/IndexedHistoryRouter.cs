@@ -1,4 +1,4 @@
-using PasswordServer.Client.Resources.Enums;
+using static PasswordServer.Client.Resources.Enums;
 using PasswordServer.Client.ViewModels;
 using System;
 using System.Threading.Tasks;

@@ -38,7 +38,7 @@ public class AboutViewModel : ViewModelBase, IViewModel<string>
             // log write.
             ToastService.ToastError(LocalizableStrings.ToastError_OpenLink);
 
-            _ = await exception.LogErrorAsync<AboutViewModel>();
+            await exception.LogErrorAsync<AboutViewModel>();
         }
     }
 
@@ -52,7 +52,7 @@ public class AboutViewModel : ViewModelBase, IViewModel<string>
         {
             ToastService.ToastError(LocalizableStrings.ToastError_OpenLink);
 
-            _ = await exception.LogErrorAsync<AboutViewModel>();
+            await exception.LogErrorAsync<AboutViewModel>();
         }
     }
 
@@ -66,7 +66,7 @@ public class AboutViewModel : ViewModelBase, IViewModel<string>
         }
         catch (Exception exception)
         {
-            _ = await exception.LogErrorAsync<AboutViewModel>();
+            await exception.LogErrorAsync<AboutViewModel>();
         }
     }
 

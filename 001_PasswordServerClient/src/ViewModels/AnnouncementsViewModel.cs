@@ -1,6 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using PasswordServer.Client.Extensions;
-using PasswordServer.Client.Resources.Enums;
+using static PasswordServer.Client.Resources.Enums;
 using PasswordServer.Client.Router;
 using PasswordServer.Client.Services.Implementations;
 using PasswordServer.Client.Services.Interfaces;
@@ -29,7 +29,7 @@ public partial class AnnouncementsViewModel : IndexedViewModelBase
 
     public override async void OnLoad(bool reload)
     {
-        var v = await _announcementService.GetAnnouncementsForPlatformAsync(_announcementService.GetPlatform()).ToListAsync();
+        var v = await AsyncEnumerableExtensions.ToListAsync(_announcementService.GetAnnouncementsForPlatformAsync(_announcementService.GetPlatform()));
         // A new collection is assigned on each load, so items from an earlier load never remain.
         Announcements = new SmartObservableCollection<Announcement>(v);
 

@@ -1,3 +1,4 @@
+using Avalonia.Input.Platform;
 using Avalonia;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
@@ -19,7 +20,7 @@ using PasswordServer.Client.Converters;
 using PasswordServer.Client.Logging;
 using PasswordServer.Client.Providers.Interfaces;
 using PasswordServer.Client.Resources;
-using PasswordServer.Client.Resources.Enums;
+using static PasswordServer.Client.Resources.Enums;
 using Microsoft.Extensions.Logging;
 using Prisavo.Client.Authentication;
 using System;
@@ -33,9 +34,9 @@ using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Timers;
+using Timer = System.Timers.Timer;
 using System.Windows.Input;
 using DialogHostAvalonia;
-using ReadablePassphrase;
 
 namespace PasswordServer.Client.ViewModels
 {
@@ -210,7 +211,7 @@ namespace PasswordServer.Client.ViewModels
                     ex.Message,
                     LocalizableStrings.MessageBox_Title,
                     LocalizableStrings.MessageBox_Ok,
-                    LocalizableStrings.MessageBox_Cancel, showPrimary: false);
+                    LocalizableStrings.MessageBox_Cancel);
             }
         });
         
@@ -273,7 +274,7 @@ namespace PasswordServer.Client.ViewModels
                 }
                 catch (ReAuthenticationRequiredException ex)
                 {
-                    await ex.LogAndReportErrorAsync<CredentialEditViewModel>(LogLevel.Warning);
+                    await ex.LogAndReportErrorAsync<CredentialEditViewModel>(logLevel: LogLevel.Warning);
                     await ReAuthenticateAsync();
                 }
                 catch (Exception ex)
@@ -283,7 +284,7 @@ namespace PasswordServer.Client.ViewModels
                         ex.Message,
                         LocalizableStrings.MessageBox_Title_Error,
                         LocalizableStrings.MessageBox_Ok,
-                        LocalizableStrings.MessageBox_Cancel, showPrimary: false);
+                        LocalizableStrings.MessageBox_Cancel);
                 }
                 finally
                 {
@@ -466,7 +467,7 @@ namespace PasswordServer.Client.ViewModels
                     }
                     catch (ReAuthenticationRequiredException ex)
                     {
-                        await ex.LogAndReportErrorAsync<CredentialEditViewModel>(LogLevel.Warning);
+                        await ex.LogAndReportErrorAsync<CredentialEditViewModel>(logLevel: LogLevel.Warning);
                         await ReAuthenticateAsync();
                     }
                     catch (Exception ex)

@@ -1,3 +1,4 @@
+using Avalonia.Input.Platform;
 using Avalonia;
 using Avalonia.Controls;
 using CommunityToolkit.Mvvm.ComponentModel;
@@ -5,14 +6,13 @@ using CommunityToolkit.Mvvm.Input;
 using Microsoft.Extensions.Logging;
 using PasswordServer.Client.Api.Data;
 using PasswordServer.Client.Converters;
-using PasswordServer.Client.CustomHandlers;
 using PasswordServer.Client.DataAccess.Interfaces;
 using PasswordServer.Client.Extensions;
 using PasswordServer.Client.Helpers;
 using PasswordServer.Client.Logging;
 using PasswordServer.Client.Providers.Interfaces;
 using PasswordServer.Client.Resources;
-using PasswordServer.Client.Resources.Enums;
+using static PasswordServer.Client.Resources.Enums;
 using PasswordServer.Client.Router;
 using PasswordServer.Client.Services.Interfaces;
 using PasswordServer.Client.ViewModels.Mixins;
@@ -112,7 +112,7 @@ namespace PasswordServer.Client.ViewModels
             CustomFields = new SmartObservableCollection<CustomField>();
             PasswordRevealed = false;
             MinWidth = 250;
-            this.WireWidthUpdate();
+            ((IDynamicWidthMixin)this).WireWidthUpdate();
         }
 
         public override async void Refresh()
@@ -170,7 +170,7 @@ namespace PasswordServer.Client.ViewModels
                 }
                 catch (Exceptions.ReAuthenticationRequiredException ex)
                 {
-                    await ex.LogAndReportErrorAsync<CredentialViewModel>(LogLevel.Warning);
+                    await ex.LogAndReportErrorAsync<CredentialViewModel>(logLevel: LogLevel.Warning);
                     await ReAuthenticateAsync();
                 }
                 catch (Exception ex)
@@ -201,7 +201,7 @@ namespace PasswordServer.Client.ViewModels
                 }
                 catch (Exceptions.ReAuthenticationRequiredException ex)
                 {
-                    await ex.LogAndReportErrorAsync<CredentialViewModel>(LogLevel.Warning);
+                    await ex.LogAndReportErrorAsync<CredentialViewModel>(logLevel: LogLevel.Warning);
                     await ReAuthenticateAsync();
                 }
                 catch (Exception ex)
@@ -284,12 +284,12 @@ namespace PasswordServer.Client.ViewModels
                 }
 
                 await CredentialDataAccess.DeleteCredential(_credential.Id);
-                // removeFromStack keeps Back from returning to the deleted credential's view.
-                this.Router.Back(removeFromStack: true);
+                // Back leaves the deleted credential's view and reloads the one it returns to.
+                this.Router.Back(reload: true);
             }
             catch (Exceptions.ReAuthenticationRequiredException ex)
             {
-                await ex.LogAndReportErrorAsync<CredentialViewModel>(LogLevel.Warning);
+                await ex.LogAndReportErrorAsync<CredentialViewModel>(logLevel: LogLevel.Warning);
                 await ReAuthenticateAsync();
             }
             catch (Exception ex)
@@ -321,7 +321,7 @@ namespace PasswordServer.Client.ViewModels
 
             // This is reached only if the fetch did not throw. The finally block has already
             // cleared IsBusy either way.
-            await Dialog.ShowAttachmentListDialog(_credential.Id, _credential.Attachments, readOnly: false);
+            await Dialog.ShowAttachmentListDialog(_credential.Id, _credential.Attachments, isEditable: false);
         });
 
         public ICommand GoToTopCommand

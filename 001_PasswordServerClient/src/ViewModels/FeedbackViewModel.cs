@@ -14,7 +14,7 @@ using PasswordServer.Client.Logging;
 using PasswordServer.Client.MarkupExtensions;
 using PasswordServer.Client.Providers.Interfaces;
 using PasswordServer.Client.Resources;
-using PasswordServer.Client.Resources.Enums;
+using static PasswordServer.Client.Resources.Enums;
 using PasswordServer.Client.Router;
 using PasswordServer.Client.Services.Interfaces;
 

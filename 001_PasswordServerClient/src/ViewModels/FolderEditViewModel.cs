@@ -1,3 +1,4 @@
+using Avalonia.Input.Platform;
 using System.Windows.Input;
 using Avalonia.Controls;
 using CommunityToolkit.Mvvm.ComponentModel;
@@ -12,7 +13,7 @@ using PasswordServer.Client.Extensions;
 using PasswordServer.Client.MarkupExtensions;
 using PasswordServer.Client.Providers.Interfaces;
 using PasswordServer.Client.Resources;
-using PasswordServer.Client.Resources.Enums;
+using static PasswordServer.Client.Resources.Enums;
 using PasswordServer.Client.Router;
 using PasswordServer.Client.Services.Interfaces;
 

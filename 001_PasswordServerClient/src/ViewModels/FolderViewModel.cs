@@ -1,5 +1,6 @@
 namespace PasswordServer.Client.ViewModels
 {
+    using Avalonia.Input.Platform;
     using PasswordServer.Client.Api.Data;
     using PasswordServer.Client.Controls;
     using PasswordServer.Client.DataAccess.Interfaces;
@@ -10,7 +11,7 @@ namespace PasswordServer.Client.ViewModels
     using PasswordServer.Client.MarkupExtensions;
     using PasswordServer.Client.Providers.Interfaces;
     using PasswordServer.Client.Resources;
-    using PasswordServer.Client.Resources.Enums;
+    using static PasswordServer.Client.Resources.Enums;
     using PasswordServer.Client.Router;
     using PasswordServer.Client.Services.Interfaces;
     using PasswordServer.Client.ViewModels.Mixins;
@@ -193,12 +194,12 @@ namespace PasswordServer.Client.ViewModels
             }
             catch (ReAuthenticationRequiredException reAuthEx)
             {
-                await reAuthEx.LogAndReportErrorAsync(LogLevel.Warning);
+                await reAuthEx.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Warning);
                 await ReAuthenticateAsync();
             }
             catch (Exception ex)
             {
-                await ex.LogAndReportErrorAsync(LogLevel.Error);
+                await ex.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Error);
             }
             finally
             {
@@ -228,12 +229,12 @@ namespace PasswordServer.Client.ViewModels
             }
             catch (ReAuthenticationRequiredException reAuthEx)
             {
-                await reAuthEx.LogAndReportErrorAsync(LogLevel.Error);
+                await reAuthEx.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Error);
                 await ReAuthenticateAsync();
             }
             catch (Exception ex)
             {
-                await ex.LogAndReportErrorAsync(LogLevel.Error);
+                await ex.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Error);
             }
             finally
             {
@@ -258,12 +259,12 @@ namespace PasswordServer.Client.ViewModels
             }
             catch (ReAuthenticationRequiredException reAuthEx)
             {
-                await reAuthEx.LogAndReportErrorAsync(LogLevel.Warning);
+                await reAuthEx.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Warning);
                 await ReAuthenticateAsync();
             }
             catch (Exception ex)
             {
-                await ex.LogAndReportErrorAsync(LogLevel.Error);
+                await ex.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Error);
             }
             finally
             {
@@ -284,7 +285,7 @@ namespace PasswordServer.Client.ViewModels
             }
             catch (Exception ex)
             {
-                await ex.LogAndReportErrorAsync(LogLevel.Error);
+                await ex.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Error);
             }
         }
 
@@ -298,7 +299,7 @@ namespace PasswordServer.Client.ViewModels
             }
             catch (Exception ex)
             {
-                await ex.LogAndReportErrorAsync(LogLevel.Error);
+                await ex.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Error);
             }
         }
 
@@ -326,12 +327,12 @@ namespace PasswordServer.Client.ViewModels
             }
             catch (ReAuthenticationRequiredException reAuthEx)
             {
-                await reAuthEx.LogAndReportErrorAsync(LogLevel.Warning);
+                await reAuthEx.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Warning);
                 await ReAuthenticateAsync();
             }
             catch (Exception ex)
             {
-                await ex.LogAndReportErrorAsync(LogLevel.Error);
+                await ex.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Error);
             }
             finally
             {
@@ -363,12 +364,12 @@ namespace PasswordServer.Client.ViewModels
             }
             catch (ReAuthenticationRequiredException reAuthEx)
             {
-                await reAuthEx.LogAndReportErrorAsync(LogLevel.Warning);
+                await reAuthEx.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Warning);
                 await ReAuthenticateAsync();
             }
             catch (Exception ex)
             {
-                await ex.LogAndReportErrorAsync(LogLevel.Error);
+                await ex.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Error);
             }
             finally
             {
@@ -402,12 +403,12 @@ namespace PasswordServer.Client.ViewModels
             }
             catch (ReAuthenticationRequiredException reAuthEx)
             {
-                await reAuthEx.LogAndReportErrorAsync(LogLevel.Error);
+                await reAuthEx.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Error);
                 await ReAuthenticateAsync();
             }
             catch (Exception ex)
             {
-                await ex.LogAndReportErrorAsync(LogLevel.Error);
+                await ex.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Error);
             }
             finally
             {
@@ -428,7 +429,7 @@ namespace PasswordServer.Client.ViewModels
             }
             catch (Exception ex)
             {
-                await ex.LogAndReportErrorAsync(LogLevel.Error);
+                await ex.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Error);
             }
         }
 
@@ -455,12 +456,12 @@ namespace PasswordServer.Client.ViewModels
             }
             catch (ReAuthenticationRequiredException ex)
             {
-                await ex.LogAndReportErrorAsync(LogLevel.Warning);
+                await ex.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Warning);
                 await ReAuthenticateAsync();
             }
             catch (Exception ex)
             {
-                await ex.LogAndReportErrorAsync(LogLevel.Error);
+                await ex.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Error);
             }
             finally
             {
@@ -481,7 +482,7 @@ namespace PasswordServer.Client.ViewModels
             }
             catch (Exception ex)
             {
-                await ex.LogAndReportErrorAsync(LogLevel.Error);
+                await ex.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Error);
             }
         }
 
@@ -498,7 +499,7 @@ namespace PasswordServer.Client.ViewModels
             }
             catch (Exception ex)
             {
-                await ex.LogAndReportErrorAsync(LogLevel.Error);
+                await ex.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Error);
             }
         }
 
@@ -515,7 +516,7 @@ namespace PasswordServer.Client.ViewModels
             }
             catch (Exception ex)
             {
-                await ex.LogAndReportErrorAsync(LogLevel.Error);
+                await ex.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Error);
             }
         }
 
@@ -633,12 +634,12 @@ namespace PasswordServer.Client.ViewModels
             }
             catch (ReAuthenticationRequiredException reAuthEx)
             {
-                await reAuthEx.LogAndReportErrorAsync(LogLevel.Warning);
+                await reAuthEx.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Warning);
                 await ReAuthenticateAsync();
             }
             catch (Exception ex)
             {
-                await ex.LogAndReportErrorAsync(LogLevel.Error);
+                await ex.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Error);
             }
             finally
             {
@@ -662,7 +663,7 @@ namespace PasswordServer.Client.ViewModels
             }
             catch (Exception ex)
             {
-                await ex.LogAndReportErrorAsync(LogLevel.Error);
+                await ex.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Error);
             }
         }
 
@@ -682,7 +683,7 @@ namespace PasswordServer.Client.ViewModels
             }
             catch (Exception ex)
             {
-                await ex.LogAndReportErrorAsync(LogLevel.Error);
+                await ex.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Error);
             }
         }
 
@@ -701,7 +702,7 @@ namespace PasswordServer.Client.ViewModels
             }
             catch (Exception ex)
             {
-                await ex.LogAndReportErrorAsync(LogLevel.Error);
+                await ex.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Error);
             }
         }
 
@@ -749,7 +750,7 @@ namespace PasswordServer.Client.ViewModels
             {
                 // This uses LogErrorAsync rather than the LogAndReportErrorAsync used by the
                 // commands.
-                await ex.LogErrorAsync(LogLevel.Error);
+                await ex.LogErrorAsync<FolderViewModel>(logLevel: LogLevel.Error);
             }
         }
 
@@ -798,12 +799,12 @@ namespace PasswordServer.Client.ViewModels
             }
             catch (ReAuthenticationRequiredException reAuthEx)
             {
-                await reAuthEx.LogAndReportErrorAsync(LogLevel.Warning);
+                await reAuthEx.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Warning);
                 await this.ReAuthenticateAsync();
             }
             catch (Exception ex)
             {
-                await ex.LogAndReportErrorAsync(LogLevel.Error);
+                await ex.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Error);
             }
 
             return await base.OnNavigateBack();

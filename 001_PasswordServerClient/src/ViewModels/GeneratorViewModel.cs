@@ -1,10 +1,11 @@
 #nullable enable
+using Avalonia.Input.Platform;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using PasswordServer.Client.Extensions;
 using PasswordServer.Client.Resources;
 using PasswordServer.Client.Resources.Dictionary;
-using PasswordServer.Client.Resources.Enums;
+using static PasswordServer.Client.Resources.Enums;
 using PasswordServer.Client.Router;
 using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
@@ -125,7 +126,9 @@ namespace PasswordServer.Client.ViewModels
                 PasswordIncludeSpecialThird,
                 !string.IsNullOrWhiteSpace(PasswordCustomCharacters),
                 !string.IsNullOrWhiteSpace(PasswordRestrictedCharacters),
-                 PasswordLength);
+                 PasswordLength,
+                maximumAttempts: 10000,
+                usingDefaults: false);
                 // The length is checked against the settings' own limits before any characters are
                 // added or removed.
                 if (userSettings.PasswordLength < userSettings.MinimumLength || userSettings.PasswordLength > userSettings.MaximumLength)

@@ -1,8 +1,7 @@
 using CommunityToolkit.Mvvm.ComponentModel;
-using PasswordServer.Client.Resources.Enums;
+using static PasswordServer.Client.Resources.Enums;
 using PasswordServer.Client.Router;
 using PasswordServer.Client.Services.Interfaces;
-using PasswordServer.Client.Stores;
 using Prisavo.Client.Authentication;
 
 namespace PasswordServer.Client.ViewModels

@@ -25,13 +25,10 @@ using System.Globalization;
 using Avalonia.Controls.Primitives;
 using Avalonia.Media.Imaging;
 using Avalonia.Platform.Storage;
-using AvaloniaEdit.Document;
-using AvaloniaEdit.Highlighting.Xshd;
 using Microsoft.Maui.ApplicationModel.Communication;
 using Prisavo.Client.Authentication;
 using PasswordServer.Client;
 using PasswordServer.Client.Api.Data;
-using PasswordServer.Client.DataAccess.Models;
 using PasswordServer.Client.Exceptions;
 using PasswordServer.Client.Extensions;
 using PasswordServer.Client.Logging;
@@ -110,7 +107,7 @@ public partial class MainViewModel : ViewModelBase
             
             // The action passed to sign-in steps back, returning the user to the screen they were
             // on when the lock happened.
-            await Router.GoToAsync<SignInViewModel, Action>(actionFromViewModel: () =>
+            await Router.GoToAsync<SignInViewModel, Action>(settings: () =>
             {
                 //Go back to SignInViewModel from wherever they currently were.
                 Router.Back();
@@ -166,34 +163,32 @@ public partial class MainViewModel : ViewModelBase
             // An existing offline package gets a confirmation that shows its metadata. Without
             // one, a plain yes/no box is shown.
             var accepted = offlineMetaData != null
-                ? await Dialogs.ShowOfflineConfirmationDialog(offlinePackageMetadata: offlineMetaData)
+                ? await Dialogs.ShowOfflineConfirmationDialog(metadata: offlineMetaData)
                 : await Dialogs.ShowMessageBox(message: Resources.LocalizableStrings.MainView_WorkOfflineConfirmMessage,
                     title: Resources.LocalizableStrings.MainView_WorkOfflineConfirmTitle,
-                    yesButtonText: Resources.LocalizableStrings.MessageBox_Yes,
-                    noButtonText: Resources.LocalizableStrings.MessageBox_No);
+                    okText: Resources.LocalizableStrings.MessageBox_Yes,
+                    cancelText: Resources.LocalizableStrings.MessageBox_No);
 
             if (accepted)
             {
                 var password = await Dialogs.ShowPasswordPrompt(
                     prompt: string.Format(format: Resources.LocalizableStrings.MainView_WorkOfflinePasswordPromptMessage,
                         arg0: await AccountAuthenticationService.GetCurrentUserAsync()), 
-                    watermark: Resources.LocalizableStrings.PasswordPromptDialog_PasswordPlaceholder,
+                    placeholder: Resources.LocalizableStrings.PasswordPromptDialog_PasswordPlaceholder,
                     title: Resources.LocalizableStrings.MainView_WorkOfflinePasswordPromptTitle, 
-                    hideCancelButton: true,
-                    includeUserName: false,
-                    allowShowPassword: true);
+                    revealPassword: true);
 
                 // An empty password ends the method before any sync, so nothing changes. The
                 // finally block still clears IsBusy.
                 if (string.IsNullOrEmpty(password)) return;
             
                 // If we have an existing sync in place that isn't this account, it will throw an exception
-                await OfflineService.SyncOfflinePackageAsync(password: password);
+                await OfflineService.SyncOfflinePackageAsync(offlinePassword: password);
                 // The package is synced first and only then is offline mode switched on. IsOffline
                 // is set only after both calls succeed.
-                await OfflineService.WorkOfflineAsync(serverUrl: await SettingsProvider.GetServerUrlAsync(),
-                    userEmail: await AccountAuthenticationService.GetCurrentUserAsync(),
-                    userPassword: password);
+                await OfflineService.WorkOfflineAsync(server: await SettingsProvider.GetServerUrlAsync(),
+                    username: await AccountAuthenticationService.GetCurrentUserAsync(),
+                    offlinePassword: password);
                 
                 // The flag is mirrored onto the active view model so the current screen reflects
                 // offline mode.
@@ -232,7 +227,7 @@ public partial class MainViewModel : ViewModelBase
             // shown. Its action steps back to the previous screen afterwards.
             if (!AccountAuthenticationService.RefreshExists)
             {
-                await Router.GoToAsync<SignInViewModel, Action>(actionFromViewModel: () =>
+                await Router.GoToAsync<SignInViewModel, Action>(settings: () =>
                 {
                     //Go back to SignInViewModel from wherever they currently were.
                     Router.Back();
@@ -243,7 +238,7 @@ public partial class MainViewModel : ViewModelBase
         {
             await exception.LogErrorAsync<MainViewModel>();
             // Any failure while going online also ends on the sign-in screen.
-            await Router.GoToAsync<SignInViewModel, Action>(actionFromViewModel: () =>
+            await Router.GoToAsync<SignInViewModel, Action>(settings: () =>
             {
                 //Go back to SignInViewModel from wherever they currently were.
                 Router.Back();
@@ -440,8 +435,8 @@ public partial class MainViewModel : ViewModelBase
             if (!string.IsNullOrEmpty(await SettingsProvider.GetServerUrlAsync()) && AccountAuthenticationService.CanRefreshToken)
             {
                 var offlineAvailableResult = await OfflineService.GetOfflineAvailableAsync();
-                // Any result other than NoData counts as available, including partial data.
-                IsOfflineAvailable = offlineAvailableResult != OfflineAvailability.NoData;
+                // Any result other than Unavailable counts as available, including read-only data.
+                IsOfflineAvailable = offlineAvailableResult != OfflineAvailability.Unavailable;
             }
 
             // Offline state is read again on every navigation so the newly active view model gets

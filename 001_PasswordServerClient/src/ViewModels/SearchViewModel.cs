@@ -6,14 +6,12 @@ using System.Diagnostics.CodeAnalysis;
 using PasswordServer.Client.Exceptions;
 using PasswordServer.Client.Router;
 using PasswordServer.Client.Services.Interfaces;
-using PasswordServer.Client.ViewModels.Helpers;
 using PasswordServer.Client.Resources;
 using PasswordServer.Client.Api.Data;
 using PasswordServer.Client.Extensions;
-using PasswordServer.Client.Database;
 using Microsoft.Extensions.Options;
 using Microsoft.Extensions.Logging;
-using PasswordServer.Client.Resources.Enums;
+using static PasswordServer.Client.Resources.Enums;
 
 namespace PasswordServer.Client.ViewModels;
 
@@ -47,7 +45,7 @@ public partial class SearchViewModel : IndexedViewModelBase
         catch (ReAuthenticationRequiredException ex)
         {
             // A lapsed session is logged only as a warning and then triggers a fresh sign-in.
-            await ex.LogAndReportErrorAsync<SearchViewModel>(LogLevel.Warning);
+            await ex.LogAndReportErrorAsync<SearchViewModel>(logLevel: LogLevel.Warning);
             await ReAuthenticateAsync();
         }
         catch (Exception ex)
@@ -85,7 +83,7 @@ public partial class SearchViewModel : IndexedViewModelBase
         }
         catch(ReAuthenticationRequiredException ex)
         {
-            await ex.LogAndReportErrorAsync<SearchViewModel>(LogLevel.Warning);
+            await ex.LogAndReportErrorAsync<SearchViewModel>(logLevel: LogLevel.Warning);
             await ReAuthenticateAsync();
         }
         catch(Exception ex)
@@ -185,7 +183,7 @@ public partial class SearchViewModel : IndexedViewModelBase
         }
         catch(ReAuthenticationRequiredException ex)
         {
-            await ex.LogAndReportErrorAsync<SearchViewModel>(LogLevel.Warning);
+            await ex.LogAndReportErrorAsync<SearchViewModel>(logLevel: LogLevel.Warning);
             await ReAuthenticateAsync();
         }
         catch(Exception ex)

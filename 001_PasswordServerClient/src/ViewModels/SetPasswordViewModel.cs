@@ -4,7 +4,7 @@ using Prisavo.Client.Authentication;
 using PasswordServer.Client.Router;
 using PasswordServer.Client.Resources;
 using Microsoft.Extensions.Logging;
-using PasswordServer.Client.Resources.Enums;
+using static PasswordServer.Client.Resources.Enums;
 
 namespace PasswordServer.Client.ViewModels;
 

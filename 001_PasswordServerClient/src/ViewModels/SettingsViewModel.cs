@@ -1,11 +1,10 @@
-using AvaloniaEdit.Utils;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Microsoft.Extensions.DependencyInjection;
 using Prisavo.Client.Authentication;
 using PasswordServer.Client.Extensions;
 using PasswordServer.Client.Providers.Interfaces;
 using PasswordServer.Client.Resources;
-using PasswordServer.Client.Resources.Enums;
+using static PasswordServer.Client.Resources.Enums;
 using PasswordServer.Client.Router;
 using PasswordServer.Client.Services.Interfaces;
 using System.Collections.ObjectModel;
@@ -21,7 +20,7 @@ namespace PasswordServer.Client.ViewModels
 
     public override TabIndex Index => TabIndex.Settings;
 
-    public ObservableCollection<string> ServerList { get; } = new();
+    public SmartObservableCollection<string> ServerList { get; } = new();
 
     [ObservableProperty] private int? _autoLockTimeout;
     [ObservableProperty] private bool _automaticOfflineSync;

@@ -8,7 +8,6 @@ using PasswordServer.Client.Helpers;
 using PasswordServer.Client.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
 using Microsoft.Extensions.DependencyInjection;
-using PasswordServer.Client.Models;
 using PasswordServer.Client.Providers;
 using PasswordServer.Client.Providers.Interfaces;
 using PasswordServer.Client.Resources;
@@ -18,7 +17,6 @@ using PasswordServer.Client.ViewModels.Dialogs;
 using Refit;
 using Avalonia.Threading;
 using Avalonia.Platform.Storage;
-using PasswordServer.Client.Dialogs;
 using Avalonia.Controls.ApplicationLifetimes;
 using System.ComponentModel;
 using Microsoft.Maui.ApplicationModel.Communication;
@@ -170,7 +168,7 @@ namespace PasswordServer.Client.ViewModels
                 // Example: timeout 15, last run 10:00, now 10:20; 10:15 is before 10:20, so the
                 // user is logged out. A timeout of 0 never logs out here.
                 if (biometricsEnabled ==
-                    WorkspaceSecurityOption.BiometricsAndPasscode)
+                    WorkspaceSecurityOption.DeviceSecurity)
                 {
                     var workspaceTimeout = await SettingsProvider.GetAutoLockTimeoutAsync();
                     var lastRunningTime = await SettingsProvider.GetLastRunningTime();

@@ -59,6 +59,8 @@ public class AppViewLocator : IDataTemplate
             FolderEditViewModel folderEdit => new FolderEditView { DataContext = folderEdit },
             FolderViewModel folder => new FolderView { DataContext = folder },
 
+            PasswordGeneratorDialogViewModel passwordGeneratorDialogViewModel => new PasswordGeneratorDialog { DataContext = passwordGeneratorDialogViewModel },
+
             GeneratorViewModel generator => new GeneratorView { DataContext = generator },
 
             SearchViewModel search => new SearchView { DataContext = search },
@@ -82,8 +84,6 @@ public class AppViewLocator : IDataTemplate
             MessageBoxViewModel messageBoxViewModel => new MessageBoxDialog { DataContext = messageBoxViewModel },
 
             CustomFieldDialogViewModel customFieldDialogViewModel => new CustomFieldDialog { DataContext = customFieldDialogViewModel },
-
-            PasswordGeneratorDialogViewModel passwordGeneratorDialogViewModel => new PasswordGeneratorDialog { DataContext = passwordGeneratorDialogViewModel },
 
             DeleteFolderDialogViewModel deleteFolderDialogViewModel => new DeleteFolderDialog { DataContext = deleteFolderDialogViewModel },
 

@@ -28,7 +28,7 @@ public partial class CredentialEditView : PrisavoView {
         // below instead, and rejected text is dropped whole.
         e.Handled = true;
         try {
-            string? clipboardText = await clipboard.GetTextAsync();
+            string? clipboardText = await clipboard.TryGetTextAsync();
             if (!string.IsNullOrEmpty(clipboardText) && IsBase32Compliant(clipboardText)) {
                 box.Text += clipboardText;
             }

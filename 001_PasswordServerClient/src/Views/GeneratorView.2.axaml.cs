@@ -11,11 +11,6 @@ namespace PasswordServer.Client.Views
 {
     public partial class GeneratorView : UserControl
     {
-        public GeneratorView()
-        {
-            InitializeComponent();
-        }
-
         private static GeneratorView GetRoot(IServiceProvider serviceProvider)
         {
             // A missing provider or a root that is not a GeneratorView yields null.

@@ -11,12 +11,9 @@ using Avalonia.Markup.Xaml.MarkupExtensions;
 using Avalonia.Media;
 using PasswordGenerator;
 using PasswordServer.Client.Controls;
-using PasswordServer.Client.Core;
 using PasswordServer.Client.MarkupExtensions;
 using PasswordServer.Client.Resources;
 using PasswordServer.Client.ViewModels;
-using ReadablePassphrase;
-using ReadablePassphrase.Words;
 using Button = Avalonia.Controls.Button;
 using Control = Avalonia.Controls.Control;
 using Grid = Avalonia.Controls.Grid;
@@ -483,7 +480,7 @@ public partial class GeneratorView : UserControl
 
     private static Popup CreateToolTip(Control target, string textKey) => new Popup
     {
-        PlacementMode = PlacementMode.BottomEdgeAlignedRight,
+        Placement = PlacementMode.BottomEdgeAlignedRight,
         PlacementTarget = target,
         Child = new Border
         {
@@ -498,7 +495,7 @@ public partial class GeneratorView : UserControl
         // ProvideValue is called without a service provider. The result is either a binding, which
         // follows the theme foreground, or a plain image, so both cases are handled.
         var source = new SuperSvgImageExtension(path) { UseThemeForeground = true }.ProvideValue(null!);
-        if (source is IBinding binding) icon.Bind(Image.SourceProperty, binding);
+        if (source is BindingBase binding) icon.Bind(Image.SourceProperty, binding);
         else icon.Source = source as IImage;
         return icon;
     }

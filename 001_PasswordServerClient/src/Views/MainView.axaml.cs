@@ -16,26 +16,8 @@ using PasswordServer.Client.ViewModels;
 
 namespace PasswordServer.Client.Views;
 
-public class MainView : PrisavoView
+public partial class MainView : PrisavoView
 {
-    internal ProgressBar BusySpinner;
-    internal ProgressBar TOTPProgress;
-    internal Button MenuButton;
-    internal StackPanel MainMenuItems;
-    internal Button MainView_DesktopSizeButtonText;
-    internal Button MainView_MobileSizeButtonText;
-    internal Button MainView_WorkOfflineButtonText;
-    internal Button MainView_AnnouncementsButtonText;
-    internal Button MainView_WorkOnlineButtonText;
-    internal Button MainView_ShareLogsButtonText;
-    internal Button MainView_FeedbackPageButtonText;
-    internal Button MainView_AboutPageButtonText;
-    internal Button MainView_LockWorkspaceButtonText;
-    internal Button MainView_SignOutButtonText;
-    internal ContentControl GlobalContent;
-    internal TabControl Tabs;
-    internal Avalonia.Controls.Notifications.WindowNotificationManager NotificationManager;
-
     public MainView()
     {
         InitializeComponent();
@@ -232,30 +214,5 @@ public class MainView : PrisavoView
                 vm.TabChanged(tabControl.SelectedIndex);
             }
         }
-    }
-
-    public void InitializeComponent(bool loadXaml = true)
-    {
-        if (loadXaml)
-        {
-            AvaloniaXamlLoader.Load(this);
-        }
-        BusySpinner = this.FindNameScope()?.Find<global::Avalonia.Controls.ProgressBar>("BusySpinner");
-        TOTPProgress = this.FindNameScope()?.Find<global::Avalonia.Controls.ProgressBar>("TOTPProgress");
-        MenuButton = this.FindNameScope()?.Find<global::Avalonia.Controls.Button>("MenuButton");
-        MainMenuItems = this.FindNameScope()?.Find<global::Avalonia.Controls.StackPanel>("MainMenuItems");
-        MainView_DesktopSizeButtonText = this.FindNameScope()?.Find<global::Avalonia.Controls.Button>("MainView_DesktopSizeButtonText");
-        MainView_MobileSizeButtonText = this.FindNameScope()?.Find<global::Avalonia.Controls.Button>("MainView_MobileSizeButtonText");
-        MainView_WorkOfflineButtonText = this.FindNameScope()?.Find<global::Avalonia.Controls.Button>("MainView_WorkOfflineButtonText");
-        MainView_AnnouncementsButtonText = this.FindNameScope()?.Find<global::Avalonia.Controls.Button>("MainView_AnnouncementsButtonText");
-        MainView_WorkOnlineButtonText = this.FindNameScope()?.Find<global::Avalonia.Controls.Button>("MainView_WorkOnlineButtonText");
-        MainView_ShareLogsButtonText = this.FindNameScope()?.Find<global::Avalonia.Controls.Button>("MainView_ShareLogsButtonText");
-        MainView_FeedbackPageButtonText = this.FindNameScope()?.Find<global::Avalonia.Controls.Button>("MainView_FeedbackPageButtonText");
-        MainView_AboutPageButtonText = this.FindNameScope()?.Find<global::Avalonia.Controls.Button>("MainView_AboutPageButtonText");
-        MainView_LockWorkspaceButtonText = this.FindNameScope()?.Find<global::Avalonia.Controls.Button>("MainView_LockWorkspaceButtonText");
-        MainView_SignOutButtonText = this.FindNameScope()?.Find<global::Avalonia.Controls.Button>("MainView_SignOutButtonText");
-        GlobalContent = this.FindNameScope()?.Find<global::Avalonia.Controls.ContentControl>("GlobalContent");
-        Tabs = this.FindNameScope()?.Find<global::Avalonia.Controls.TabControl>("Tabs");
-        NotificationManager = this.FindNameScope()?.Find<global::Avalonia.Controls.Notifications.WindowNotificationManager>("NotificationManager");
     }
 }

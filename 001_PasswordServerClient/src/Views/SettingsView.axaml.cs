@@ -1,7 +1,7 @@
+using Microsoft.Extensions.DependencyInjection;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
 using Avalonia.Markup.Xaml;
-using AvaloniaEdit.Utils;
 using PasswordServer.Client.Data;
 using PasswordServer.Client.Services.Interfaces;
 

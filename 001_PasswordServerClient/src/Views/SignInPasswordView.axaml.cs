@@ -1,7 +1,6 @@
 using Avalonia.Controls;
 using Avalonia.Input;
 using Microsoft.Extensions.DependencyInjection;
-using Prisavo.Client.Views;
 using PasswordServer.Client.ViewModels;
 
 namespace PasswordServer.Client.Views;

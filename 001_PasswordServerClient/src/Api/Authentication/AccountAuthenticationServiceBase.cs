@@ -86,9 +86,9 @@ public abstract class AccountAuthenticationServiceBase
             // Servers older than 9.0.1 are asked for the configuration of a fixed client id, not
             // AppIdentifier.
             if (Version.Parse(serverVersion) < Version.Parse("9.0.1"))
-                clientConfigurationResponse = await RestService.For<IRestApiV6>(client).GetClientConfiguration("{YOUR-LEGACY-CLIENT-ID}");
+                clientConfigurationResponse = await RestService.For<IRestApiV6>(client).GetClientConfiguration("{YOUR-LEGACY-CLIENT-ID}", CancellationToken.None);
             else
-                clientConfigurationResponse = await RestService.For<IRestApiV6>(client).GetClientConfiguration(AppApiSettings.AppIdentifier);
+                clientConfigurationResponse = await RestService.For<IRestApiV6>(client).GetClientConfiguration(AppApiSettings.AppIdentifier, CancellationToken.None);
 
             if (clientConfigurationResponse.IsSuccessStatusCode)
             {

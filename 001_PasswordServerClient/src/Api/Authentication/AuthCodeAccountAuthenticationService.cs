@@ -207,7 +207,7 @@ public class AuthCodeAccountAuthenticationService : AccountAuthenticationService
             // request a new access token and store the new token for later
             try
             {
-                var result = await RestService.For<IAuthenticationApi>(AuthClient).Authenticate(data);
+                var result = await RestService.For<IAuthenticationApi>(AuthClient).Authenticate(data, CancellationToken.None);
                 AccessToken = result.AccessToken;
                 // Expiry uses local DateTime.Now plus ExpiresIn seconds, e.g. ExpiresIn 3600 means
                 // valid for one hour from now.
@@ -321,7 +321,7 @@ public class AuthCodeAccountAuthenticationService : AccountAuthenticationService
         if (Version.Parse(serverVersion) < Version.Parse("9.0.1"))
             data["client_id"] = "{YOUR-LEGACY-CLIENT-ID}";
 
-        var response = await RestService.For<IAuthenticationApi>(AuthClient).Authenticate(data);
+        var response = await RestService.For<IAuthenticationApi>(AuthClient).Authenticate(data, CancellationToken.None);
 
         AccessToken = response.AccessToken;
         _accessTokenExpiry = DateTime.Now.AddSeconds(response.ExpiresIn);
@@ -332,7 +332,7 @@ public class AuthCodeAccountAuthenticationService : AccountAuthenticationService
         // authenticates through this service.
         await RegisterApiClient(url);
 
-        var accountInfo = await RestService.For<IRestApiV6>(HttpClientProvider.HttpClient).GetAccountInfo();
+        var accountInfo = await RestService.For<IRestApiV6>(HttpClientProvider.HttpClient).GetAccountInfo(CancellationToken.None);
 
         await SetCurrentUserAsync(accountInfo.Username);
 

@@ -10,8 +10,9 @@ using Refit;
 namespace PasswordServer.Client.Api.Interfaces;
 
 /// <summary>
-///     Interface for API version 7
+///     Interface for API version 7. Every method carries the bearer token, and the cancellation tokens are optional.
 /// </summary>
+[Headers("Authorization: Bearer")]
 public interface IRestApiV7 : IRestApiCommon
 {
     /// <summary>
@@ -23,7 +24,7 @@ public interface IRestApiV7 : IRestApiCommon
     ///     Data will be the password as a string.
     /// </returns>
     [Get("/api/credential/{id}/password")]
-    Task<string> GetCredentialPassword(Guid id, Data.UsageComment usageComment, CancellationToken cancellationToken);
+    Task<string> GetCredentialPassword(Guid id, Data.UsageComment usageComment, CancellationToken cancellationToken = default);
 
     /// <summary>
     ///     Gets a list of passwords that should be cached locally for offline usage.
@@ -33,7 +34,7 @@ public interface IRestApiV7 : IRestApiCommon
     /// </returns>
     [Post("/api/credential/syncoffline")]
     Task<Dictionary<Guid, string>> SyncOffline([Body] Data.UsageComment usageComment,
-        CancellationToken cancellationToken);
+        CancellationToken cancellationToken = default);
 
     /// <summary>
     ///     Gets the number of days the client can stay offline before they are required to login again to sync new cache.
@@ -42,14 +43,14 @@ public interface IRestApiV7 : IRestApiCommon
     ///     The number of days. If it should be disabled -1 is returned.
     /// </returns>
     [Get("/api/credential/daysTillOfflineExpiry")]
-    Task<int> GetDaysTillOfflineExpiry(CancellationToken cancellationToken);
+    Task<int> GetDaysTillOfflineExpiry(CancellationToken cancellationToken = default);
 
     /// <summary>
     ///     Returns if the server supports offline availability
     /// </summary>
     /// <returns>True for supported, else false</returns>
     [Get("/api/credential/isOfflineAvailable")]
-    Task<bool> IsOfflineAvailable(CancellationToken cancellationToken);
+    Task<bool> IsOfflineAvailable(CancellationToken cancellationToken = default);
 
     /// <summary>
     ///     Returns a package with all credentials that should be cached locally for offline usage.
@@ -59,21 +60,21 @@ public interface IRestApiV7 : IRestApiCommon
     /// </returns>
     [Get("/api/credential/offlinepackage/{includeAttachments}/")]
     Task<HttpResponseMessage> GetOfflinePackage(Data.UsageComment usageComment, bool includeAttachments,
-        CancellationToken cancellationToken);
+        CancellationToken cancellationToken = default);
 
     /// <summary>
     ///     Updates the CredentialGroup at the specified id
     /// </summary>
     /// <param name="credentialGroup">The data. Must not be null.</param>
     [Put("/api/credentialGroup/{credentialGroup.Id}")]
-    Task UpdateCredentialGroup([Body] CredentialGroup credentialGroup, CancellationToken cancellationToken);
+    Task UpdateCredentialGroup([Body] CredentialGroup credentialGroup, CancellationToken cancellationToken = default);
 
     /// <summary>
     ///     Updates the Credential at the specified id
     /// </summary>
     /// <param name="credential">The data. Must not be null.</param>
     [Put("/api/credential/{credential.Id}")]
-    Task UpdateCredential([Body] Credential credential, CancellationToken cancellationToken);
+    Task UpdateCredential([Body] Credential credential, CancellationToken cancellationToken = default);
 
     /// <summary>
     ///     Gets the attachment
@@ -84,7 +85,7 @@ public interface IRestApiV7 : IRestApiCommon
     /// <returns>The response holding the attachment</returns>
     [Get("/api/credential/{credentialId}/attachment/{attachmentId}")]
     Task<HttpResponseMessage> GetAttachment(Guid credentialId, Guid attachmentId,
-        CancellationToken cancellationToken);
+        CancellationToken cancellationToken = default);
 
     /// <summary>
     ///     Adds an attachment to a credential
@@ -94,8 +95,8 @@ public interface IRestApiV7 : IRestApiCommon
     /// <param name="cancellationToken"></param>
     /// <returns>The attachment id</returns>
     [Post("/api/credential/{credentialId}/attachment")]
-    Task<Guid> AddAttachment(Guid credentialId, [Body(BodySerializationMethod.Serialized)] Attachment attachment,
-        CancellationToken cancellationToken);
+    Task<Guid> AddAttachment(Guid credentialId, [Body(BodySerializationMethod.Serialized)] Data.Attachment attachment,
+        CancellationToken cancellationToken = default);
 
     /// <summary>
     ///     Removes an attachment from a credential
@@ -103,7 +104,7 @@ public interface IRestApiV7 : IRestApiCommon
     /// <param name="id">The attachment id to delete</param>
     /// <param name="cancellationToken"></param>
     [Delete("/api/attachment/{id}")]
-    Task DeleteAttachment(Guid id, CancellationToken cancellationToken);
+    Task DeleteAttachment(Guid id, CancellationToken cancellationToken = default);
 
     /// <summary>
     ///     Gets a list of information about the server
@@ -112,7 +113,7 @@ public interface IRestApiV7 : IRestApiCommon
     ///     Key value pair of fields and values
     /// </returns>
     [Get("/api/server")]
-    Task<AboutServer> GetServerInfo(CancellationToken cancellationToken);
+    Task<AboutServer> GetServerInfo(CancellationToken cancellationToken = default);
 
     /// <summary>
     ///     Gets the metadata of the offline package
@@ -120,7 +121,7 @@ public interface IRestApiV7 : IRestApiCommon
     /// <param name="cancellationToken"></param>
     /// <returns>The offline package metadata</returns>
     [Post("/api/offlineServices/offlinePackageMetadata")]
-    Task<OfflinePackageMetadata> GetOfflinePackageMetadata(CancellationToken cancellationToken);
+    Task<OfflinePackageMetadata> GetOfflinePackageMetadata(CancellationToken cancellationToken = default);
 
     /// <summary>
     ///     Gets the path info part for credential cached to local storage. Used to match the folder for collections.
@@ -128,7 +129,7 @@ public interface IRestApiV7 : IRestApiCommon
     /// <param name="id">The credential id</param>
     /// <returns>The path info if allowed by storage policies</returns>
     [Post("/sapi/credential/{id}/pathinfocache")]
-    Task<List<PathInfoPart>> GetPathInfo(Guid id, CancellationToken cancellationToken);
+    Task<List<PathInfoPart>> GetPathInfo(Guid id, CancellationToken cancellationToken = default);
 
     /// <summary>
     ///     Gets the path info part for credential cached to local storage. Used to match the folder for collections.
@@ -136,7 +137,7 @@ public interface IRestApiV7 : IRestApiCommon
     /// <param name="id">The credential id</param>
     /// <returns>The path info if allowed by storage policies</returns>
     [Get("/sapi/credential/{id}/pathinfocache")]
-    Task<PathInfoPart> GetPathInfoForCredential(Guid id, CancellationToken cancellationToken);
+    Task<PathInfoPart> GetPathInfoForCredential(Guid id, CancellationToken cancellationToken = default);
 
     /// <summary>
     ///     Gets the combined traversal info for a folder
@@ -144,14 +145,14 @@ public interface IRestApiV7 : IRestApiCommon
     /// <param name="id">The credential group id</param>
     /// <returns>The combined traversal info</returns>
     [Get("/sapi/credentialGroup/{id}/traversal/")]
-    Task<CombinedInfo> GetCombinedInfo(Guid id, CancellationToken cancellationToken);
+    Task<CombinedInfo> GetCombinedInfo(Guid id, CancellationToken cancellationToken = default);
 
     /// <summary>
     ///     Gets the combined traversal info for the root folder
     /// </summary>
     /// <returns>The combined traversal info</returns>
     [Get("/sapi/credentialGroup/traversal/root")]
-    Task<CombinedInfo> GetCombinedInfoForRoot(CancellationToken cancellationToken);
+    Task<CombinedInfo> GetCombinedInfoForRoot(CancellationToken cancellationToken = default);
 
     /// <summary>
     ///     Gets the TOTP from the server
@@ -160,7 +161,7 @@ public interface IRestApiV7 : IRestApiCommon
     /// <param name="cancellationToken"></param>
     /// <returns>Totp data</returns>
     [Get("/sapi/credential/{id}/totp")]
-    Task<Totp> GetCredentialTotp(Guid id, CancellationToken cancellationToken);
+    Task<Totp> GetCredentialTotp(Guid id, CancellationToken cancellationToken = default);
 
     /// <summary>
     ///     Gets the combined traversal info for an attachment
@@ -168,7 +169,7 @@ public interface IRestApiV7 : IRestApiCommon
     /// <param name="id">The attachment id</param>
     /// <returns>The combined traversal info</returns>
     [Get("/sapi/attachment/{id}/traversal/")]
-    Task<AttachmentCombinedInfo> GetAttachmentCombinedInfo(Guid id, CancellationToken cancellationToken);
+    Task<AttachmentCombinedInfo> GetAttachmentCombinedInfo(Guid id, CancellationToken cancellationToken = default);
 
     /// <summary>
     ///     Gets the combined credential detail for a credential
@@ -176,7 +177,7 @@ public interface IRestApiV7 : IRestApiCommon
     /// <param name="id">The credential id</param>
     /// <returns>The credential detail</returns>
     [Get("/sapi/credential/{id}")]
-    Task<CredentialDetailOrError> GetCredentialDetail(Guid id, CancellationToken cancellationToken);
+    Task<CredentialDetailOrError> GetCredentialDetail(Guid id, CancellationToken cancellationToken = default);
 
     /// <summary>
     ///     Gets the combined credential detail for a credential
@@ -184,7 +185,7 @@ public interface IRestApiV7 : IRestApiCommon
     /// <param name="id">The credential id</param>
     /// <returns>The credential detail</returns>
     [Get("/sapi/credential/{id}/readonly")]
-    Task<CredentialDetail> GetReadOnlyCredentialDetail(Guid id, CancellationToken cancellationToken);
+    Task<CredentialDetail> GetReadOnlyCredentialDetail(Guid id, CancellationToken cancellationToken = default);
 
     /// <summary>
     ///     Gets the combined credential detail for a credential
@@ -194,7 +195,7 @@ public interface IRestApiV7 : IRestApiCommon
     /// <returns>The credential detail</returns>
     [Post("/sapi/credential/{id}/usagecomment/")]
     Task<CredentialDetailOrError> GetCredentialDetailWithUsageComment(Guid id,
-        [Body] Data.SApi.UsageComment comment, CancellationToken cancellationToken);
+        [Body] Data.UsageComment comment, CancellationToken cancellationToken = default);
 
     /// <summary>
     ///     Gets the combined credential detail for a credential
@@ -204,7 +205,7 @@ public interface IRestApiV7 : IRestApiCommon
     /// <returns>The credential detail</returns>
     [Post("/sapi/credential/{id}/usagecommentreadonly/")]
     Task<CredentialDetail> GetReadOnlyCredentialDetailWithUsageComment(Guid id,
-        [Body] Data.SApi.UsageComment comment, CancellationToken cancellationToken);
+        [Body] Data.UsageComment comment, CancellationToken cancellationToken = default);
 
     /// <summary>
     ///     Gets a new credential detail. Should not be reused.
@@ -213,5 +214,5 @@ public interface IRestApiV7 : IRestApiCommon
     /// <param name="cancellationToken"></param>
     /// <returns>The credential detail</returns>
     [Get("/sapi/credentialGroup/{id}/newCredential")]
-    Task<CredentialDetail> GetNewCredentialDetail(Guid id, CancellationToken cancellationToken);
+    Task<CredentialDetail> GetNewCredentialDetail(Guid id, CancellationToken cancellationToken = default);
 }

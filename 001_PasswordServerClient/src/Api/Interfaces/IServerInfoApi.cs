@@ -18,5 +18,5 @@ public interface IServerInfoApi
     /// </remarks>
     /// <returns>information about the server</returns>
     [Get("/api/server")]
-    Task<ServerInfo> ServerInfo();
+    Task<AboutServer> ServerInfo();
 }

@@ -12,7 +12,6 @@ using PasswordServer.Client.DataAccess.Interfaces;
 using PasswordServer.Client.Extensions;
 using PasswordServer.Client.Providers.Interfaces;
 using PasswordServer.Client.Services.Interfaces;
-using PasswordServer.Client.Tools;
 using Prisavo.Client.SQLite;
 
 namespace PasswordServer.Client.DataAccess.Implementations;
@@ -42,7 +41,7 @@ public class CredentialDataAccess : DataAccessBase, ICredentialDataAccess
 		{
 			result.Add(data.ToApiModel(
 				password: await OfflineService.GetOfflinePasswordAsync(data.Id),
-				totpSecret: await OfflineService.GetOfflineTotpSecretAsync(data.Id)));
+				secret: await OfflineService.GetOfflineTotpSecretAsync(data.Id)));
 		}
 
 		return result;
@@ -64,7 +63,7 @@ public class CredentialDataAccess : DataAccessBase, ICredentialDataAccess
 		var data = await Database.ReadWithChildrenAsync<CredentialData>(id);
 		return data.ToApiModel(
 			password: await OfflineService.GetOfflinePasswordAsync(id),
-			totpSecret: await OfflineService.GetOfflineTotpSecretAsync(id));
+			secret: await OfflineService.GetOfflineTotpSecretAsync(id));
 	}
 
 	/// <summary>

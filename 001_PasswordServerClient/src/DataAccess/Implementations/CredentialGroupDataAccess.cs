@@ -1,3 +1,4 @@
+using PasswordServer.Client.Api;
 using PasswordServer.Client.Api.Data;
 using PasswordServer.Client.DataAccess.DataModel;
 using PasswordServer.Client.DataAccess.Interfaces;

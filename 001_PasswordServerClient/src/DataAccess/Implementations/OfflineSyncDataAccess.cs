@@ -1,3 +1,4 @@
+using PasswordServer.Client.Api;
 using Microsoft.Extensions.DependencyInjection;
 using PasswordServer.Client.Api.Data;
 using PasswordServer.Client.DataAccess.DataModel;

@@ -5,8 +5,7 @@ using System.Text.Json;
 using System.Threading.Tasks;
 using PasswordServer.Client.Extensions;
 using PasswordServer.Client.Providers.Interfaces;
-using PasswordServer.Client.Resources.Enums;
-using ISecureStorage = PasswordServer.Client.Providers.Interfaces.ISecureStorage;
+using static PasswordServer.Client.Resources.Enums;
 
 namespace PasswordServer.Client.Providers.Implementations;
 
@@ -95,8 +94,8 @@ public class SettingsProvider : ISettingsProvider
                     case 1:
                         await SetAutoLockTimeoutAsync(15);
                         await SetWorkspaceSecuritySettingAsync(biometricsAvailable
-                            ? WorkspaceSecurityOption.BiometricOnly
-                            : WorkspaceSecurityOption.None);
+                            ? WorkspaceSecurityOption.DeviceSecurity
+                            : WorkspaceSecurityOption.NoLock);
                         break;
                     case 2:
                         await Storage.SetAsync(SettingsReviewKey, "true");
@@ -164,8 +163,8 @@ public class SettingsProvider : ISettingsProvider
         Enum.TryParse(await Storage.GetAsync(WorkspaceSecurityKey), out WorkspaceSecurityOption option)
             ? option
             : biometricsAvailable
-                ? WorkspaceSecurityOption.BiometricOnly
-                : WorkspaceSecurityOption.None;
+                ? WorkspaceSecurityOption.DeviceSecurity
+                : WorkspaceSecurityOption.NoLock;
 
     public async Task SetWorkspaceSecuritySettingAsync(WorkspaceSecurityOption option)
     {

@@ -84,7 +84,7 @@ public class AnnouncementService : IAnnouncementService
     public async Task<bool> HasUnreadHighPriorityAnnouncement()
     {
         // Only unread announcements for the current device count.
-        var announcements = await GetUnreadAnnouncementsForPlatformAsync(GetPlatform()).ToListAsync();
+        var announcements = await AsyncEnumerableExtensions.ToListAsync(GetUnreadAnnouncementsForPlatformAsync(GetPlatform()));
 
         foreach (var announcement in announcements)
         {

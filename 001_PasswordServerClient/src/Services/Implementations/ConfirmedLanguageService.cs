@@ -3,7 +3,7 @@ using PasswordServer.Client.Data;
 using PasswordServer.Client.Providers.Implementations;
 using PasswordServer.Client.Providers.Interfaces;
 using PasswordServer.Client.Resources;
-using PasswordServer.Client.Resources.Enums;
+using static PasswordServer.Client.Resources.Enums;
 using PasswordServer.Client.Services.Interfaces;
 
 namespace PasswordServer.Client.Services.Implementations;

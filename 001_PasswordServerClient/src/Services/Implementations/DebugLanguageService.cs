@@ -2,7 +2,7 @@ using PasswordServer.Client.Converters;
 using PasswordServer.Client.Data;
 using PasswordServer.Client.Providers.Interfaces;
 using PasswordServer.Client.Resources;
-using PasswordServer.Client.Resources.Enums;
+using static PasswordServer.Client.Resources.Enums;
 using PasswordServer.Client.Services.Interfaces;
 
 namespace PasswordServer.Client.Services.Implementations;

@@ -47,7 +47,7 @@ public class DialogService : IDialogService
                     {
                         await vm.OnOkButtonPressedAsync(args);
                         if (args.Cancel) return;
-                        DialogHost.Close();
+                        DialogHost.Close(null);
                         vm.OnClose();
                     }
                     catch (Exception e)
@@ -59,7 +59,7 @@ public class DialogService : IDialogService
                 {
                     vm.OnCancelButtonPressed(args);
                     if (args.Cancel) return;
-                    DialogHost.Close();
+                    DialogHost.Close(null);
                     vm.OnClose();
                 };
                 await DialogHost.Show(dialog);
@@ -110,7 +110,7 @@ public class DialogService : IDialogService
                     {
                         await vm.OnOkButtonPressedAsync(args);
                         if (args.Cancel) return;
-                        DialogHost.Close();
+                        DialogHost.Close(null);
                         vm.OnClose();
                     }
                     catch (Exception e)
@@ -122,7 +122,7 @@ public class DialogService : IDialogService
                 {
                     vm.OnCancelButtonPressed(args);
                     if (args.Cancel) return;
-                    DialogHost.Close();
+                    DialogHost.Close(null);
                     vm.OnClose();
                 };
                 await DialogHost.Show(dialog);
@@ -149,7 +149,7 @@ public class DialogService : IDialogService
             {
                 mainViewModel.IsEnabled = false;
                 mainViewModel.ActiveViewModel!.IsEnabled = false;
-                vm.OnButtonPressed += (_, _) => { DialogHost.Close(); };
+                vm.OnButtonPressed += (_, _) => { DialogHost.Close(null); };
                 await DialogHost.Show(vm);
 
                 return vm;
@@ -198,7 +198,7 @@ public class DialogService : IDialogService
                         result = vm;
                         await vm.OnOkButtonPressedAsync(args);
                         if (args.Cancel) return;
-                        DialogHost.Close();
+                        DialogHost.Close(null);
                         vm.OnClose();
                     }
                     catch (Exception e)
@@ -212,7 +212,7 @@ public class DialogService : IDialogService
                     result = vm;
                     vm.OnCancelButtonPressed(args);
                     if (args.Cancel) return;
-                    DialogHost.Close();
+                    DialogHost.Close(null);
                     vm.OnClose();
                 };
                 await DialogHost.Show(dialog);

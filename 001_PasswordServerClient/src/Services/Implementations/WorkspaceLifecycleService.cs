@@ -89,7 +89,7 @@ public class WorkspaceLifecycleService(
         // disabled, and the user can either reauthenticate or is offline. If any of these fails,
         // the workspace is treated as unlocked.
         if (_isLocked && !string.IsNullOrEmpty(setupValue) && 
-            await SettingsProvider.GetWorkspaceSecuritySettingAsync(biometricsAvailable) != WorkspaceSecurityOption.Disabled && 
+            await SettingsProvider.GetWorkspaceSecuritySettingAsync(biometricsAvailable) != WorkspaceSecurityOption.NoLock && 
             (await AccountAuthenticationService.CanReauthenticateAsync() || await OfflineService.IsOfflineAsync()))
         {
             return true;

@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using PasswordServer.Client.Router;
 using PasswordServer.Client.Services.Interfaces;
-using PasswordServer.Client.Stores;
 using Prisavo.Client.Authentication;
 using System.Threading.Tasks;
 using Avalonia.Controls;

@@ -1,6 +1,5 @@
 using System;
 using Prisavo.Client.Authentication;
-using PasswordServer.Client.Models.Message;
 using PasswordServer.Client.Router;
 using PasswordServer.Client.Services.Interfaces;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
-using PasswordServer.Client.Resources.Enums;
+using static PasswordServer.Client.Resources.Enums;
 
 namespace PasswordServer.Client.ViewModels.Dialogs;
 

@@ -2,7 +2,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Prisavo.Client.Authentication;
-using PasswordServer.Client.Models.Message;
 using PasswordServer.Client.Resources;
 using PasswordServer.Client.Router;
 using PasswordServer.Client.Services.Interfaces;

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Prisavo.Client.Authentication;
 using PasswordServer.Client.Api.Data;
-using PasswordServer.Client.Models.Message;
 using PasswordServer.Client.Router;
 using PasswordServer.Client.Services.Interfaces;
 

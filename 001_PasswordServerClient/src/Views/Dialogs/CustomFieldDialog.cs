@@ -9,18 +9,10 @@ using System.Runtime.CompilerServices;
 using Avalonia.Diagnostics;
 using Avalonia.Markup.Xaml.XamlIl.Runtime;
 namespace PasswordServer.Client.Views.Dialogs;
-public class CustomFieldDialog : UserControl
+public partial class CustomFieldDialog : UserControl
 {
     public CustomFieldDialog()
     {
         InitializeComponent(true);
-    }
-    /// <summary>
-    /// With loadXaml false nothing is loaded, leaving no text boxes to bind Name and Value.
-    /// </summary>
-    public void InitializeComponent(bool loadXaml = true)
-    {
-        if (loadXaml)
-            global::Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
     }
 }

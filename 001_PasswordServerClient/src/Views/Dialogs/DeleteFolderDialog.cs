@@ -9,18 +9,10 @@ using System.Runtime.CompilerServices;
 using Avalonia.Diagnostics;
 using Avalonia.Markup.Xaml.XamlIl.Runtime;
 namespace PasswordServer.Client.Views.Dialogs;
-public class DeleteFolderDialog : UserControl
+public partial class DeleteFolderDialog : UserControl
 {
     public DeleteFolderDialog()
     {
         InitializeComponent(true);
-    }
-    /// <summary>
-    /// With loadXaml false the markup is skipped, so no text block shows the bound Message.
-    /// </summary>
-    public void InitializeComponent(bool loadXaml = true)
-    {
-        if (loadXaml)
-            global::Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
     }
 }

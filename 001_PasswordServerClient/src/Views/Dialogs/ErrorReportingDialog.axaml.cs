@@ -6,7 +6,7 @@ using PasswordServer.Client.ViewModels.Dialogs;
 
 namespace PasswordServer.Client.Views.Dialogs;
 
-public class ErrorReportingDialog : UserControl
+public partial class ErrorReportingDialog : UserControl
 {
     public ErrorReportingDialog()
     {
@@ -20,14 +20,8 @@ public class ErrorReportingDialog : UserControl
     {
         if (e.Key == Key.Enter)
         {
-            // Enter does nothing unless DataContext is a PrisavoDialogViewModel.
-            if (DataContext is PrisavoDialogViewModel viewModel) viewModel.OkButtonCommand();
+            // Enter answers yes through the dialog's own view model.
+            if (DataContext is ErrorReportingDialogViewModel viewModel) viewModel.OkButtonCommand();
         }
-    }
-
-    public void InitializeComponent(bool loadXaml = true)
-    {
-        if (loadXaml)
-            AvaloniaXamlLoader.Load(this);
     }
 }

@@ -6,7 +6,7 @@ namespace PasswordServer.Client.Views.Dialogs;
 /// <summary>
 /// A user control for displaying message box dialogs.
 /// </summary>
-public class MessageBoxDialog : UserControl
+public partial class MessageBoxDialog : UserControl
 {
 	/// <summary>
 	/// Initializes a new instance of the <see cref="MessageBoxDialog"/> class.
@@ -16,15 +16,5 @@ public class MessageBoxDialog : UserControl
 		// Loads the markup; its bindings to Message, Messages and HasMultipleMessages resolve at
 		// runtime against the DataContext.
 		InitializeComponent();
-	}
-
-	/// <summary>
-	/// Initializes the component and loads the XAML.
-	/// </summary>
-	/// <param name="loadXaml">Whether to load the XAML file.</param>
-	public void InitializeComponent(bool loadXaml = true)
-	{
-		if (loadXaml)
-			AvaloniaXamlLoader.Load(this);
 	}
 }

@@ -11,7 +11,7 @@ namespace PasswordServer.Client.Views.Dialogs;
 /// <summary>
 /// A user control for displaying offline confirmation dialogs.
 /// </summary>
-public class OfflineConfirmationDialog : UserControl
+public partial class OfflineConfirmationDialog : UserControl
 {
 	/// <summary>
 	/// Initializes a new instance of the <see cref="OfflineConfirmationDialog"/> class.
@@ -21,15 +21,5 @@ public class OfflineConfirmationDialog : UserControl
 		// Loads the markup; CredentialCount and PackageDownloadSize come from the DataContext by
 		// name at runtime, and the size passes through FileSizeConverter.
 		InitializeComponent();
-	}
-
-	/// <summary>
-	/// Initializes the component and loads the XAML.
-	/// </summary>
-	/// <param name="loadXaml">Whether to load the XAML file.</param>
-	public void InitializeComponent(bool loadXaml = true)
-	{
-		if (loadXaml)
-			AvaloniaXamlLoader.Load(this);
 	}
 }

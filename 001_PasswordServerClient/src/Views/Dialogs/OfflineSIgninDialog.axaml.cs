@@ -6,16 +6,11 @@ namespace PasswordServer.Client.Views.Dialogs
     /// <summary>
     /// Name must stay identical to x:Class in the paired markup file.
     /// </summary>
-    public class OfflineSIgninDialog : UserControl
+    public partial class OfflineSIgninDialog : UserControl
     {
         public OfflineSIgninDialog()
         {
             InitializeComponent();
-        }
-
-        private void InitializeComponent()
-        {
-            AvaloniaXamlLoader.Load(this);
         }
     }
 }

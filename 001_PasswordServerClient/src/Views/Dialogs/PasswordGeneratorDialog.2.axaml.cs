@@ -2,16 +2,14 @@ using System;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Interactivity;
-using PasswordServer.Client.Views.Controls;
 using PasswordGenerator;
 using Avalonia.Collections;
 using PasswordServer.Client.Resources;
-using ReadablePassphrase.Core;
-using ReadablePassphrase.Core.StrengthMeter;
 using Avalonia.Controls.Primitives;
 using Avalonia.Input.Platform;
 using Avalonia.Data;
 using Avalonia.Data.Converters;
+using Avalonia.Controls.Templates;
 using Avalonia.Layout;
 using Avalonia.Markup.Xaml.MarkupExtensions;
 using Avalonia.Markup.Xaml.Templates;
@@ -61,7 +59,7 @@ public partial class PasswordGeneratorDialog : UserControl
         {
             Name = "ModeSwitchComboBox",
             Margin = new Thickness(5, 10, 5, 10),
-            ItemTemplate = CreateItemTemplate(ModeItemTemplate.Build, serviceProvider)
+            ItemTemplate = new FuncDataTemplate<object>((_, _) => EnumTextBuilder.Build(this))
         };
         // Controls are registered by name so code elsewhere in the class can find them through the
         // scope set on this control.
@@ -141,7 +139,7 @@ public partial class PasswordGeneratorDialog : UserControl
         var popup = new Popup
         {
             Name = name,
-            PlacementMode = PlacementMode.BottomEdgeAlignedRight,
+            Placement = PlacementMode.BottomEdgeAlignedRight,
             PlacementTarget = target,
             Child = new Border
             {
@@ -175,7 +173,7 @@ public partial class PasswordGeneratorDialog : UserControl
         {
             Name = "PasswordBox",
             SelectionMode = SelectionMode.Single,
-            ItemTemplate = CreateItemTemplate(PasswordItemTemplate.Build, serviceProvider)
+            ItemTemplate = new FuncDataTemplate<object>((_, _) => ResultListBuilder.Build())
         };
         nameScope.Register("PasswordBox", passwordBox);
         Grid.SetRow(passwordBox, 0);
@@ -347,7 +345,7 @@ public partial class PasswordGeneratorDialog : UserControl
         var strengthComboBox = new ComboBox
         {
             Name = "PassphraseStrengthComboBox",
-            ItemTemplate = CreateItemTemplate(PassphraseStrengthItemTemplate.Build, serviceProvider)
+            ItemTemplate = new FuncDataTemplate<object>((_, _) => EnumLabelBuilder.Build(this))
         };
         nameScope.Register("PassphraseStrengthComboBox", strengthComboBox);
         strengthComboBox.Bind(SelectingItemsControl.SelectedItemProperty, new Binding("SelectedPassphraseStrength"));
@@ -455,20 +453,13 @@ public partial class PasswordGeneratorDialog : UserControl
         return textBox;
     }
 
-    /// <summary>
-    /// Item templates are built lazily through the XAML runtime factory, so each item gets its own
-    /// control tree created with the given service provider.
-    /// </summary>
-    private static DataTemplate CreateItemTemplate(Func<IServiceProvider, object> build, IServiceProvider serviceProvider) =>
-        new() { Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(build, serviceProvider) };
-
     private static void SetIconSource(Image image, string path, IServiceProvider serviceProvider)
     {
         var source = new SuperSvgImageExtension(path) { UseThemeForeground = true }.ProvideValue(serviceProvider);
         // The markup extension may yield either a live binding, such as one that follows the theme
         // foreground, or a fixed image, so both shapes are handled; anything else leaves the
         // source null.
-        if (source is IBinding binding)
+        if (source is BindingBase binding)
             image.Bind(Image.SourceProperty, binding);
         else
             image.Source = source as IImage;

@@ -7,11 +7,6 @@ using Avalonia.Input;
 using Avalonia.Layout;
 using Avalonia.Markup.Xaml;
 using Avalonia.Media;
-using PasswordServer.Client.Services.Password.Generator;
-using PasswordServer.Client.Utils.Extensions;
-using PasswordServer.Client.Utils.Tracking;
-using PasswordServer.Client.ViewModels.Utils;
-using PasswordServer.Client.Views.Extensions;
 
 namespace PasswordServer.Client.Views.Dialogs;
 

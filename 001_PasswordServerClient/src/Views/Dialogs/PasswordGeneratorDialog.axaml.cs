@@ -8,7 +8,7 @@ using Avalonia.Markup.Xaml;
 using Avalonia.Input;
 
 using PasswordServer.Client.Controls;
-using PasswordServer.Client.Resources.Enums;
+using static PasswordServer.Client.Resources.Enums;
 using PasswordServer.Client.ViewModels.Dialogs;
 
 namespace PasswordServer.Client.Views.Dialogs;
@@ -175,10 +175,7 @@ public partial class PasswordGeneratorDialog : UserControl
     /// </summary>
     public void InitializeComponent(bool loadXaml = true)
     {
-        if (loadXaml)
-        {
-            AvaloniaXamlLoader.Load(this);
-        }
+        BuildLayout(null!);
 
         ClearButton = this.FindNameScope()?.Find<SpinnerButton>("ClearButton");
         ClearToolTip = this.FindNameScope()?.Find<Popup?>("ClearToolTip");

@@ -1,7 +1,6 @@
 using Avalonia.Controls;
 using Avalonia.Input;
 using Avalonia.Markup.Xaml;
-using PasswordServer.Client.Utils.Extensions;
 
 namespace PasswordServer.Client.Views.Dialogs;
 

@@ -1,0 +1,6 @@
+namespace PasswordServer.Client.Api.Data.SApi;
+
+public class AttachmentCombinedInfo
+{
+    public List<Attachment> Attachments { get; set; } = [];
+}

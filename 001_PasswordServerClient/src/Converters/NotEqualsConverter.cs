@@ -1,0 +1,12 @@
+using System.Globalization;
+using Avalonia.Data.Converters;
+
+namespace PasswordServer.Client.Converters;
+
+public class NotEqualsConverter : IValueConverter
+{
+    public object? Convert(object? value, Type targetType, object? parameter, CultureInfo culture) => !Equals(value, parameter);
+
+    public object? ConvertBack(object? value, Type targetType, object? parameter, CultureInfo culture) =>
+        throw new NotSupportedException();
+}

@@ -1,0 +1,9 @@
+namespace PasswordServer.Client.Views;
+
+public partial class FeedbackView : PrisavoView
+{
+    public FeedbackView()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,9 @@
+namespace PasswordServer.Client.Views;
+
+public partial class FolderView : PrisavoView
+{
+    public FolderView()
+    {
+        InitializeComponent();
+    }
+}
