@@ -132,7 +132,7 @@ public class App : Application
             var deviceInfoProvider = Host.Services.GetService<IDeviceInfoProvider>()!;
             // Secure storage is keyed per device and per assembly name. It is initialized before
             // any service that reads it is resolved below.
-            secureStorage.Initialize($"{deviceInfoProvider.GetDeviceId()}.{GetType().Assembly.GetName().Name}");
+            secureStorage.Initialize($"{await deviceInfoProvider.GetDeviceId()}.{GetType().Assembly.GetName().Name}");
 
             Host.Services.GetRequiredService<ILogger<App>>().LogInformation("App starting");
 

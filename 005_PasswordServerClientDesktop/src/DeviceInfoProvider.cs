@@ -7,13 +7,13 @@ public class DeviceInfoProvider : IDeviceInfoProvider
 {
     /// <summary>
     /// The machine id the system keeps; where there is none, one made on first use and kept in the
-    /// user's application data folder.
+    /// user's application data folder. Read at once, so start-up goes on without waiting.
     /// </summary>
-    public async Task<string> GetDeviceId()
+    public Task<string> GetDeviceId()
     {
         if (File.Exists("/etc/machine-id"))
         {
-            return (await File.ReadAllTextAsync("/etc/machine-id")).Trim();
+            return Task.FromResult(File.ReadAllText("/etc/machine-id").Trim());
         }
 
         var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Prisavo Password Server");
@@ -21,10 +21,10 @@ public class DeviceInfoProvider : IDeviceInfoProvider
         if (!File.Exists(file))
         {
             Directory.CreateDirectory(folder);
-            await File.WriteAllTextAsync(file, Guid.NewGuid().ToString("N"));
+            File.WriteAllText(file, Guid.NewGuid().ToString("N"));
         }
 
-        return (await File.ReadAllTextAsync(file)).Trim();
+        return Task.FromResult(File.ReadAllText(file).Trim());
     }
 
     public string GetVendorIdentifier() => string.Empty;
