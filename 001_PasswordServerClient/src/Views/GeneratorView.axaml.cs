@@ -489,16 +489,8 @@ public partial class GeneratorView : UserControl
         }
     };
 
-    private static Image CreateIcon(string path)
-    {
-        var icon = new Image { Classes = { "Icon", "Small" } };
-        // ProvideValue is called without a service provider. The result is either a binding, which
-        // follows the theme foreground, or a plain image, so both cases are handled.
-        var source = new SuperSvgImageExtension(path) { UseThemeForeground = true }.ProvideValue(null!);
-        if (source is BindingBase binding) icon.Bind(Image.SourceProperty, binding);
-        else icon.Source = source as IImage;
-        return icon;
-    }
+    // The markup extension needs the XAML service provider, which code-built views don't have.
+    private static Image CreateIcon(string path) => SuperSvgImageExtension.FromSvg(path, "Icon", "Small");
 
     private static TextBlock CreateLabel(string key) => new TextBlock
     {

@@ -455,14 +455,8 @@ public partial class PasswordGeneratorDialog : UserControl
 
     private static void SetIconSource(Image image, string path, IServiceProvider serviceProvider)
     {
-        var source = new SuperSvgImageExtension(path) { UseThemeForeground = true }.ProvideValue(serviceProvider);
-        // The markup extension may yield either a live binding, such as one that follows the theme
-        // foreground, or a fixed image, so both shapes are handled; anything else leaves the
-        // source null.
-        if (source is BindingBase binding)
-            image.Bind(Image.SourceProperty, binding);
-        else
-            image.Source = source as IImage;
+        // The dialog is built in code with no XAML service provider, so the image is made directly.
+        image.Source = SuperSvgImageExtension.FromSvg(path).Source;
     }
 
     /// <summary>
