@@ -152,9 +152,9 @@ namespace CompiledAvaloniaXaml
             CO8.AddDeferred("MenuButtonHighlightBackgroundBrush", Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<System.Object>(new System.Func<System.IServiceProvider, System.Object>(os.XamlClosure_45.Build), ((System.IServiceProvider)(context))));
             CO6.Add(CO7, ((Avalonia.Controls.IThemeVariantProvider)(CO8)));
             context.PopParent();
-            if ((obj as Avalonia.StyledElement != null))
+            if (((object)obj as Avalonia.StyledElement != null))
             {
-                Avalonia.Controls.NameScope.SetNameScope(((Avalonia.StyledElement)(obj)), context.AvaloniaNameScope);
+                Avalonia.Controls.NameScope.SetNameScope(((Avalonia.StyledElement)((object)obj)), context.AvaloniaNameScope);
             }
             ;
             context.AvaloniaNameScope.Complete();
@@ -178,30 +178,12 @@ namespace CompiledAvaloniaXaml
             context.PushParent(parent0);
             parent0.Add(((Avalonia.Styling.IStyle)(ehq(Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(((System.IServiceProvider)(context)))))));
             parent0.Add(((Avalonia.Styling.IStyle)(ehs(Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(((System.IServiceProvider)(context)))))));
-            parent0.Add(((Avalonia.Styling.IStyle)(ehu(Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(((System.IServiceProvider)(context)))))));
-            parent0.Add(((Avalonia.Styling.IStyle)(ehw(Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(((System.IServiceProvider)(context)))))));
-            parent0.Add(((Avalonia.Styling.IStyle)(ehy(Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(((System.IServiceProvider)(context)))))));
-            parent0.Add(((Avalonia.Styling.IStyle)(eia(Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(((System.IServiceProvider)(context)))))));
-            parent0.Add(((Avalonia.Styling.IStyle)(eic(Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(((System.IServiceProvider)(context)))))));
-            parent0.Add(((Avalonia.Styling.IStyle)(eie(Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(((System.IServiceProvider)(context)))))));
-            parent0.Add(((Avalonia.Styling.IStyle)(eig(Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(((System.IServiceProvider)(context)))))));
-            parent0.Add(((Avalonia.Styling.IStyle)(eii(Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(((System.IServiceProvider)(context)))))));
-            parent0.Add(((Avalonia.Styling.IStyle)(eik(Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(((System.IServiceProvider)(context)))))));
-            parent0.Add(((Avalonia.Styling.IStyle)(eim(Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(((System.IServiceProvider)(context)))))));
-            parent0.Add(((Avalonia.Styling.IStyle)(eio(Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(((System.IServiceProvider)(context)))))));
             parent0.Add(((Avalonia.Styling.IStyle)(eiq(Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(((System.IServiceProvider)(context)))))));
             parent0.Add(((Avalonia.Styling.IStyle)(eis(Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(((System.IServiceProvider)(context)))))));
-            parent0.Add(((Avalonia.Styling.IStyle)(eiu(Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(((System.IServiceProvider)(context)))))));
-            parent0.Add(((Avalonia.Styling.IStyle)(eiw(Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(((System.IServiceProvider)(context)))))));
-            parent0.Add(((Avalonia.Styling.IStyle)(eiy(Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(((System.IServiceProvider)(context)))))));
-            parent0.Add(((Avalonia.Styling.IStyle)(eja(Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(((System.IServiceProvider)(context)))))));
-            parent0.Add(((Avalonia.Styling.IStyle)(ejc(Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(((System.IServiceProvider)(context)))))));
-            parent0.Add(((Avalonia.Styling.IStyle)(eje(Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(((System.IServiceProvider)(context)))))));
-            parent0.Add(((Avalonia.Styling.IStyle)(ejg(Avalonia.Markup.Xaml.XamlIl.Runtime.XamlIlRuntimeHelpers.CreateRootServiceProviderV3(((System.IServiceProvider)(context)))))));
             context.PopParent();
-            if ((obj as Avalonia.StyledElement != null))
+            if (((object)obj as Avalonia.StyledElement != null))
             {
-                Avalonia.Controls.NameScope.SetNameScope(((Avalonia.StyledElement)(obj)), context.AvaloniaNameScope);
+                Avalonia.Controls.NameScope.SetNameScope(((Avalonia.StyledElement)((object)obj)), context.AvaloniaNameScope);
             }
             ;
             context.AvaloniaNameScope.Complete();

@@ -123,7 +123,7 @@ namespace CompiledAvaloniaXaml
             }
             
             __avalonia_xaml_ctx.PopParent();
-            if (__root is global::Avalonia.StyledElement ___styledRoot_0) {
+            if ((object)__root is global::Avalonia.StyledElement ___styledRoot_0) {
                 global::Avalonia.Controls.NameScope.SetNameScope(___styledRoot_0, __avalonia_xaml_ctx.AvaloniaNameScope);
             }
 
@@ -290,7 +290,7 @@ namespace CompiledAvaloniaXaml
                     __parentStyles_0.Add(__x31);
             
             __avalonia_xaml_ctx.PopParent();
-            if (__root is global::Avalonia.StyledElement ___styledRoot_0) {
+            if ((object)__root is global::Avalonia.StyledElement ___styledRoot_0) {
                 global::Avalonia.Controls.NameScope.SetNameScope(___styledRoot_0, __avalonia_xaml_ctx.AvaloniaNameScope);
             }
 

@@ -83,22 +83,6 @@ namespace CompiledAvaloniaXaml
             scrollViewer.Setters.Add(new Setter(TemplatedControl.BackgroundProperty, new ImmutableSolidColorBrush(0x00FFFFFFu)));
             scrollViewer.Setters.Add(new Setter(ScrollViewer.IsScrollInertiaEnabledProperty, true));
 
-            // The template below is built lazily; this context records the styles and
-            // scroll-viewer style as parents so the deferred template resolves resources against
-            // them.
-            var context = new global::XamlIlContext.Context<Styles>(serviceProvider, new object[] { pp.Singleton }, "avares://PasswordServer.Client/Styles/ControlStyles/ScrollViewer.axaml");
-            context.RootObject = styles;
-            context.IntermediateRoot = styles;
-            context.PushParent(styles);
-            context.PushParent(scrollViewer);
-            scrollViewer.Setters.Add(new Setter(TemplatedControl.TemplateProperty, new Avalonia.Markup.Xaml.Templates.ControlTemplate
-            {
-                Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(new Func<IServiceProvider, object>(XamlClosure_50.Build), context)
-            }));
-            // Each PushParent is matched by a PopParent, in reverse order.
-            context.PopParent();
-            context.PopParent();
-
             // Nested under the scroll-viewer style, so it applies only to scroll views that use
             // this template and only while IsExpanded is true.
             var separator = new Style(x => x.Nesting().PropertyEquals(ScrollViewer.IsExpandedProperty, true)

@@ -36,12 +36,12 @@ namespace CompiledAvaloniaXaml
                 context.ProvideTargetProperty = global::Avalonia.Controls.Border.CornerRadiusProperty;
                 var cornerRadiusBinding = cornerRadiusResource.ProvideValue(context);
                 context.ProvideTargetProperty = null;
-                global::Avalonia.AvaloniaObjectExtensions.Bind(innerBorder, global::Avalonia.Controls.Border.CornerRadiusProperty, cornerRadiusBinding);
+                innerBorder.Bind(global::Avalonia.Controls.Border.CornerRadiusProperty, cornerRadiusBinding);
                 var backgroundResource = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension(@"TextEntryBackgroundBrush");
                 context.ProvideTargetProperty = global::Avalonia.Controls.Border.BackgroundProperty;
                 var backgroundBinding = backgroundResource.ProvideValue(context);
                 context.ProvideTargetProperty = null;
-                global::Avalonia.AvaloniaObjectExtensions.Bind(innerBorder, global::Avalonia.Controls.Border.BackgroundProperty, backgroundBinding);
+                innerBorder.Bind(global::Avalonia.Controls.Border.BackgroundProperty, backgroundBinding);
                 // Template priority lets a local value or style on the control still override this
                 // zero padding.
                 innerBorder.SetValue(global::Avalonia.Controls.Decorator.PaddingProperty, new global::Avalonia.Thickness(0.0, 0.0, 0.0, 0.0), global::Avalonia.Data.BindingPriority.Template);
@@ -82,8 +82,8 @@ namespace CompiledAvaloniaXaml
                 context.ProvideTargetProperty = null;
                 leftVisibilityBinding.Converter = (global::Avalonia.Data.Converters.IValueConverter)leftConverter;
                 context.PopParent();
-                global::Avalonia.AvaloniaObjectExtensions.Bind(leftPresenter, global::Avalonia.Visual.IsVisibleProperty, leftVisibilityBinding.ProvideValue());
-                global::Avalonia.AvaloniaObjectExtensions.Bind(leftPresenter, global::Avalonia.Controls.Presenters.ContentPresenter.ContentProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.InnerLeftContentProperty).ProvideValue());
+                leftPresenter.Bind(global::Avalonia.Visual.IsVisibleProperty, leftVisibilityBinding.ProvideValue());
+                leftPresenter.Bind(global::Avalonia.Controls.Presenters.ContentPresenter.ContentProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.InnerLeftContentProperty).ProvideValue());
                 context.PopParent();
                 ((global::System.ComponentModel.ISupportInitialize)leftPresenter).EndInit();
 
@@ -95,9 +95,9 @@ namespace CompiledAvaloniaXaml
                 scrollViewer.SetValue(global::Avalonia.Controls.Grid.ColumnProperty, 1, global::Avalonia.Data.BindingPriority.Template);
                 // The scroll viewer takes its alignment and scroll bar visibility from the
                 // TextBox, so these can be set per box without editing the template.
-                global::Avalonia.AvaloniaObjectExtensions.Bind(scrollViewer, global::Avalonia.Layout.Layoutable.HorizontalAlignmentProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.HorizontalContentAlignmentProperty).ProvideValue());
-                global::Avalonia.AvaloniaObjectExtensions.Bind(scrollViewer, global::Avalonia.Controls.ScrollViewer.HorizontalScrollBarVisibilityProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.ScrollViewer.HorizontalScrollBarVisibilityProperty).ProvideValue());
-                global::Avalonia.AvaloniaObjectExtensions.Bind(scrollViewer, global::Avalonia.Controls.ScrollViewer.VerticalScrollBarVisibilityProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.ScrollViewer.VerticalScrollBarVisibilityProperty).ProvideValue());
+                scrollViewer.Bind(global::Avalonia.Layout.Layoutable.HorizontalAlignmentProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.HorizontalContentAlignmentProperty).ProvideValue());
+                scrollViewer.Bind(global::Avalonia.Controls.ScrollViewer.HorizontalScrollBarVisibilityProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.ScrollViewer.HorizontalScrollBarVisibilityProperty).ProvideValue());
+                scrollViewer.Bind(global::Avalonia.Controls.ScrollViewer.VerticalScrollBarVisibilityProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.ScrollViewer.VerticalScrollBarVisibilityProperty).ProvideValue());
 
                 var contentGrid = new global::Avalonia.Controls.Grid();
                 ((global::System.ComponentModel.ISupportInitialize)contentGrid).BeginInit();
@@ -117,7 +117,7 @@ namespace CompiledAvaloniaXaml
                 // the watermark and the text share one row sized by the text presenter; renaming
                 // that part breaks this binding silently at run time.
                 var heightBinding = new global::Avalonia.Markup.Xaml.MarkupExtensions.CompiledBindingExtension(
-                    new global::Avalonia.Markup.Xaml.MarkupExtensions.CompiledBindings.CompiledBindingPathBuilder(1)
+                    new global::Avalonia.Data.CompiledBindingPathBuilder()
                         .ElementName(context.AvaloniaNameScope, "PART_TextPresenter")
                         .Property((global::Avalonia.Data.Core.IPropertyInfo)global::Avalonia.Visual.BoundsProperty, global::Avalonia.Markup.Xaml.MarkupExtensions.CompiledBindings.PropertyInfoAccessorFactory.CreateAvaloniaPropertyAccessor)
                         .Property(XamlIlHelpers.dgh(), global::Avalonia.Markup.Xaml.MarkupExtensions.CompiledBindings.PropertyInfoAccessorFactory.CreateInpcPropertyAccessor)
@@ -125,7 +125,7 @@ namespace CompiledAvaloniaXaml
                 context.ProvideTargetProperty = global::Avalonia.Layout.Layoutable.HeightProperty;
                 var providedHeightBinding = heightBinding.ProvideValue(context);
                 context.ProvideTargetProperty = null;
-                global::Avalonia.AvaloniaObjectExtensions.Bind(contentGrid, global::Avalonia.Layout.Layoutable.HeightProperty, providedHeightBinding);
+                contentGrid.Bind(global::Avalonia.Layout.Layoutable.HeightProperty, providedHeightBinding);
 
                 // The watermark is added before the text presenter in the same cell, so the
                 // presenter draws on top of it; swapping the two Add calls would paint the hint
@@ -139,12 +139,12 @@ namespace CompiledAvaloniaXaml
                 // template is applied; the string must match the name set just above.
                 context.AvaloniaNameScope.Register("PART_Watermark", watermark);
                 watermark.SetValue(global::Avalonia.Controls.Grid.ColumnProperty, 0, global::Avalonia.Data.BindingPriority.Template);
-                global::Avalonia.AvaloniaObjectExtensions.Bind(watermark, global::Avalonia.Controls.TextBlock.TextProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.WatermarkProperty).ProvideValue());
+                watermark.Bind(global::Avalonia.Controls.TextBlock.TextProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.WatermarkProperty).ProvideValue());
                 var foregroundResource = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension(@"ForegroundColor");
                 context.ProvideTargetProperty = global::Avalonia.Controls.TextBlock.ForegroundProperty;
                 var foregroundBinding = foregroundResource.ProvideValue(context);
                 context.ProvideTargetProperty = null;
-                global::Avalonia.AvaloniaObjectExtensions.Bind(watermark, global::Avalonia.Controls.TextBlock.ForegroundProperty, foregroundBinding);
+                watermark.Bind(global::Avalonia.Controls.TextBlock.ForegroundProperty, foregroundBinding);
                 watermark.SetValue(global::Avalonia.Visual.OpacityProperty, 0.7, global::Avalonia.Data.BindingPriority.Template);
                 // The bottom margin of -5 lets the hint sit lower than its cell, roughly lining it
                 // up with the text presenter, which is bottom-aligned with a 5 margin above and
@@ -154,7 +154,7 @@ namespace CompiledAvaloniaXaml
                 watermark.SetValue(global::Avalonia.Layout.Layoutable.VerticalAlignmentProperty, global::Avalonia.Layout.VerticalAlignment.Center, global::Avalonia.Data.BindingPriority.Template);
                 // The hint shows only while Text is null or empty, so a box holding any character,
                 // even a space, hides it.
-                global::Avalonia.AvaloniaObjectExtensions.Bind(watermark, global::Avalonia.Visual.IsVisibleProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.TextProperty) { Converter = global::Avalonia.Data.Converters.StringConverters.IsNullOrEmpty }.ProvideValue());
+                watermark.Bind(global::Avalonia.Visual.IsVisibleProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.TextProperty) { Converter = global::Avalonia.Data.Converters.StringConverters.IsNullOrEmpty }.ProvideValue());
                 context.PopParent();
                 ((global::System.ComponentModel.ISupportInitialize)watermark).EndInit();
 
@@ -171,28 +171,28 @@ namespace CompiledAvaloniaXaml
                 context.ProvideTargetProperty = global::Avalonia.Controls.Presenters.TextPresenter.BackgroundProperty;
                 var textBackgroundBinding = textBackgroundResource.ProvideValue(context);
                 context.ProvideTargetProperty = null;
-                global::Avalonia.AvaloniaObjectExtensions.Bind(textPresenter, global::Avalonia.Controls.Presenters.TextPresenter.BackgroundProperty, textBackgroundBinding);
+                textPresenter.Bind(global::Avalonia.Controls.Presenters.TextPresenter.BackgroundProperty, textBackgroundBinding);
                 textPresenter.SetValue(global::Avalonia.Layout.Layoutable.VerticalAlignmentProperty, global::Avalonia.Layout.VerticalAlignment.Bottom, global::Avalonia.Data.BindingPriority.Template);
                 // The 10 left inset matches the watermark's 10 left margin so the hint and the
                 // typed text start at the same x position.
                 textPresenter.SetValue(global::Avalonia.Layout.Layoutable.MarginProperty, new global::Avalonia.Thickness(10.0, 5.0, 0.0, 5.0), global::Avalonia.Data.BindingPriority.Template);
                 // Masking comes from PasswordChar on the TextBox; RevealPassword on the next line
                 // overrides it so the plain text can be shown on demand.
-                global::Avalonia.AvaloniaObjectExtensions.Bind(textPresenter, global::Avalonia.Controls.Presenters.TextPresenter.PasswordCharProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.PasswordCharProperty).ProvideValue());
-                global::Avalonia.AvaloniaObjectExtensions.Bind(textPresenter, global::Avalonia.Controls.Presenters.TextPresenter.RevealPasswordProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.RevealPasswordProperty).ProvideValue());
-                global::Avalonia.AvaloniaObjectExtensions.Bind(textPresenter, global::Avalonia.Controls.Presenters.TextPresenter.CaretBrushProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.CaretBrushProperty).ProvideValue());
-                global::Avalonia.AvaloniaObjectExtensions.Bind(textPresenter, global::Avalonia.Controls.Presenters.TextPresenter.CaretIndexProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.CaretIndexProperty).ProvideValue());
+                textPresenter.Bind(global::Avalonia.Controls.Presenters.TextPresenter.PasswordCharProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.PasswordCharProperty).ProvideValue());
+                textPresenter.Bind(global::Avalonia.Controls.Presenters.TextPresenter.RevealPasswordProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.RevealPasswordProperty).ProvideValue());
+                textPresenter.Bind(global::Avalonia.Controls.Presenters.TextPresenter.CaretBrushProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.CaretBrushProperty).ProvideValue());
+                textPresenter.Bind(global::Avalonia.Controls.Presenters.TextPresenter.CaretIndexProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.CaretIndexProperty).ProvideValue());
                 var selectionBrushResource = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension(@"SelectionBrush");
                 context.ProvideTargetProperty = global::Avalonia.Controls.Presenters.TextPresenter.SelectionBrushProperty;
                 var selectionBrushBinding = selectionBrushResource.ProvideValue(context);
                 context.ProvideTargetProperty = null;
-                global::Avalonia.AvaloniaObjectExtensions.Bind(textPresenter, global::Avalonia.Controls.Presenters.TextPresenter.SelectionBrushProperty, selectionBrushBinding);
-                global::Avalonia.AvaloniaObjectExtensions.Bind(textPresenter, global::Avalonia.Controls.Presenters.TextPresenter.SelectionStartProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.SelectionStartProperty).ProvideValue());
-                global::Avalonia.AvaloniaObjectExtensions.Bind(textPresenter, global::Avalonia.Controls.Presenters.TextPresenter.SelectionEndProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.SelectionEndProperty).ProvideValue());
-                global::Avalonia.AvaloniaObjectExtensions.Bind(textPresenter, global::Avalonia.Input.InputElement.CursorProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Input.InputElement.CursorProperty).ProvideValue());
+                textPresenter.Bind(global::Avalonia.Controls.Presenters.TextPresenter.SelectionBrushProperty, selectionBrushBinding);
+                textPresenter.Bind(global::Avalonia.Controls.Presenters.TextPresenter.SelectionStartProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.SelectionStartProperty).ProvideValue());
+                textPresenter.Bind(global::Avalonia.Controls.Presenters.TextPresenter.SelectionEndProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.SelectionEndProperty).ProvideValue());
+                textPresenter.Bind(global::Avalonia.Input.InputElement.CursorProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Input.InputElement.CursorProperty).ProvideValue());
                 // TwoWay is required so edits typed into the presenter flow back to the TextBox's
                 // Text; a one-way template binding would show the text but drop user input.
-                global::Avalonia.AvaloniaObjectExtensions.Bind(textPresenter, global::Avalonia.Controls.Presenters.TextPresenter.TextProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.TextProperty) { Mode = global::Avalonia.Data.BindingMode.TwoWay }.ProvideValue());
+                textPresenter.Bind(global::Avalonia.Controls.Presenters.TextPresenter.TextProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.TextProperty) { Mode = global::Avalonia.Data.BindingMode.TwoWay }.ProvideValue());
                 context.PopParent();
                 ((global::System.ComponentModel.ISupportInitialize)textPresenter).EndInit();
 
@@ -222,7 +222,7 @@ namespace CompiledAvaloniaXaml
                 context.ProvideTargetProperty = null;
                 rightVisibilityBinding.Converter = (global::Avalonia.Data.Converters.IValueConverter)rightConverter;
                 context.PopParent();
-                global::Avalonia.AvaloniaObjectExtensions.Bind(rightBorder, global::Avalonia.Visual.IsVisibleProperty, rightVisibilityBinding.ProvideValue());
+                rightBorder.Bind(global::Avalonia.Visual.IsVisibleProperty, rightVisibilityBinding.ProvideValue());
 
                 var rightPresenter = new global::Avalonia.Controls.Presenters.ContentPresenter();
                 ((global::System.ComponentModel.ISupportInitialize)rightPresenter).BeginInit();
@@ -231,7 +231,7 @@ namespace CompiledAvaloniaXaml
                 // flush against the box's right edge even when the border is stretched wider.
                 rightPresenter.SetValue(global::Avalonia.Layout.Layoutable.HorizontalAlignmentProperty, global::Avalonia.Layout.HorizontalAlignment.Right, global::Avalonia.Data.BindingPriority.Template);
                 rightPresenter.SetValue(global::Avalonia.Controls.Presenters.ContentPresenter.HorizontalContentAlignmentProperty, global::Avalonia.Layout.HorizontalAlignment.Right, global::Avalonia.Data.BindingPriority.Template);
-                global::Avalonia.AvaloniaObjectExtensions.Bind(rightPresenter, global::Avalonia.Controls.Presenters.ContentPresenter.ContentProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.InnerRightContentProperty).ProvideValue());
+                rightPresenter.Bind(global::Avalonia.Controls.Presenters.ContentPresenter.ContentProperty, new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.InnerRightContentProperty).ProvideValue());
                 ((global::System.ComponentModel.ISupportInitialize)rightPresenter).EndInit();
                 context.PopParent();
                 ((global::System.ComponentModel.ISupportInitialize)rightBorder).EndInit();

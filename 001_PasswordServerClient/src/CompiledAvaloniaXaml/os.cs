@@ -78,7 +78,7 @@ namespace CompiledAvaloniaXaml
             // The target property is set only for the duration of ProvideValue, then cleared. This
             // keeps a later extension from seeing the target property of this one.
             context.ProvideTargetProperty = XamlIlHelpers.dga();
-            Avalonia.Data.IBinding borderBrushBinding = borderBrushResource.ProvideValue(borderBrushContext);
+            Avalonia.Data.BindingBase borderBrushBinding = borderBrushResource.ProvideValue(borderBrushContext);
             context.ProvideTargetProperty = null;
             borderBrushTarget.Value = borderBrushBinding;
             // This pop balances the push of the border brush setter. The style itself stays pushed
@@ -96,7 +96,7 @@ namespace CompiledAvaloniaXaml
             Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension backgroundResource = new Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension(@"EditorBackgroundBrush");
             XamlIlContext.Context<Avalonia.Styling.Styles> backgroundContext = context;
             context.ProvideTargetProperty = XamlIlHelpers.dga();
-            Avalonia.Data.IBinding backgroundBinding = backgroundResource.ProvideValue(backgroundContext);
+            Avalonia.Data.BindingBase backgroundBinding = backgroundResource.ProvideValue(backgroundContext);
             context.ProvideTargetProperty = null;
             backgroundTarget.Value = backgroundBinding;
             context.PopParent();
