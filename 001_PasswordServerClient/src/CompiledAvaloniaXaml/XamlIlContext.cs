@@ -61,7 +61,7 @@ public static class XamlIlContext
             .Concat((_parent?.GetService(typeof(IAvaloniaXamlIlParentStackProvider)) as IAvaloniaXamlIlParentStackProvider)?.Parents ?? []);
         public IReadOnlyList<object> DirectParentsStack => _parents;
         public IAvaloniaXamlIlEagerParentStackProvider? ParentProvider =>
-            _parent?.GetService(typeof(IAvaloniaXamlIlEagerParentStackProvider)) as IAvaloniaXamlIlEagerParentStackProvider;
+            _parent?.GetService(typeof(IAvaloniaXamlIlParentStackProvider)) as IAvaloniaXamlIlEagerParentStackProvider;
 
         public object TargetObject => _parents.LastOrDefault()!;
         public object TargetProperty => ProvideTargetProperty!;
@@ -118,7 +118,7 @@ namespace CompiledAvaloniaXaml
         public class XamlClosure_30 { public static object Build(IServiceProvider _) => Plain(0x6674AEFF); } // MenuButtonHighlightBackgroundBrush
 
         // The deferred brushes of Colors.axaml: Dark theme.
-        public class XamlClosure_31 { public static object Build(IServiceProvider _) => Plain(0x00FFFFFF); } // TextEntryBackgroundBrush
+        public class XamlClosure_31 { public static object Build(IServiceProvider _) => Plain(0x26FFFFFF); } // TextEntryBackgroundBrush
         public class XamlClosure_32 { public static object Build(IServiceProvider _) => Plain(0xFF2E3F4F); } // TextSelectListBackgroundBrush
         public class XamlClosure_33 { public static object Build(IServiceProvider _) => Plain(0xFF2C3946); } // BreadcrumbBackgroundBrush
         public class XamlClosure_34 { public static object Build(IServiceProvider _) => Plain(0xFFFFFFFF); } // BreadcrumbForegroundBrush

@@ -1,14 +1,62 @@
+using Avalonia;
+using Avalonia.Controls;
 using Avalonia.Markup.Xaml.Styling;
+using Avalonia.Markup.Xaml.XamlIl.Runtime;
+using Avalonia.Media;
+using CompiledAvaloniaXaml;
 
 namespace PasswordServer.Client.Styles;
 
 /// <summary>
-/// The app's own styles, on top of the Material theme.
+/// The app's own styles, on top of the Material theme: the colour dictionaries, the compiled control
+/// styles and the control style files.
 /// </summary>
 public class PrisavoStyles : Avalonia.Styling.Styles
 {
     public PrisavoStyles()
     {
+        var context = new XamlIlContext.Context<Avalonia.Styling.Styles>(XamlIlRuntimeHelpers.CreateRootServiceProviderV3(null), [], "avares://PasswordServer.Client/Styles/PrisavoStyles.axaml")
+        {
+            RootObject = this,
+            IntermediateRoot = this
+        };
+        context.PushParent(this);
+
+        var colors = os.eji(context);
+        foreach (var theme in colors.ThemeDictionaries.Values.OfType<ResourceDictionary>())
+        {
+            theme["PrisavoGradientBrush"] = new LinearGradientBrush
+            {
+                StartPoint = new RelativePoint(0, 0, RelativeUnit.Relative),
+                EndPoint = new RelativePoint(1, 1, RelativeUnit.Relative),
+                GradientStops = [.. Enumerable.Range(0, 4).Select(i => new GradientStop((Color)theme[$"Gradient{i}"]!, i / 3d))]
+            };
+        }
+        Resources.MergedDictionaries.Add(colors);
+
+        // Sizes, fonts and brushes the styles and views look up that the colour dictionaries don't hold.
+        Resources["ThemeCornerRadius"] = new CornerRadius(5);
+        Resources["DialogCornerRadius"] = new CornerRadius(10);
+        Resources["ThemeWidth"] = 400d;
+        Resources["ThemeHeight"] = 50d;
+        Resources["LogoWidth"] = 250d;
+        Resources["UIFont"] = new FontFamily("fonts:Inter#Inter");
+        Resources["BaseFontSize"] = Resources["AndroidBaseFontSize"] = Resources["IosBaseFontSize"] = 14d;
+        Resources["SignInFontSize"] = Resources["AndroidSignInFontSize"] = Resources["IosSignInFontSize"] = 18d;
+        Resources["SmallButtonWidth"] = Resources["SmallButtonHeight"] = 40d;
+        Resources["SmallButtonIconWidth"] = Resources["SmallButtonIconHeight"] = 20d;
+        Resources["EditorBorderBrush"] = new SolidColorBrush(Color.FromUInt32(0x80808080));
+        Resources["EditorBackgroundBrush"] = Brushes.Transparent;
+
+        Add(os.ejk(context));
+        __XamlIlPopulateTrampoline.PopulateButtonStyles(context, this);
+        Add(os.BuildNotificationStyles(context));
+        Add(os.BuildAutoCompleteBoxStyles(context));
+        Add(os.BuildPopupStyles(context));
+        Add(os.BuildNumericUpDownStyles(context));
+        Add(os.BuildScrollViewerStyles(context));
+        Add(os.BuildListBoxStyles(context));
+        Add(os.BuildItemsControlStyles(context));
         foreach (var file in new[] { "Border", "ToggleSwitch" })
         {
             Add(new StyleInclude(new Uri("avares://PasswordServer.Client/"))
