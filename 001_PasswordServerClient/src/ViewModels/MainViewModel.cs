@@ -71,6 +71,10 @@ public partial class MainViewModel : ViewModelBase
 
         if (AccountAuthenticationService.IsLoggedIn)
         {
+            // The other tabs are seeded as sign-in seeds them.
+            router.SetInitialViewModel(App.Current.Host.Services.GetRequiredService<SearchViewModel>());
+            router.SetInitialViewModel(App.Current.Host.Services.GetRequiredService<GeneratorViewModel>());
+            router.SetInitialViewModel(App.Current.Host.Services.GetRequiredService<SettingsViewModel>());
             router.GoTo<FolderViewModel>();
         }
         else
@@ -414,7 +418,7 @@ public partial class MainViewModel : ViewModelBase
                 }
 
                 // Disable global container viewmodel so views from global navigation stack are retained.
-                GlobalContent.IsEnabled = false;
+                GlobalContent?.IsEnabled = false;
             }
             else
             {

@@ -9,8 +9,10 @@ using Refit;
 namespace PasswordServer.Client.Api.Interfaces;
 
 /// <summary>
-///     Generic Rest API interface. Implemented across multiple versions.
+///     Generic Rest API interface. Implemented across multiple versions. Every call carries the
+///     bearer token (the versioned interfaces derive from this one).
 /// </summary>
+[Headers("Authorization: Bearer")]
 public interface IRestApiCommon
 {
     /// <param name="identifier">The client id</param>
