@@ -1,0 +1,105 @@
+using Avalonia.Headless.XUnit;
+using PasswordServer.Client.Api.Authentication;
+using PasswordServer.Client.Data;
+using PasswordServer.Client.Exceptions;
+using PasswordServer.Client.ViewModels;
+using Prisavo.Client.Authentication;
+
+namespace PasswordServer.Client.Tests;
+
+public class SignInTests
+{
+    [AvaloniaFact]
+    public async Task Sign_in_lands_on_the_root_folder_and_sign_out_returns_to_sign_in()
+    {
+        var (server, url) = await AppSession.StartServerAsync();
+        await using var _ = server;
+        AppSession.ShowMainWindow();
+
+        var root = await AppSession.SignInAsync(url);
+
+        Assert.Equal(["Favourites", "Servers", "Web"], root.Items.Select(i => i.Name));
+        await AppSession.SignOutAsync();
+        await AppSession.WaitFor(() => AppSession.Main.GlobalContent as SignInViewModel, "the sign-in view");
+        Assert.False(AppSession.Service<IOfflineAccountAuthenticationService>().IsLoggedIn);
+    }
+
+    [AvaloniaFact]
+    public async Task Opening_a_subfolder_shows_its_items_and_breadcrumbs()
+    {
+        var (server, url) = await AppSession.StartServerAsync();
+        await using var _ = server;
+        AppSession.ShowMainWindow();
+        var root = await AppSession.SignInAsync(url);
+
+        try
+        {
+            root.NavigateToFolderCommand(root.Items.Single(i => i.Name == "Servers").Id);
+            var servers = await AppSession.WaitFor(() => AppSession.Main.HomeContent is FolderViewModel { RootName: "Servers", Items.Count: > 0 } f ? f : null, "the Servers folder");
+
+            Assert.Equal(["Databases", "Backup server", "Mail server"], servers.Items.Select(i => i.Name));
+            Assert.Equal([FolderViewItemType.Group, FolderViewItemType.Entry, FolderViewItemType.Entry], servers.Items.Select(i => i.Type));
+            Assert.Contains(servers.OffscreenBreadcrumbs, b => b.Text == "Root");
+        }
+        finally
+        {
+            await AppSession.SignOutAsync();
+        }
+    }
+
+    [AvaloniaFact]
+    public async Task A_wrong_password_shows_the_form_again_and_the_right_one_signs_in()
+    {
+        var (server, url) = await AppSession.StartServerAsync();
+        await using var _ = server;
+        AppSession.ShowMainWindow();
+        var signIn = await AppSession.WaitFor(() => AppSession.Main.GlobalContent as SignInViewModel, "the sign-in view");
+        signIn.Server = url;
+
+        var signingIn = signIn.SignIn();
+        var pages = await AppSession.PlayBrowserAsync("alice", "wrong", "alice-password");
+        await signingIn;
+
+        Assert.Contains("The user name or password is wrong.", Assert.Single(pages));
+        Assert.True(AppSession.Service<IOfflineAccountAuthenticationService>().IsLoggedIn);
+        await AppSession.SignOutAsync();
+    }
+
+    [AvaloniaFact]
+    public async Task A_stored_refresh_token_brings_the_session_back()
+    {
+        var (server, url) = await AppSession.StartServerAsync();
+        await using var _ = server;
+        AppSession.ShowMainWindow();
+        await AppSession.SignInAsync(url);
+        var auth = AppSession.Service<IOfflineAccountAuthenticationService>();
+
+        try
+        {
+            // What a restart loses: the access token in memory.
+            await auth.ClearAccessToken();
+
+            Assert.False(string.IsNullOrEmpty(await auth.GetOrRefreshAccessToken()));
+        }
+        finally
+        {
+            await AppSession.SignOutAsync();
+        }
+    }
+
+    [AvaloniaFact]
+    public async Task A_server_that_refuses_this_app_restricts_sign_in()
+    {
+        var (server, url) = await AppSession.StartServerAsync("--RefusedClients:0", "{LINUX-APP-IDENTIFIER-PLACEHOLDER}");
+        await using var _ = server;
+        AppSession.ShowMainWindow();
+        var signIn = await AppSession.WaitFor(() => AppSession.Main.GlobalContent as SignInViewModel, "the sign-in view");
+        signIn.Server = url;
+        await AppSession.Service<PasswordServer.Client.Providers.Interfaces.ISettingsProvider>().SetServerVersion("9.5.0");
+
+        var authenticating = AppSession.Service<IOfflineAccountAuthenticationService>().AuthenticateAsync(url);
+        await AppSession.PlayBrowserAsync("alice", "alice-password");
+
+        await Assert.ThrowsAsync<AppRestrictedException>(() => authenticating);
+    }
+}
