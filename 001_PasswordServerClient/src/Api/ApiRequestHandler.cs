@@ -3,6 +3,7 @@ using System.Security.Cryptography.X509Certificates;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Prisavo.Client.Authentication;
+using PasswordServer.Client.Exceptions;
 using PasswordServer.Client.Extensions;
 using PasswordServer.Client.Helpers;
 using PasswordServer.Client.Providers.Interfaces;
@@ -85,8 +86,23 @@ public class ApiRequestHandler  : AuthenticatedHttpHandler
         return false;
     }
 
+    /// <summary>
+    /// A TLS handshake the certificate check refused becomes an UntrustedCertificateException, and a
+    /// host that can't be reached a ServerHostNotFoundException, as the sign-in screen expects.
+    /// </summary>
     protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
     {
-        return await base.SendAsync(request, cancellationToken);
+        try
+        {
+            return await base.SendAsync(request, cancellationToken);
+        }
+        catch (HttpRequestException ex) when (ex.HttpRequestError == HttpRequestError.SecureConnectionError)
+        {
+            throw new UntrustedCertificateException(ex.Message);
+        }
+        catch (HttpRequestException ex) when (ex.HttpRequestError is HttpRequestError.NameResolutionError or HttpRequestError.ConnectionError)
+        {
+            throw new ServerHostNotFoundException(ex.Message, ex);
+        }
     }
 }

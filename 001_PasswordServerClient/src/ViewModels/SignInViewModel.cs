@@ -275,7 +275,9 @@ namespace PasswordServer.Client.ViewModels
                 // the last check are used.
                 var client = RestService.For<IPrisavoApi>(
                     new LoggingHttpClient(SettingsProvider.GetServerUrl(Server),
-                            new ApiRequestHandler(AccountAuthenticationService, LoggerProviderService, ApiSettings)));
+                            new ApiRequestHandler(AccountAuthenticationService, LoggerProviderService, ApiSettings)),
+                    // The handler's own exceptions (untrusted certificate, unknown host) reach the catches below unwrapped.
+                    new RefitSettings { TransportExceptionFactory = (_, exception, _) => exception });
                 // Refit raises ApiException for a non-success status, so any status other than
                 // success ends in the catch below.
                 await client.GetServerVersion();
@@ -308,7 +310,9 @@ namespace PasswordServer.Client.ViewModels
             {
                 var client = RestService.For<IPrisavoApi>(
                     new LoggingHttpClient(SettingsProvider.GetServerUrl(Server),
-                            new ApiRequestHandler(AccountAuthenticationService, LoggerProviderService, ApiSettings)));
+                            new ApiRequestHandler(AccountAuthenticationService, LoggerProviderService, ApiSettings)),
+                    // The handler's own exceptions (untrusted certificate, unknown host) reach the catches below unwrapped.
+                    new RefitSettings { TransportExceptionFactory = (_, exception, _) => exception });
                 var serverVersionInfo = await client.GetServerVersion();
                 var serverVersion = serverVersionInfo.ParseServerVersion();
                 await SettingsProvider.SetServerVersion(serverVersion);
