@@ -97,7 +97,11 @@ public static class AppSession
             File.Delete(OpenedUrls);
             return lines.Last();
         });
-        using var browser = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
+        // The browser's user accepts the server's self-signed certificate.
+        using var browser = new HttpClient(new HttpClientHandler
+        {
+            AllowAutoRedirect = false, ServerCertificateCustomValidationCallback = (_, _, _, _) => true
+        });
         var page = await browser.GetAsync(url);
         var formUrl = new Uri(new Uri(url), page.Headers.Location!);
         var shown = new List<string>();
@@ -119,6 +123,11 @@ public static class AppSession
         }
         return shown;
     }
+
+    /// <summary>The dialog the app shows now, in its frame (another than <paramref name="answered"/>).</summary>
+    public static Task<PasswordServer.Client.ViewModels.Dialogs.PrisavoDialogViewModel> DialogAsync(object? answered = null) =>
+        WaitFor(() => ShowMainWindow().GetVisualDescendants().OfType<PasswordServer.Client.Views.Dialogs.PrisavoDialog>()
+            .Select(d => d.DataContext).OfType<PasswordServer.Client.ViewModels.Dialogs.PrisavoDialogViewModel>().FirstOrDefault(d => d != answered), "a dialog");
 
     /// <summary>Signs in from the sign-in view, as the user does; ends on the folder view.</summary>
     public static async Task<FolderViewModel> SignInAsync(string url, string user = "alice", string password = "alice-password")

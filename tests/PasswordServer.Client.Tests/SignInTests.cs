@@ -2,6 +2,8 @@ using Avalonia.Headless.XUnit;
 using PasswordServer.Client.Api.Authentication;
 using PasswordServer.Client.Data;
 using PasswordServer.Client.Exceptions;
+using PasswordServer.Client.Resources;
+using PasswordServer.Client.ViewModels.Dialogs;
 using PasswordServer.Client.ViewModels;
 using Prisavo.Client.Authentication;
 
@@ -101,5 +103,46 @@ public class SignInTests
         await AppSession.PlayBrowserAsync("alice", "alice-password");
 
         await Assert.ThrowsAsync<AppRestrictedException>(() => authenticating);
+    }
+
+    [AvaloniaFact]
+    public async Task An_unknown_server_is_reported_and_stops_sign_in()
+    {
+        AppSession.ShowMainWindow();
+        var signIn = await AppSession.WaitFor(() => AppSession.Main.GlobalContent as SignInViewModel, "the sign-in view");
+        signIn.Server = "http://127.0.0.1:9"; // nothing listens on the discard port
+
+        var signingIn = signIn.SignIn();
+        var dialog = await AppSession.DialogAsync();
+
+        Assert.Equal(LocalizableStrings.SignInView_ServerNotFoundErrorTitle, dialog.Title);
+        dialog.OkButtonCommand();
+        await signingIn;
+        Assert.False(AppSession.Service<IOfflineAccountAuthenticationService>().IsLoggedIn);
+    }
+
+    [AvaloniaFact]
+    public async Task An_untrusted_certificate_is_asked_about_refused_then_trusted()
+    {
+        var (server, url) = await AppSession.StartServerAsync("--urls", "https://127.0.0.1:0");
+        await using var _ = server;
+        AppSession.ShowMainWindow();
+        var signIn = await AppSession.WaitFor(() => AppSession.Main.GlobalContent as SignInViewModel, "the sign-in view");
+        signIn.Server = url;
+
+        var refusing = signIn.SignIn();
+        var question = await AppSession.DialogAsync();
+        Assert.IsType<UntrustedCertificateDialogViewModel>(question.Content);
+        question.CancelButtonCommand();
+        (await AppSession.DialogAsync(question)).OkButtonCommand();
+        await refusing;
+        Assert.False(AppSession.Service<IOfflineAccountAuthenticationService>().IsLoggedIn);
+
+        var trusting = signIn.SignIn();
+        (await AppSession.DialogAsync()).OkButtonCommand();
+        Assert.Empty(await AppSession.PlayBrowserAsync("alice", "alice-password"));
+        await trusting;
+        Assert.True(AppSession.Service<IOfflineAccountAuthenticationService>().IsLoggedIn);
+        await AppSession.SignOutAsync();
     }
 }
