@@ -8,7 +8,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Text.Json;
 
-namespace PasswordServer;
+namespace PasswordServer.Replacement;
 
 public record User(string UserName, string Password);
 

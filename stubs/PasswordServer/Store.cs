@@ -2,7 +2,7 @@
 // kept in memory, in the shapes (and PascalCase names) the client's API types have.
 using System.Text.Json;
 
-namespace PasswordServer;
+namespace PasswordServer.Replacement;
 
 public class Tag
 {

@@ -49,7 +49,7 @@ public static class AppSession
     /// <summary>Starts the replacement server with the example seed data; extra settings as "--Name", "value".</summary>
     public static async Task<(WebApplication Server, string Url)> StartServerAsync(params string[] settings)
     {
-        var server = PasswordServer.ServerProgram.Build([
+        var server = PasswordServer.Replacement.ServerProgram.Build([
             "--urls", "http://127.0.0.1:0", "--contentRoot", AppContext.BaseDirectory, "--SeedFile", "seed.json", .. settings]);
         await server.StartAsync();
         return (server, server.Urls.First() + "/");
@@ -84,19 +84,22 @@ public static class AppSession
         return _window;
     }
 
+    /// <summary>The URL the app last had the browser open.</summary>
+    public static Task<string> OpenedUrlAsync() => Task.Run(async () =>
+    {
+        for (var i = 0; i < 500 && !File.Exists(OpenedUrls); i++) await Task.Delay(20);
+        var lines = File.ReadAllLines(OpenedUrls);
+        File.Delete(OpenedUrls);
+        return lines.Last();
+    });
+
     /// <summary>
     /// Plays the browser the app opened: follows the sign-in URL to the server's form, posts it with each
     /// password in turn until the server sends the browser back to the app. Returns the pages shown instead.
     /// </summary>
     public static async Task<List<string>> PlayBrowserAsync(string user, params string[] passwords)
     {
-        var url = await Task.Run(async () =>
-        {
-            for (var i = 0; i < 500 && !File.Exists(OpenedUrls); i++) await Task.Delay(20);
-            var lines = File.ReadAllLines(OpenedUrls);
-            File.Delete(OpenedUrls);
-            return lines.Last();
-        });
+        var url = await OpenedUrlAsync();
         // The browser's user accepts the server's self-signed certificate.
         using var browser = new HttpClient(new HttpClientHandler
         {

@@ -17,8 +17,8 @@ public interface IRestApiV4 : IRestApiCommon
     ///     Updates the CredentialGroup at the specified id
     /// </summary>
     /// <param name="credentialGroup">The data. Must not be null. Id must be the same.</param>
-    [Put("/api/credentialGroup/{credentialGroup.Id}")]
-    Task<HttpResponseMessage> UpdateCredentialGroup([Body] CredentialGroup credentialGroup,
+    [Put("/api/credentialGroup/{id}")]
+    Task<HttpResponseMessage> UpdateCredentialGroup(Guid id, [Body] CredentialGroup credentialGroup,
         CancellationToken cancellationToken);
 
     /// <summary>

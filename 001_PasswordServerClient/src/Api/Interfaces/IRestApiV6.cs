@@ -63,15 +63,15 @@ public interface IRestApiV6 : IRestApiCommon
     ///     Updates the CredentialGroup at the specified id
     /// </summary>
     /// <param name="credentialGroup">The data. Must not be null.</param>
-    [Put("/api/credentialGroup/{credentialGroup.Id}")]
-    Task UpdateCredentialGroup([Body] CredentialGroup credentialGroup, CancellationToken cancellationToken);
+    [Put("/api/credentialGroup/{id}")]
+    Task UpdateCredentialGroup(Guid id, [Body] CredentialGroup credentialGroup, CancellationToken cancellationToken);
 
     /// <summary>
     ///     Updates the Credential at the specified id
     /// </summary>
     /// <param name="credential">The data. Must not be null.</param>
-    [Put("/api/credential/{credential.Id}")]
-    Task UpdateCredential([Body] Credential credential, CancellationToken cancellationToken);
+    [Put("/api/credential/{id}")]
+    Task UpdateCredential(Guid id, [Body] Credential credential, CancellationToken cancellationToken);
 
     /// <summary>
     ///     Gets the attachment

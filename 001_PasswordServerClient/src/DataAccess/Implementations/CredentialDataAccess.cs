@@ -101,7 +101,7 @@ public class CredentialDataAccess : DataAccessBase, ICredentialDataAccess
 			// Api changed significantly on v4
 			if (ApiSettings.ApiVersion >= 4)
 			{
-				await ApiFor<IRestApiV6>().UpdateCredential(credential, token);
+				await ApiFor<IRestApiV6>().UpdateCredential(credential.Id, credential, token);
 			}
 			else
 			{

@@ -102,11 +102,11 @@ namespace PasswordServer.Client.DataAccess.Implementations
                 // the V4 call.
                 if (ApiSettings.ApiVersion >= 5)
                 {
-                    await ApiFor<IRestApiV6>().UpdateCredentialGroup(group, token);
+                    await ApiFor<IRestApiV6>().UpdateCredentialGroup(group.Id, group, token);
                 }
                 else
                 {
-                    await ApiFor<IRestApiV4>().UpdateCredentialGroup(group, token);
+                    await ApiFor<IRestApiV4>().UpdateCredentialGroup(group.Id, group, token);
                 }
             }
             else
