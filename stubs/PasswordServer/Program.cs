@@ -180,13 +180,18 @@ public static class ServerProgram
         api.MapGet("/api/credentialGroup/{id:guid}/canUserAddEntry", (Guid id) => store.Group(id) != null);
 
         api.MapPost("/api/credentialGroup", (CredentialGroup group) =>
-            store.Group(group.ParentId) == null ? Results.NotFound() : Results.Json(store.AddGroup(group, group.ParentId)));
+            string.IsNullOrWhiteSpace(group.Name) ? NameRequired()
+            : store.Group(group.ParentId) == null ? Results.NotFound() : Results.Json(store.AddGroup(group, group.ParentId)));
 
         api.MapPut("/api/credentialGroup/{id:guid}", (Guid id, CredentialGroup group) =>
         {
             if (store.Group(id) is not { } stored)
             {
                 return Results.NotFound();
+            }
+            if (string.IsNullOrWhiteSpace(group.Name))
+            {
+                return NameRequired();
             }
             store.UpdateGroup(stored, group);
             return Results.Ok();
@@ -207,13 +212,18 @@ public static class ServerProgram
             store.Credential(id) is { } c ? Results.Json(c.Password ?? string.Empty) : Results.NotFound());
 
         api.MapPost("/api/credential", (Credential credential) =>
-            store.Group(credential.GroupId) == null ? Results.NotFound() : Results.Json(store.AddCredential(credential, credential.GroupId)));
+            string.IsNullOrWhiteSpace(credential.Name) ? NameRequired()
+            : store.Group(credential.GroupId) == null ? Results.NotFound() : Results.Json(store.AddCredential(credential, credential.GroupId)));
 
         api.MapPut("/api/credential/{id:guid}", (Guid id, Credential credential) =>
         {
             if (store.Credential(id) is not { } stored)
             {
                 return Results.NotFound();
+            }
+            if (string.IsNullOrWhiteSpace(credential.Name))
+            {
+                return NameRequired();
             }
             store.UpdateCredential(stored, credential);
             return Results.Ok();
@@ -306,6 +316,8 @@ public static class ServerProgram
 
         return app;
     }
+
+    private static IResult NameRequired() => Results.BadRequest("A name is required.");
 
     private static IResult Zip(HttpResponse response, byte[] manifest, IEnumerable<(string Name, byte[] Data)> files)
     {

@@ -46,13 +46,22 @@ public static class AppSession
 
     public static MainViewModel Main => Service<MainViewModel>();
 
-    /// <summary>Starts the replacement server with the example seed data; extra settings as "--Name", "value".</summary>
-    public static async Task<(WebApplication Server, string Url)> StartServerAsync(params string[] settings)
+    private static readonly Dictionary<string, WebApplication> Servers = [];
+
+    /// <summary>
+    /// The replacement server with the example seed data (extra settings as "--Name", "value"), started
+    /// once for the run: what a test leaves running in the app may still call it afterwards.
+    /// </summary>
+    public static async Task<string> StartServerAsync(params string[] settings)
     {
-        var server = PasswordServer.Replacement.ServerProgram.Build([
-            "--urls", "http://127.0.0.1:0", "--contentRoot", AppContext.BaseDirectory, "--SeedFile", "seed.json", .. settings]);
-        await server.StartAsync();
-        return (server, server.Urls.First() + "/");
+        if (!Servers.TryGetValue(string.Join(" ", settings), out var server))
+        {
+            server = PasswordServer.Replacement.ServerProgram.Build([
+                "--urls", "http://127.0.0.1:0", "--contentRoot", AppContext.BaseDirectory, "--SeedFile", "seed.json", .. settings]);
+            await server.StartAsync();
+            Servers[string.Join(" ", settings)] = server;
+        }
+        return server.Urls.First() + "/";
     }
 
     /// <summary>Runs the UI thread until the condition holds.</summary>
@@ -73,12 +82,17 @@ public static class AppSession
 
     private static MainWindow? _window;
 
-    /// <summary>The one main window, as App opens it on the desktop.</summary>
+    /// <summary>
+    /// The one main window, as App opens it on the desktop. The headless platform has no desktop
+    /// lifetime, so the window is handed to App where the lifetime's window would be.
+    /// </summary>
     public static MainWindow ShowMainWindow()
     {
         if (_window == null)
         {
             _window = new MainWindow { DataContext = Main };
+            typeof(App).GetField("_mainViewOrWindow", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!
+                .SetValue(App.Current, _window);
             _window.Show();
         }
         return _window;
@@ -145,5 +159,14 @@ public static class AppSession
         return await WaitFor(() => Main.HomeContent as FolderViewModel is { Items.Count: > 0 } folder ? folder : null, "the folder view");
     }
 
-    public static async Task SignOutAsync() => await Main.LogoutAndNavigateToSignIn(new Avalonia.Controls.Button());
+    /// <summary>Signs out from the menu, once the screens have finished loading, as a user would.</summary>
+    public static async Task SignOutAsync()
+    {
+        for (var settled = 0; settled < 10; settled = Main.HomeContent?.IsBusy == true || Main.ActiveViewModel?.IsBusy == true ? 0 : settled + 1)
+        {
+            Dispatcher.UIThread.RunJobs();
+            await Task.Delay(20);
+        }
+        await Main.LogoutAndNavigateToSignIn(new Avalonia.Controls.Button());
+    }
 }

@@ -13,8 +13,7 @@ public class FolderTests
     [AvaloniaFact]
     public async Task A_folder_is_created_renamed_opened_in_the_web_app_and_deleted()
     {
-        var (server, url) = await AppSession.StartServerAsync();
-        await using var _ = server;
+        var url = await AppSession.StartServerAsync();
         AppSession.ShowMainWindow();
         var root = await AppSession.SignInAsync(url);
 

@@ -14,8 +14,7 @@ public class SignInTests
     [AvaloniaFact]
     public async Task Sign_in_lands_on_the_root_folder_and_sign_out_returns_to_sign_in()
     {
-        var (server, url) = await AppSession.StartServerAsync();
-        await using var _ = server;
+        var url = await AppSession.StartServerAsync();
         AppSession.ShowMainWindow();
 
         var root = await AppSession.SignInAsync(url);
@@ -29,8 +28,7 @@ public class SignInTests
     [AvaloniaFact]
     public async Task Opening_a_subfolder_shows_its_items_and_breadcrumbs()
     {
-        var (server, url) = await AppSession.StartServerAsync();
-        await using var _ = server;
+        var url = await AppSession.StartServerAsync();
         AppSession.ShowMainWindow();
         var root = await AppSession.SignInAsync(url);
 
@@ -52,8 +50,7 @@ public class SignInTests
     [AvaloniaFact]
     public async Task A_wrong_password_shows_the_form_again_and_the_right_one_signs_in()
     {
-        var (server, url) = await AppSession.StartServerAsync();
-        await using var _ = server;
+        var url = await AppSession.StartServerAsync();
         AppSession.ShowMainWindow();
         var signIn = await AppSession.WaitFor(() => AppSession.Main.GlobalContent as SignInViewModel, "the sign-in view");
         signIn.Server = url;
@@ -70,8 +67,7 @@ public class SignInTests
     [AvaloniaFact]
     public async Task A_stored_refresh_token_brings_the_session_back()
     {
-        var (server, url) = await AppSession.StartServerAsync();
-        await using var _ = server;
+        var url = await AppSession.StartServerAsync();
         AppSession.ShowMainWindow();
         await AppSession.SignInAsync(url);
         var auth = AppSession.Service<IOfflineAccountAuthenticationService>();
@@ -92,8 +88,7 @@ public class SignInTests
     [AvaloniaFact]
     public async Task A_server_that_refuses_this_app_restricts_sign_in()
     {
-        var (server, url) = await AppSession.StartServerAsync("--RefusedClients:0", "{LINUX-APP-IDENTIFIER-PLACEHOLDER}");
-        await using var _ = server;
+        var url = await AppSession.StartServerAsync("--RefusedClients:0", "{LINUX-APP-IDENTIFIER-PLACEHOLDER}");
         AppSession.ShowMainWindow();
         var signIn = await AppSession.WaitFor(() => AppSession.Main.GlobalContent as SignInViewModel, "the sign-in view");
         signIn.Server = url;
@@ -124,8 +119,7 @@ public class SignInTests
     [AvaloniaFact]
     public async Task An_untrusted_certificate_is_asked_about_refused_then_trusted()
     {
-        var (server, url) = await AppSession.StartServerAsync("--urls", "https://127.0.0.1:0");
-        await using var _ = server;
+        var url = await AppSession.StartServerAsync("--urls", "https://127.0.0.1:0");
         AppSession.ShowMainWindow();
         var signIn = await AppSession.WaitFor(() => AppSession.Main.GlobalContent as SignInViewModel, "the sign-in view");
         signIn.Server = url;

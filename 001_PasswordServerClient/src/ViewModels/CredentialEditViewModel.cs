@@ -428,7 +428,7 @@ namespace PasswordServer.Client.ViewModels
                 TotpIssuer = _credential.TOTPIssuer;
                 // Joined with ", " so that the split on save gives back the same names, for
                 // example "a, b".
-                Tags = string.Join(", ", settings.Tags.Select((x) => x.Name));
+                Tags = string.Join(", ", _credential.Tags.Select((x) => x.Name));
 
                 LoadBreadcrumbs();
                 
