@@ -162,7 +162,7 @@ public static class AppSession
     /// <summary>Signs out from the menu, once the screens have finished loading, as a user would.</summary>
     public static async Task SignOutAsync()
     {
-        for (var settled = 0; settled < 10; settled = Main.HomeContent?.IsBusy == true || Main.ActiveViewModel?.IsBusy == true ? 0 : settled + 1)
+        for (int settled = 0, i = 0; settled < 10 && i < 500; i++, settled = Main.HomeContent?.IsBusy == true || Main.ActiveViewModel?.IsBusy == true ? 0 : settled + 1)
         {
             Dispatcher.UIThread.RunJobs();
             await Task.Delay(20);

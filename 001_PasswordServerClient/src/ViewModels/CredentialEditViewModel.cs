@@ -269,8 +269,9 @@ namespace PasswordServer.Client.ViewModels
                         await CredentialDataAccess.UpdateCredential(cred);
 
                     ToastService.ToastSuccess(LocalizableStrings.CredentialEditView_EntrySaved);
-                    // Leaving the view happens only after the add or update succeeds.
-                    Router.Back();
+                    // Leaving the view happens only after the add or update succeeds; the view it
+                    // returns to reloads, so it shows the change.
+                    Router.Back(reload: true);
                 }
                 catch (ReAuthenticationRequiredException ex)
                 {

@@ -36,7 +36,7 @@ namespace PasswordServer.Client.Views
             {
                 var itemsControl = new ItemsControl();
                 itemsControl.Classes.Add("NoInternalMargin");
-                itemsControl.Bind(ItemsControl.ItemsSourceProperty, new Binding("Characters"));
+                itemsControl.Bind(ItemsControl.ItemsSourceProperty, new Binding("Breakdown"));
                 // The template must return a fresh panel on every call. A horizontal panel lays
                 // the characters out in one line.
                 itemsControl.ItemsPanel = new FuncTemplate<Panel>(() => (Panel)StackPanelBuilder.Build(serviceProvider));
@@ -70,10 +70,10 @@ namespace PasswordServer.Client.Views
                     };
                     textBlock.Classes.Add("Monospaced");
                     // These class bindings let styles color each character by kind.
-                    textBlock.BindClass("AlphabeticChar", new Binding("IsAlphabetic"), null);
-                    textBlock.BindClass("NumericChar", new Binding("IsNumeric"), null);
-                    textBlock.BindClass("SpecialChar", new Binding("IsSpecial"), null);
-                    textBlock.Bind(TextBlock.TextProperty, new Binding("Value"));
+                    textBlock.BindClass("AlphabeticChar", new Binding("IsAlphabeticChar"), null);
+                    textBlock.BindClass("NumericChar", new Binding("IsNumericChar"), null);
+                    textBlock.BindClass("SpecialChar", new Binding("IsSpecialChar"), null);
+                    textBlock.Bind(TextBlock.TextProperty, new Binding("Character"));
                     return textBlock;
                 }
             }

@@ -69,19 +69,19 @@ public partial class GeneratorView : UserControl
         rootPanel.Children.Add(CreateHeader(nameScope));
         rootPanel.Children.Add(CreatePasswordList(nameScope));
         rootPanel.Children.Add(CreateErrorText());
-        rootPanel.Children.Add(CreateGeneratePanel(nameScope, "ShowPasswordOptions", 100, TextWrapping.WrapWithOverflow, 150,
+        rootPanel.Children.Add(CreateGeneratePanel(nameScope, "PasswordMode", 100, TextWrapping.WrapWithOverflow, 150,
             "GeneratePasswordsButton", "PasswordGeneratorDialog_GeneratePasswordsButtonText",
             GeneratePasswords, out GeneratePasswordsButton));
-        rootPanel.Children.Add(CreateGeneratePanel(nameScope, "ShowPassphraseOptions", 100, TextWrapping.WrapWithOverflow, 150,
+        rootPanel.Children.Add(CreateGeneratePanel(nameScope, "PassphraseMode", 100, TextWrapping.WrapWithOverflow, 150,
             "GeneratePassphrasesButton", "PasswordGeneratorDialog_GeneratePassphrasesButtonText",
             GeneratePassphrases, out GeneratePassphrasesButton));
-        rootPanel.Children.Add(CreateGeneratePanel(nameScope, "ShowSimplifiedPassphraseOptions", 150, TextWrapping.Wrap, 200,
+        rootPanel.Children.Add(CreateGeneratePanel(nameScope, "SimplifiedPassphraseMode", 150, TextWrapping.Wrap, 200,
             "GenerateSimplifiedPassphrasesButton", "PasswordGeneratorDialog_GenerateSimplifiedPassphrasesButtonText",
             GenerateSimplifiedPassphrases, out GenerateSimplifiedPassphrasesButton));
 
         ModeSwitchComboBox = Register(nameScope, "ModeSwitchComboBox", new ComboBox
         {
-            [!SelectingItemsControl.SelectedItemProperty] = new Binding("SelectedMode"),
+            [!SelectingItemsControl.SelectedItemProperty] = new Binding("Mode"),
             Margin = new Thickness(5, 10, 5, 10)
         });
         rootPanel.Children.Add(ModeSwitchComboBox);
@@ -165,7 +165,9 @@ public partial class GeneratorView : UserControl
             SelectionMode = SelectionMode.Single,
             [!Visual.IsVisibleProperty] = new Binding("!!PasswordList.Count"),
             [!ItemsControl.ItemsSourceProperty] = new Binding("PasswordList"),
-            [!SelectingItemsControl.SelectedItemProperty] = new Binding("SelectedPassword")
+            [!SelectingItemsControl.SelectedItemProperty] = new Binding("SelectedPassword"),
+            // Each password shows its characters classed as letter, digit or symbol.
+            ItemTemplate = new Avalonia.Controls.Templates.FuncDataTemplate<object>((_, _) => (Control)ItemsListBuilder.Build(null!))
         });
         // This lets long generated passwords scroll sideways inside the list instead of being
         // clipped.
@@ -270,7 +272,7 @@ public partial class GeneratorView : UserControl
                                     HorizontalAlignment = HorizontalAlignment.Stretch,
                                     Margin = new Thickness(0, 3, 0, 2),
                                     Width = quantityWidth,
-                                    [!NumericUpDown.ValueProperty] = new Binding("PasswordQuantity"),
+                                    [!NumericUpDown.ValueProperty] = new Binding("GenerateQuantity"),
                                     Increment = 1,
                                     FormatString = "0",
                                     Maximum = 100,
@@ -288,26 +290,26 @@ public partial class GeneratorView : UserControl
     private StackPanel CreatePasswordOptionsPanel(INameScope nameScope)
     {
         LowercaseRow = CreateOptionRow(nameScope, "LowercaseRow", new Thickness(0, 2, 0, 1),
-            "PasswordGeneratorDialog_PasswordIncludeLowercaseLabel", "LowercaseCheckbox", "IncludeLowercase",
+            "PasswordGeneratorDialog_PasswordIncludeLowercaseLabel", "LowercaseCheckbox", "PasswordIncludeLowercase",
             LowercaseRow_OnClick, out LowercaseCheckbox);
         UppercaseRow = CreateOptionRow(nameScope, "UppercaseRow", new Thickness(0, 1, 0, 1),
-            "PasswordGeneratorDialog_PasswordIncludeUppercaseLabel", "UppercaseCheckbox", "IncludeUppercase",
+            "PasswordGeneratorDialog_PasswordIncludeUppercaseLabel", "UppercaseCheckbox", "PasswordIncludeUppercase",
             UppercaseRow_OnClick, out UppercaseCheckbox);
         NumericRow = CreateOptionRow(nameScope, "NumericRow", new Thickness(0, 1, 0, 1),
-            "PasswordGeneratorDialog_PasswordIncludeNumericLabel", "NumericCheckbox", "IncludeNumeric",
+            "PasswordGeneratorDialog_PasswordIncludeNumericLabel", "NumericCheckbox", "PasswordIncludeNumeric",
             NumericRow_OnClick, out NumericCheckbox);
         FirstSpecialRow = CreateOptionRow(nameScope, "FirstSpecialRow", new Thickness(0, 1, 0, 1),
-            "PasswordGeneratorDialog_PasswordIncludeSpecialFirstLabel", "FirstSpecialCheckbox", "IncludeFirstSpecial",
+            "PasswordGeneratorDialog_PasswordIncludeSpecialFirstLabel", "FirstSpecialCheckbox", "PasswordIncludeSpecialFirst",
             FirstSpecialRow_OnClick, out FirstSpecialCheckbox);
         SecondSpecialRow = CreateOptionRow(nameScope, "SecondSpecialRow", new Thickness(0, 1, 0, 1),
-            "PasswordGeneratorDialog_PasswordIncludeSpecialSecondLabel", "SecondSpecialCheckbox", "IncludeSecondSpecial",
+            "PasswordGeneratorDialog_PasswordIncludeSpecialSecondLabel", "SecondSpecialCheckbox", "PasswordIncludeSpecialSecond",
             SecondSpecialRow_OnClick, out SecondSpecialCheckbox);
         ThirdSpecialRow = CreateOptionRow(nameScope, "ThirdSpecialRow", new Thickness(0, 1, 0, 2),
-            "PasswordGeneratorDialog_PasswordIncludeSpecialThirdLabel", "ThirdSpecialCheckbox", "IncludeThirdSpecial",
+            "PasswordGeneratorDialog_PasswordIncludeSpecialThirdLabel", "ThirdSpecialCheckbox", "PasswordIncludeSpecialThird",
             ThirdSpecialRow_OnClick, out ThirdSpecialCheckbox);
 
         // Password length is limited to 4 to 256 characters by the spinner.
-        return CreateDetailPanel("ShowPasswordOptions",
+        return CreateDetailPanel("PasswordMode",
             CreateLabel("PasswordGeneratorDialog_PasswordLengthLabel"),
             new NumericUpDown
             {
@@ -333,9 +335,9 @@ public partial class GeneratorView : UserControl
                 }
             },
             CreateLabel("PasswordGeneratorDialog_PasswordAdditionalCharactersLabel"),
-            new TextBox { [!TextBox.TextProperty] = new Binding("AdditionalCharacters") },
+            new TextBox { [!TextBox.TextProperty] = new Binding("PasswordCustomCharacters") },
             CreateLabel("PasswordGeneratorDialog_PasswordRestrictedCharactersLabel"),
-            new TextBox { [!TextBox.TextProperty] = new Binding("RestrictedCharacters") });
+            new TextBox { [!TextBox.TextProperty] = new Binding("PasswordRestrictedCharacters") });
     }
 
     private StackPanel CreatePassphraseOptionsPanel(INameScope nameScope)
@@ -344,17 +346,17 @@ public partial class GeneratorView : UserControl
         // panel sets no item source itself.
         PassphraseStrengthComboBox = Register(nameScope, "PassphraseStrengthComboBox", new ComboBox
         {
-            [!SelectingItemsControl.SelectedItemProperty] = new Binding("SelectedPassphraseStrength")
+            [!SelectingItemsControl.SelectedItemProperty] = new Binding("PassphraseStrength")
         });
         PassphraseCapitalizeRow = CreateOptionRow(nameScope, "PassphraseCapitalizeRow", new Thickness(0, 2, 0, 2),
             "PasswordGeneratorDialog_PassphraseCapitalizeLabel", "PassphraseCapitalizeCheckbox", "PassphraseCapitalize",
             PassphraseCapitalizeRow_OnClick, out PassphraseCapitalizeCheckbox);
 
-        return CreateDetailPanel("ShowPassphraseOptions",
+        return CreateDetailPanel("PassphraseMode",
             CreateLabel("PasswordGeneratorDialog_PassphraseStrengthLabel"),
             PassphraseStrengthComboBox,
             CreateLabel("PasswordGeneratorDialog_PassphraseDelimiterLabel"),
-            new TextBox { [!TextBox.TextProperty] = new Binding("PassphraseDelimiter") },
+            new TextBox { [!TextBox.TextProperty] = new Binding("PassphraseWordDelimiter") },
             new StackPanel
             {
                 Orientation = Orientation.Vertical,
@@ -373,7 +375,7 @@ public partial class GeneratorView : UserControl
             SimplifiedPassphraseCapitalizeRow_OnClick, out SimplifiedPassphraseCapitalizeCheckbox);
 
         // The word count is limited to 3 to 20 by the spinner.
-        return CreateDetailPanel("ShowSimplifiedPassphraseOptions",
+        return CreateDetailPanel("SimplifiedPassphraseMode",
             CreateLabel("PasswordGeneratorDialog_PassphraseWordCountLabel"),
             new NumericUpDown
             {
@@ -385,7 +387,7 @@ public partial class GeneratorView : UserControl
                 Minimum = 3
             },
             CreateLabel("PasswordGeneratorDialog_PassphraseDelimiterLabel"),
-            new TextBox { [!TextBox.TextProperty] = new Binding("SimplifiedPassphraseDelimiter") },
+            new TextBox { [!TextBox.TextProperty] = new Binding("SimplifiedPassphraseWordDelimiter") },
             new StackPanel
             {
                 Orientation = Orientation.Vertical,

@@ -45,13 +45,13 @@ public partial class PasswordGeneratorDialog : UserControl
 
         // The three generate sections differ only in label width, wrapping, quantity width and
         // button height; the simplified section uses wider fields and a normal height button.
-        layout.Children.Add(CreateGenerateSection(serviceProvider, nameScope, "IsPasswordMode", 100,
+        layout.Children.Add(CreateGenerateSection(serviceProvider, nameScope, "PasswordMode", 100,
             TextWrapping.WrapWithOverflow, 150, "GeneratePasswordsButton", GeneratePasswords,
             "PasswordGeneratorDialog_GeneratePasswordsButtonText", true));
-        layout.Children.Add(CreateGenerateSection(serviceProvider, nameScope, "IsPassphraseMode", 100,
+        layout.Children.Add(CreateGenerateSection(serviceProvider, nameScope, "PassphraseMode", 100,
             TextWrapping.WrapWithOverflow, 150, "GeneratePassphrasesButton", GeneratePassphrases,
             "PasswordGeneratorDialog_GeneratePassphrasesButtonText", true));
-        layout.Children.Add(CreateGenerateSection(serviceProvider, nameScope, "IsSimplifiedPassphraseMode", 150,
+        layout.Children.Add(CreateGenerateSection(serviceProvider, nameScope, "SimplifiedPassphraseMode", 150,
             TextWrapping.Wrap, 200, "GenerateSimplifiedPassphrasesButton", GenerateSimplifiedPassphrases,
             "PasswordGeneratorDialog_GenerateSimplifiedPassphrasesButtonText", false));
 
@@ -64,12 +64,12 @@ public partial class PasswordGeneratorDialog : UserControl
         // Controls are registered by name so code elsewhere in the class can find them through the
         // scope set on this control.
         nameScope.Register("ModeSwitchComboBox", modeSwitchComboBox);
-        modeSwitchComboBox.Bind(SelectingItemsControl.SelectedItemProperty, new Binding("SelectedMode"));
+        modeSwitchComboBox.Bind(SelectingItemsControl.SelectedItemProperty, new Binding("Mode"));
         layout.Children.Add(modeSwitchComboBox);
 
-        layout.Children.Add(CreateOptionsSection("IsPasswordMode", CreatePasswordOptions(serviceProvider, nameScope)));
-        layout.Children.Add(CreateOptionsSection("IsPassphraseMode", CreatePassphraseOptions(serviceProvider, nameScope)));
-        layout.Children.Add(CreateOptionsSection("IsSimplifiedPassphraseMode", CreateSimplifiedPassphraseOptions(serviceProvider, nameScope)));
+        layout.Children.Add(CreateOptionsSection("PasswordMode", CreatePasswordOptions(serviceProvider, nameScope)));
+        layout.Children.Add(CreateOptionsSection("PassphraseMode", CreatePassphraseOptions(serviceProvider, nameScope)));
+        layout.Children.Add(CreateOptionsSection("SimplifiedPassphraseMode", CreateSimplifiedPassphraseOptions(serviceProvider, nameScope)));
 
         // The scope is attached to the control before Complete is called, so every Register call
         // above must run first; registering a name after Complete throws.
@@ -179,9 +179,9 @@ public partial class PasswordGeneratorDialog : UserControl
         Grid.SetRow(passwordBox, 0);
         // The double negation turns the item count into a bool, so the list is shown only when it
         // holds at least one password and the placeholder binding below shows the exact opposite.
-        passwordBox.Bind(IsVisibleProperty, new Binding("!!Passwords.Count"));
+        passwordBox.Bind(IsVisibleProperty, new Binding("!!PasswordList.Count"));
         ScrollViewer.SetHorizontalScrollBarVisibility(passwordBox, ScrollBarVisibility.Auto);
-        passwordBox.Bind(ItemsControl.ItemsSourceProperty, new Binding("Passwords"));
+        passwordBox.Bind(ItemsControl.ItemsSourceProperty, new Binding("PasswordList"));
         passwordBox.Bind(SelectingItemsControl.SelectedItemProperty, new Binding("SelectedPassword"));
         grid.Children.Add(passwordBox);
 
@@ -192,7 +192,7 @@ public partial class PasswordGeneratorDialog : UserControl
         Grid.SetRow(placeholder, 0);
         // A single negation makes a count of zero true, so the placeholder and the list are never
         // visible together.
-        placeholder.Bind(IsVisibleProperty, new Binding("!Passwords.Count"));
+        placeholder.Bind(IsVisibleProperty, new Binding("!PasswordList.Count"));
         grid.Children.Add(placeholder);
 
         // The fixed height keeps the dialog layout stable whether the list is empty or full.
@@ -206,10 +206,10 @@ public partial class PasswordGeneratorDialog : UserControl
     private static TextBlock CreateValidationText()
     {
         var validationText = new TextBlock { Classes = { "ValidationError" } };
-        validationText.Bind(TextBlock.TextProperty, new Binding("ValidationMessage"));
+        validationText.Bind(TextBlock.TextProperty, new Binding("ErrorMessage"));
         // The converter comes from application resources; when no application or resource exists,
         // the converter is null and the raw message string is bound to IsVisible instead.
-        validationText.Bind(IsVisibleProperty, new Binding("ValidationMessage")
+        validationText.Bind(IsVisibleProperty, new Binding("ErrorMessage")
         {
             Converter = Application.Current?.FindResource("IsNotNullConverter") as IValueConverter
         });
@@ -253,7 +253,7 @@ public partial class PasswordGeneratorDialog : UserControl
             Maximum = 100m,
             Minimum = 1m
         };
-        quantity.Bind(NumericUpDown.ValueProperty, new Binding("Quantity"));
+        quantity.Bind(NumericUpDown.ValueProperty, new Binding("GenerateQuantity"));
         quantityPanel.Children.Add(quantity);
         grid.Children.Add(quantityPanel);
 
@@ -308,30 +308,30 @@ public partial class PasswordGeneratorDialog : UserControl
         var rows = new StackPanel { Orientation = Orientation.Vertical, Spacing = 0 };
         rows.Children.Add(CreateOptionRow(serviceProvider, nameScope, "LowercaseRow", new Thickness(0, 2, 0, 1),
             LowercaseRow_OnClick, "PasswordGeneratorDialog_PasswordIncludeLowercaseLabel", "LowercaseCheckbox",
-            "IncludeLowercase"));
+            "PasswordIncludeLowercase"));
         rows.Children.Add(CreateOptionRow(serviceProvider, nameScope, "UppercaseRow", new Thickness(0, 1, 0, 1),
             UppercaseRow_OnClick, "PasswordGeneratorDialog_PasswordIncludeUppercaseLabel", "UppercaseCheckbox",
-            "IncludeUppercase"));
+            "PasswordIncludeUppercase"));
         rows.Children.Add(CreateOptionRow(serviceProvider, nameScope, "NumericRow", new Thickness(0, 1, 0, 1),
             NumericRow_OnClick, "PasswordGeneratorDialog_PasswordIncludeNumericLabel", "NumericCheckbox",
-            "IncludeNumeric"));
+            "PasswordIncludeNumeric"));
         rows.Children.Add(CreateOptionRow(serviceProvider, nameScope, "FirstSpecialRow", new Thickness(0, 1, 0, 1),
             FirstSpecialRow_OnClick, "PasswordGeneratorDialog_PasswordIncludeSpecialFirstLabel", "FirstSpecialCheckbox",
-            "IncludeSpecialFirst"));
+            "PasswordIncludeSpecialFirst"));
         rows.Children.Add(CreateOptionRow(serviceProvider, nameScope, "SecondSpecialRow", new Thickness(0, 1, 0, 1),
             SecondSpecialRow_OnClick, "PasswordGeneratorDialog_PasswordIncludeSpecialSecondLabel",
-            "SecondSpecialCheckbox", "IncludeSpecialSecond"));
+            "SecondSpecialCheckbox", "PasswordIncludeSpecialSecond"));
         // The first row gets a top border of 2 and the last a bottom border of 2, while inner rows
         // use 1, so the stack has a thicker outer edge.
         rows.Children.Add(CreateOptionRow(serviceProvider, nameScope, "ThirdSpecialRow", new Thickness(0, 1, 0, 2),
             ThirdSpecialRow_OnClick, "PasswordGeneratorDialog_PasswordIncludeSpecialThirdLabel", "ThirdSpecialCheckbox",
-            "IncludeSpecialThird"));
+            "PasswordIncludeSpecialThird"));
         options.Children.Add(rows);
 
         options.Children.Add(CreateLabel(serviceProvider, "PasswordGeneratorDialog_PasswordAdditionalCharactersLabel"));
-        options.Children.Add(CreateTextBox("AdditionalCharacters"));
+        options.Children.Add(CreateTextBox("PasswordCustomCharacters"));
         options.Children.Add(CreateLabel(serviceProvider, "PasswordGeneratorDialog_PasswordRestrictedCharactersLabel"));
-        options.Children.Add(CreateTextBox("RestrictedCharacters"));
+        options.Children.Add(CreateTextBox("PasswordRestrictedCharacters"));
 
         return options;
     }
@@ -348,11 +348,11 @@ public partial class PasswordGeneratorDialog : UserControl
             ItemTemplate = new FuncDataTemplate<object>((_, _) => EnumLabelBuilder.Build(this))
         };
         nameScope.Register("PassphraseStrengthComboBox", strengthComboBox);
-        strengthComboBox.Bind(SelectingItemsControl.SelectedItemProperty, new Binding("SelectedPassphraseStrength"));
+        strengthComboBox.Bind(SelectingItemsControl.SelectedItemProperty, new Binding("PassphraseStrength"));
         options.Children.Add(strengthComboBox);
 
         options.Children.Add(CreateLabel(serviceProvider, "PasswordGeneratorDialog_PassphraseDelimiterLabel"));
-        options.Children.Add(CreateTextBox("PassphraseDelimiter"));
+        options.Children.Add(CreateTextBox("PassphraseWordDelimiter"));
 
         var rows = new StackPanel { Orientation = Orientation.Vertical, Spacing = 0 };
         rows.Children.Add(CreateOptionRow(serviceProvider, nameScope, "PassphraseCapitalizeRow",
@@ -372,7 +372,7 @@ public partial class PasswordGeneratorDialog : UserControl
         // Simplified passphrases take 3 through 20 words.
         options.Children.Add(CreateNumberBox("SimplifiedPassphraseWordCount", 3m, 20m));
         options.Children.Add(CreateLabel(serviceProvider, "PasswordGeneratorDialog_PassphraseDelimiterLabel"));
-        options.Children.Add(CreateTextBox("SimplifiedPassphraseDelimiter"));
+        options.Children.Add(CreateTextBox("SimplifiedPassphraseWordDelimiter"));
 
         var rows = new StackPanel { Orientation = Orientation.Vertical, Spacing = 0 };
         rows.Children.Add(CreateOptionRow(serviceProvider, nameScope, "SimplifiedPassphraseCapitalizeRow",

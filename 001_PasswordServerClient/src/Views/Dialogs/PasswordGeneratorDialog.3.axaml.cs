@@ -22,7 +22,7 @@ public partial class PasswordGeneratorDialog : UserControl
         {
             var itemsControl = new ItemsControl();
             itemsControl.Classes.Add("NoInternalMargin");
-            itemsControl.Bind(ItemsControl.ItemsSourceProperty, new Binding("Characters"));
+            itemsControl.Bind(ItemsControl.ItemsSourceProperty, new Binding("Breakdown"));
             // A horizontal StackPanel lays the characters out as a single row instead of the
             // default vertical stack.
             itemsControl.ItemsPanel = new FuncTemplate<Panel?>(HorizontalPanelBuilder.Build);
@@ -54,10 +54,10 @@ public partial class PasswordGeneratorDialog : UserControl
                 textBlock.Classes.Add("Monospaced");
                 // Each flag toggles its own style class, so styles can tell letters, digits and
                 // symbols apart.
-                textBlock.BindClass("AlphabeticChar", new Binding("IsAlphabetic"), null!);
-                textBlock.BindClass("NumericChar", new Binding("IsNumeric"), null!);
-                textBlock.BindClass("SpecialChar", new Binding("IsSpecial"), null!);
-                textBlock.Bind(TextBlock.TextProperty, new Binding("Value"));
+                textBlock.BindClass("AlphabeticChar", new Binding("IsAlphabeticChar"), null!);
+                textBlock.BindClass("NumericChar", new Binding("IsNumericChar"), null!);
+                textBlock.BindClass("SpecialChar", new Binding("IsSpecialChar"), null!);
+                textBlock.Bind(TextBlock.TextProperty, new Binding("Character"));
                 return textBlock;
             }
         }
