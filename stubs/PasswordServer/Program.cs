@@ -245,10 +245,12 @@ public static class ServerProgram
             bool Matches(string? text) => text?.Contains(search.Search, StringComparison.OrdinalIgnoreCase) == true;
             return new
             {
-                Credentials = store.Credentials.Where(c => Matches(c.Name) || Matches(c.Username) || Matches(c.Url)).OrderBy(c => c.Name)
-                    .Select(c => new { c.Id, c.Name, Path = store.PathText(c.GroupId), c.GroupId }),
+                // Folders match on their name; credentials also on notes, user name, URL, custom field values and tags.
+                Credentials = store.Credentials.Where(c => Matches(c.Name) || Matches(c.Notes) || Matches(c.Username) || Matches(c.Url)
+                        || c.CustomUserFields.Values.Any(Matches) || c.Tags.Any(t => Matches(t.Name))).OrderBy(c => c.Name)
+                    .Select(c => new { c.Id, c.Name, Path = store.PathText(c.GroupId) + "/", c.GroupId }),
                 Groups = store.Groups.Where(g => g.Id != store.RootId && Matches(g.Name)).OrderBy(g => g.Name)
-                    .Select(g => new { g.Id, FullPath = store.PathText(g.Id), GroupId = g.ParentId, g.Name })
+                    .Select(g => new { g.Id, FullPath = store.PathText(g.Id) + "/", GroupId = g.ParentId, g.Name })
             };
         });
 
