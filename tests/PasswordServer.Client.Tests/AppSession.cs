@@ -101,7 +101,8 @@ public static class AppSession
     /// <summary>The URL the app last had the browser open.</summary>
     public static Task<string> OpenedUrlAsync() => Task.Run(async () =>
     {
-        for (var i = 0; i < 500 && !File.Exists(OpenedUrls); i++) await Task.Delay(20);
+        // The browser has opened the URL once its line is written whole.
+        for (var i = 0; i < 500 && !(File.Exists(OpenedUrls) && File.ReadAllText(OpenedUrls).EndsWith('\n')); i++) await Task.Delay(20);
         var lines = File.ReadAllLines(OpenedUrls);
         File.Delete(OpenedUrls);
         return lines.Last();
