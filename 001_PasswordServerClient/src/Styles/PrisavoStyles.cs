@@ -1,9 +1,13 @@
 using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Controls.Presenters;
+using Avalonia.Controls.Primitives;
+using Avalonia.Controls.Templates;
 using Avalonia.Markup.Xaml.Styling;
 using Avalonia.Markup.Xaml.XamlIl.Runtime;
 using Avalonia.Media;
 using CompiledAvaloniaXaml;
+using PasswordServer.Client.Controls;
 
 namespace PasswordServer.Client.Styles;
 
@@ -57,6 +61,23 @@ public class PrisavoStyles : Avalonia.Styling.Styles
         Add(os.BuildScrollViewerStyles(context));
         Add(os.BuildListBoxStyles(context));
         Add(os.BuildItemsControlStyles(context));
+        // A form section: its header above its content.
+        Add(new Avalonia.Styling.Style(x => Avalonia.Styling.Selectors.OfType<FormSection>(x))
+        {
+            Setters =
+            {
+                new Avalonia.Styling.Setter(TemplatedControl.TemplateProperty, new FuncControlTemplate<FormSection>((section, _) => new StackPanel
+                {
+                    Spacing = 5,
+                    Margin = new Thickness(0, 10),
+                    Children =
+                    {
+                        new TextBlock { Classes = { "Header" }, FontWeight = FontWeight.Bold, [!TextBlock.TextProperty] = section[!FormSection.HeaderProperty] },
+                        new ContentPresenter { [!ContentPresenter.ContentProperty] = section[!FormSection.ContentProperty] }
+                    }
+                }))
+            }
+        });
         foreach (var file in new[] { "Border", "ToggleSwitch" })
         {
             Add(new StyleInclude(new Uri("avares://PasswordServer.Client/"))
