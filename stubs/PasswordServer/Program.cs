@@ -19,6 +19,9 @@ public record UsageComment(string? Comment);
 
 public record SearchArguments(string Search);
 
+/// <summary>The feedback that has arrived, newest last.</summary>
+public class FeedbackInbox : ConcurrentQueue<string>;
+
 public static class ServerProgram
 {
     private record Grant(string ClientId, string Challenge, string RedirectUri, string UserName, DateTimeOffset Expiry);
@@ -35,6 +38,7 @@ public static class ServerProgram
             o.SerializerOptions.PropertyNamingPolicy = null;
             o.SerializerOptions.PropertyNameCaseInsensitive = true;
         });
+        builder.Services.AddSingleton<FeedbackInbox>();
         // HTTPS on request (an https:// address in --urls) with a self-signed certificate made at start.
         builder.WebHost.ConfigureKestrel(kestrel => kestrel.ConfigureHttpsDefaults(https => https.ServerCertificate = SelfSignedCertificate()));
 
@@ -49,7 +53,7 @@ public static class ServerProgram
         var codes = new ConcurrentDictionary<string, Grant>();
         var accessTokens = new ConcurrentDictionary<string, Session>();
         var refreshTokens = new ConcurrentDictionary<string, Session>();
-        var feedback = new ConcurrentQueue<string>();
+        var feedback = app.Services.GetRequiredService<FeedbackInbox>();
 
         app.MapPost("/api/server/version", () => $"Version: {config["ServerVersion"]}");
 

@@ -64,6 +64,8 @@ public static class AppSession
         return server.Urls.First() + "/";
     }
 
+    public static WebApplication ServerAt(string url) => Servers.Values.Single(s => s.Urls.First() + "/" == url);
+
     /// <summary>Runs the UI thread until the condition holds.</summary>
     public static async Task<T> WaitFor<T>(Func<T?> probe, string what)
     {

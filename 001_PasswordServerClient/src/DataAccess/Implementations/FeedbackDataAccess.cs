@@ -1,3 +1,4 @@
+using Microsoft.Extensions.Configuration;
 using Refit;
 using System;
 using System.Collections.Generic;
@@ -16,17 +17,21 @@ using Prisavo.Client.SQLite;
 namespace PasswordServer.Client.DataAccess.Implementations
 {
     /// <summary>
-    /// Feedback always goes to the fixed feedback endpoint, whatever server is configured.
+    /// Feedback always goes to the feedback endpoint, whatever server is configured: the fixed one,
+    /// unless the FeedbackUrl setting names another.
     /// </summary>
     public class FeedbackDataAccess : DataAccessBase, IFeedbackDataAccess
     {
-        public FeedbackDataAccess(ISettingsProvider settings, IDatabase database, ISecureStorage storage) : base(settings, database, storage)
+        private IConfiguration Configuration { get; }
+
+        public FeedbackDataAccess(ISettingsProvider settings, IDatabase database, ISecureStorage storage, IConfiguration configuration) : base(settings, database, storage)
         {
+            Configuration = configuration;
         }
 
         public async Task<string> SendFeedback(FeedbackData feedback, IEnumerable<(string, Stream)>? files, CancellationToken token = default)
         {
-            var feedbackApi = RestService.For<IPrisavoApi>("https://feedback.example");
+            var feedbackApi = RestService.For<IPrisavoApi>(Configuration["FeedbackUrl"] ?? "https://feedback.example");
 
             // With no files the feedback is sent as a plain body; with files it is sent as
             // multipart, with the data serialised into a data.json part and one part per file,

@@ -1,0 +1,48 @@
+using Avalonia.Headless.XUnit;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using PasswordServer.Client.Resources;
+using PasswordServer.Client.ViewModels;
+using PasswordServer.Client.ViewModels.Dialogs;
+using PasswordServer.Replacement;
+
+namespace PasswordServer.Client.Tests;
+
+public class FeedbackTests
+{
+    [AvaloniaFact]
+    public async Task Feedback_asks_for_name_and_message_then_arrives_with_the_logs()
+    {
+        var url = await AppSession.StartServerAsync();
+        AppSession.ShowMainWindow();
+        await AppSession.SignInAsync(url);
+        // The setting that points the feedback service at this machine.
+        AppSession.Service<IConfiguration>()["FeedbackUrl"] = url;
+
+        try
+        {
+            AppSession.Main.NavigateFeedback(new Avalonia.Controls.Button());
+            var feedback = await AppSession.WaitFor(() => AppSession.Main.ActiveViewModel as FeedbackViewModel, "the feedback form");
+
+            feedback.SubmitFeedbackCommand.Execute(null);
+            var missing = await AppSession.DialogAsync();
+            var text = ((MessageBoxViewModel)missing.Content!).Message;
+            Assert.Contains(LocalizableStrings.FeedbackView_NameRequired, text);
+            Assert.Contains(LocalizableStrings.FeedbackView_MessageRequired, text);
+            missing.OkButtonCommand();
+
+            feedback.Name = "Alice";
+            feedback.Email = "alice@example.org";
+            feedback.Message = "The generator is great";
+            feedback.SubmitFeedbackCommand.Execute(null);
+
+            var inbox = AppSession.ServerAt(url).Services.GetRequiredService<FeedbackInbox>();
+            var arrived = await AppSession.WaitFor(() => inbox.FirstOrDefault(f => f.Contains("The generator is great")), "the feedback at the server");
+            Assert.Contains("Alice", arrived);
+        }
+        finally
+        {
+            await AppSession.SignOutAsync();
+        }
+    }
+}
