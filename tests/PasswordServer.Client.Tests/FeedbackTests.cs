@@ -45,4 +45,25 @@ public class FeedbackTests
             await AppSession.SignOutAsync();
         }
     }
+
+    [AvaloniaFact]
+    public async Task About_names_the_desktop_app_and_its_version()
+    {
+        var url = await AppSession.StartServerAsync();
+        AppSession.ShowMainWindow();
+        await AppSession.SignInAsync(url);
+
+        try
+        {
+            AppSession.Main.NavigateAbout(new Avalonia.Controls.Button());
+            var about = await AppSession.WaitFor(() => AppSession.Main.ActiveViewModel as AboutViewModel is { ApplicationInfo: not null } a ? a : null, "About");
+
+            Assert.Equal(LocalizableStrings.AboutPage_ApplicationNameDesktopClient, about.ApplicationInfo.Name);
+            Assert.Equal(string.Format(LocalizableStrings.AboutPage_VersionText, typeof(App).Assembly.GetName().Version), about.ApplicationInfo.Version);
+        }
+        finally
+        {
+            await AppSession.SignOutAsync();
+        }
+    }
 }
