@@ -1,0 +1,74 @@
+using Avalonia.Headless.XUnit;
+using PasswordServer.Client.Resources;
+using PasswordServer.Client.ViewModels;
+
+namespace PasswordServer.Client.Tests;
+
+public class GeneratorTests
+{
+    private static async Task<GeneratorViewModel> Generator()
+    {
+        AppSession.ShowMainWindow();
+        var generator = AppSession.Service<GeneratorViewModel>();
+        await generator.LoadSettingsThenGenerateItems();
+        generator.GenerateQuantity = 3;
+        return generator;
+    }
+
+    [AvaloniaFact]
+    public async Task Passwords_have_the_chosen_length_and_groups_without_the_excluded_characters()
+    {
+        var generator = await Generator();
+        (generator.PasswordIncludeLowercase, generator.PasswordIncludeUppercase, generator.PasswordIncludeNumeric) = (true, false, true);
+        (generator.PasswordIncludeSpecialFirst, generator.PasswordIncludeSpecialSecond, generator.PasswordIncludeSpecialThird) = (false, false, false);
+        generator.PasswordRestrictedCharacters = "abc0";
+        generator.PasswordLength = 12;
+
+        await generator.GeneratePasswords();
+
+        foreach (var password in generator.PasswordList.Take(3).Select(p => p.Password))
+        {
+            Assert.Equal(12, password.Length);
+            Assert.All(password, c => Assert.Contains(c, "defghijklmnopqrstuvwxyz123456789"));
+        }
+    }
+
+    [AvaloniaFact]
+    public async Task Passphrases_take_the_delimiter_and_capitals_and_simplified_ones_the_word_count()
+    {
+        var generator = await Generator();
+        (generator.PassphraseWordDelimiter, generator.PassphraseCapitalize) = ("-", true);
+        await generator.GeneratePassphrases();
+        var words = generator.PasswordList[0].Password.Split('-');
+        Assert.True(words.Length > 1);
+        Assert.All(words, w => Assert.True(char.IsUpper(w[0])));
+
+        (generator.SimplifiedPassphraseWordCount, generator.SimplifiedPassphraseWordDelimiter) = (4, ".");
+        await generator.GenerateSimplifiedPassphrases();
+        Assert.Equal(4, generator.PasswordList[0].Password.Split('.').Length);
+    }
+
+    [AvaloniaFact]
+    public async Task Settings_are_stored_and_read_back_and_bad_settings_are_refused()
+    {
+        var generator = await Generator();
+        generator.PasswordLength = 2;
+        await generator.GeneratePasswords();
+        Assert.Equal(LocalizableStrings.PasswordGeneratorDialog_PasswordLengthLimitsAlertMessage, generator.ErrorMessage);
+
+        generator.PasswordLength = 17;
+        (generator.PasswordIncludeLowercase, generator.PasswordIncludeUppercase, generator.PasswordIncludeNumeric) = (false, false, false);
+        (generator.PasswordIncludeSpecialFirst, generator.PasswordIncludeSpecialSecond, generator.PasswordIncludeSpecialThird) = (false, false, false);
+        await generator.GeneratePasswords();
+        Assert.Equal(LocalizableStrings.PasswordGeneratorDialog_NoCharactersAlertMessage, generator.ErrorMessage);
+
+        // The next generator, as the tab or the dialog makes it, comes back with the stored settings.
+        GeneratorViewModel? next = null;
+        for (var i = 0; i < 50 && next is not { PasswordLength: 17 }; i++)
+        {
+            await Task.Delay(20);
+            next = await Generator();
+        }
+        Assert.Equal((17, false), (next!.PasswordLength, next.PasswordIncludeLowercase));
+    }
+}
