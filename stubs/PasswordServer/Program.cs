@@ -12,8 +12,16 @@ namespace PasswordServer.Replacement;
 
 public record User(string UserName, string Password);
 
-public record OfflinePolicy(int PasswordMinLength, int? PasswordMaxLength, int PasswordMinLower, int PasswordMinUpper,
-    int PasswordMinDigits, int PasswordMinSpecial, int PasswordMinVariety);
+public class OfflinePolicy
+{
+    public int PasswordMinLength { get; set; }
+    public int? PasswordMaxLength { get; set; }
+    public int PasswordMinLower { get; set; }
+    public int PasswordMinUpper { get; set; }
+    public int PasswordMinDigits { get; set; }
+    public int PasswordMinSpecial { get; set; }
+    public int PasswordMinVariety { get; set; }
+}
 
 public record UsageComment(string? Comment);
 

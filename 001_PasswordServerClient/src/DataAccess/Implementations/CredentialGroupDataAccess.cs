@@ -51,13 +51,15 @@ namespace PasswordServer.Client.DataAccess.Implementations
             
             // Offline, the root is the group linked to the current user's offline package; with no
             // package for that user a NoCachedDataException is thrown instead of returning null.
-            return (await Database.QueryAsync<CredentialGroup>(
-                    @"SELECT cg
+            // It is read with its children, as any other folder is.
+            var root = (await Database.QueryAsync<CredentialGroupData>(
+                    @"SELECT cg.*
                     FROM CredentialGroups cg 
                     INNER JOIN OfflinePackage op on cg.OfflinePackageId = op.Id
                     WHERE op.Username = ?", await AccountAuthenticationService.GetCurrentUserAsync()))
                 .FirstOrDefault()
                 ?? throw new NoCachedDataException();
+            return await GetCredentialGroup(root.Id, token);
         }
 
         public async Task<CredentialGroup> GetCredentialGroup(Guid id, CancellationToken token = default)
