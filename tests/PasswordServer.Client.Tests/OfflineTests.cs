@@ -36,6 +36,23 @@ public class OfflineTests
             var servers = await AppSession.Service<ICredentialGroupDataAccess>().GetCredentialGroup(root.Children.Single(c => c.Name == "Servers").Id);
             var mail = servers.Credentials.Single(c => c.Name == "Mail server");
             Assert.Equal("M@il-Serv3r", await data.GetCredentialPassword(mail.Id));
+
+            // Signed out, the user comes back offline with the offline password; a wrong one is refused.
+            await AppSession.SignOutAsync();
+            var signIn = await AppSession.WaitFor(() => AppSession.Main.GlobalContent as SignInViewModel, "the sign-in view");
+            var signingIn = signIn.SignInOffline();
+            var offline = await AppSession.DialogAsync(prompt);
+            var entry = (OfflineSignInDialogViewModel)offline.Content!;
+            Assert.Equal(("alice", url), (entry.Username, entry.Server));
+            entry.Password = "Wrong#2026";
+            offline.OkButtonCommand();
+            await AppSession.WaitFor(() => entry.ErrorMessage, "the refusal");
+            entry.Password = "Offline#2026";
+            offline.OkButtonCommand();
+            await signingIn;
+            AppSession.Main.TabChanged(0);
+            await AppSession.WaitFor(() => AppSession.Main.HomeContent as FolderViewModel is { IsBusy: false, Items.Count: > 0 } f ? f : null, "the offline folders");
+            Assert.True(AppSession.Main.IsOffline);
         }
         finally
         {

@@ -138,7 +138,8 @@ namespace PasswordServer.Client.ViewModels
                     }
                 }
 
-                if (!this.AccountAuthenticationService.IsLoggedIn)
+                // Signed in offline there is no access token, but the folders come from the device.
+                if (!this.AccountAuthenticationService.IsLoggedIn && !await ((IOfflineService)App.Current.Host.Services.GetService(typeof(IOfflineService))!).IsOfflineAsync())
                 {
                     return;
                 }
