@@ -70,5 +70,12 @@ public class GeneratorTests
             next = await Generator();
         }
         Assert.Equal((17, false), (next!.PasswordLength, next.PasswordIncludeLowercase));
+
+        // The stored settings are shared with later generators: letters and digits back on.
+        (next.PasswordIncludeLowercase, next.PasswordIncludeUppercase, next.PasswordIncludeNumeric) = (true, true, true);
+        for (var i = 0; i < 50 && (await Generator()) is not { PasswordIncludeLowercase: true, PasswordIncludeUppercase: true, PasswordIncludeNumeric: true }; i++)
+        {
+            await Task.Delay(20);
+        }
     }
 }
