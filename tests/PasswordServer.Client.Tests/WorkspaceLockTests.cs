@@ -18,7 +18,8 @@ public class WorkspaceLockTests
         try
         {
             AppSession.Main.TabChanged(3);
-            settings = await AppSession.WaitFor(() => AppSession.Main.SettingsContent as SettingsViewModel is { IsBusy: false } s ? s : null, "the settings");
+            // Once the settings show their stored values (the language is read last).
+            settings = await AppSession.WaitFor(() => AppSession.Main.SettingsContent as SettingsViewModel is { SelectedLanguage: not null } s ? s : null, "the settings");
             settings.WorkspaceSecurityOption = WorkspaceSecurityOption.ApplicationSecurity;
             var setup = await AppSession.DialogAsync();
             var pin = (SetupWorkspaceDialogViewModel)setup.Content!;

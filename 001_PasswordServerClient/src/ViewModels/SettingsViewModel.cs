@@ -52,8 +52,14 @@ namespace PasswordServer.Client.ViewModels
       IsBusy = false;
     }
 
+    /// <summary>
+    /// Set while OnLoad shows the stored values, so showing them writes nothing back.
+    /// </summary>
+    private bool _loading;
+
     public override async void OnLoad(bool reload)
     {
+      _loading = true;
       var isFirstRun = await SettingsProvider.HasPerformedFirstRunSetup();
       IsFirstTimeSetupComplete = isFirstRun;
       if (!IsFirstTimeSetupComplete)
@@ -99,6 +105,7 @@ namespace PasswordServer.Client.ViewModels
       SelectedLanguage = await SettingsProvider.GetSelectedLanguageAsync();
       var shouldNeverReportCritical = await SettingsProvider.IsNeverReportCriticalSet();
       NeverReportErrors = shouldNeverReportCritical;
+      _loading = false;
     }
 
     public async Task DeleteServerEntry(string server)
@@ -231,9 +238,12 @@ namespace PasswordServer.Client.ViewModels
     {
       base.OnPropertyChanged(e);
       var name = e.PropertyName;
-      // This is the single path by which any property change is persisted, so every assignment in
-      // OnLoad also writes the value it just read back through the provider.
-      DoOnPropertyChanged(name);
+      // This is the single path by which any property change is persisted; the values OnLoad shows
+      // are already stored.
+      if (!_loading)
+      {
+        DoOnPropertyChanged(name);
+      }
     }
   }
 }
