@@ -1,5 +1,6 @@
 using System.Net.Http;
 using Avalonia;
+using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Headless;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
@@ -36,10 +37,14 @@ public static class AppSession
         File.WriteAllText(Path.Combine(bin, "xdg-open"), $"#!/bin/sh\nprintf '%s\\n' \"$1\" >> '{OpenedUrls}'\n");
         File.SetUnixFileMode(Path.Combine(bin, "xdg-open"), (UnixFileMode)0b111_101_101);
         Environment.SetEnvironmentVariable("PATH", $"{bin}:{Environment.GetEnvironmentVariable("PATH")}");
-        return AppBuilder.Configure<App>()
+        var builder = AppBuilder.Configure<App>()
             .UseHeadless(new AvaloniaHeadlessPlatformOptions())
             .WithInterFont()
             .AfterSetup(Program.RegisterPlatformDependencies);
+        // The desktop lifetime App opens its window under, held without being started.
+        typeof(AppBuilder).GetField("_lifetime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!
+            .SetValue(builder, new ClassicDesktopStyleApplicationLifetime());
+        return builder;
     }
 
     public static T Service<T>() where T : notnull => App.Current.Host.Services.GetRequiredService<T>();
@@ -67,9 +72,9 @@ public static class AppSession
     public static WebApplication ServerAt(string url) => Servers.Values.Single(s => s.Urls.First() + "/" == url);
 
     /// <summary>Runs the UI thread until the condition holds.</summary>
-    public static async Task<T> WaitFor<T>(Func<T?> probe, string what)
+    public static async Task<T> WaitFor<T>(Func<T?> probe, string what, int seconds = 20)
     {
-        for (var i = 0; i < 1000; i++)
+        for (var i = 0; i < seconds * 50; i++)
         {
             Dispatcher.UIThread.RunJobs();
             if (probe() is { } found && !Equals(found, false))
@@ -85,16 +90,20 @@ public static class AppSession
     private static MainWindow? _window;
 
     /// <summary>
-    /// The one main window, as App opens it on the desktop. The headless platform has no desktop
-    /// lifetime, so the window is handed to App where the lifetime's window would be.
+    /// The one main window, as App opens it under the desktop lifetime (which the headless platform
+    /// holds without starting it).
     /// </summary>
     public static MainWindow ShowMainWindow()
     {
         if (_window == null)
         {
-            _window = new MainWindow { DataContext = Main };
-            typeof(App).GetField("_mainViewOrWindow", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!
-                .SetValue(App.Current, _window);
+            var desktop = (ClassicDesktopStyleApplicationLifetime)App.Current.ApplicationLifetime!;
+            for (var i = 0; i < 1000 && desktop.MainWindow == null; i++)
+            {
+                Dispatcher.UIThread.RunJobs();
+                Thread.Sleep(20);
+            }
+            _window = (MainWindow)desktop.MainWindow!;
             _window.Show();
         }
         return _window;
@@ -145,9 +154,9 @@ public static class AppSession
     }
 
     /// <summary>The dialog the app shows now, in its frame (another than <paramref name="answered"/>).</summary>
-    public static Task<PasswordServer.Client.ViewModels.Dialogs.PrisavoDialogViewModel> DialogAsync(object? answered = null) =>
+    public static Task<PasswordServer.Client.ViewModels.Dialogs.PrisavoDialogViewModel> DialogAsync(object? answered = null, int seconds = 20) =>
         WaitFor(() => ShowMainWindow().GetVisualDescendants().OfType<PasswordServer.Client.Views.Dialogs.PrisavoDialog>()
-            .Select(d => d.DataContext).OfType<PasswordServer.Client.ViewModels.Dialogs.PrisavoDialogViewModel>().FirstOrDefault(d => d != answered), "a dialog");
+            .Select(d => d.DataContext).OfType<PasswordServer.Client.ViewModels.Dialogs.PrisavoDialogViewModel>().FirstOrDefault(d => d != answered), "a dialog", seconds);
 
     /// <summary>Signs in from the sign-in view, as the user does; ends on the folder view.</summary>
     public static async Task<FolderViewModel> SignInAsync(string url, string user = "alice", string password = "alice-password")

@@ -8,7 +8,7 @@ namespace PasswordServer.Client.Tests;
 public class WorkspaceLockTests
 {
     [AvaloniaFact]
-    public async Task A_pin_is_set_the_workspace_locked_and_unlocked_with_it_and_the_folders_come_back()
+    public async Task A_pin_is_set_the_workspace_locked_and_unlocked_with_it_back_on_the_folder_left_and_it_locks_itself_after_the_timeout()
     {
         var url = await AppSession.StartServerAsync();
         AppSession.ShowMainWindow();
@@ -45,13 +45,22 @@ public class WorkspaceLockTests
             entry.Pin = "123456";
             unlock.OkButtonCommand();
 
-            await AppSession.WaitFor(() => AppSession.Main.ActiveViewModel as FolderViewModel is { IsBusy: false, Items.Count: > 0 } f ? f : null, "the folders again");
+            // Unlocked, the user is back on the folder they left.
+            await AppSession.WaitFor(() => AppSession.Main.ActiveViewModel as FolderViewModel is { RootName: "Servers", IsBusy: false, Items.Count: > 0 } f ? f : null, "Servers again");
             Assert.True(AppSession.Main.ShowTabs);
+
+            // Left alone for the auto-lock timeout, the workspace locks by itself.
+            settings.AutoLockTimeout = 1;
+            var autoLock = await AppSession.DialogAsync(unlock, seconds: 90);
+            ((UnlockWorkspaceDialogViewModel)autoLock.Content!).Pin = "123456";
+            autoLock.OkButtonCommand();
+            await AppSession.WaitFor(() => AppSession.Main.ActiveViewModel as FolderViewModel is { RootName: "Servers", IsBusy: false } f ? f : null, "Servers after the auto-lock");
         }
         finally
         {
             if (settings != null)
             {
+                settings.AutoLockTimeout = 15;
                 settings.WorkspaceSecurityOption = WorkspaceSecurityOption.NoLock;
             }
             await AppSession.SignOutAsync();

@@ -267,7 +267,7 @@ namespace PasswordServer.Client.ViewModels
         {
             try
             {
-                await Router.GoToAsync<GeneratorViewModel, string>("");
+                await Router.GoToAsync<GeneratorViewModel, string>(LocalizableStrings.GeneratorView_Title);
             }
             catch (Exception ex)
             {

@@ -428,6 +428,10 @@ public partial class MainViewModel : ViewModelBase
                 GlobalContent = viewModel;
             }
 
+            // A tab whose navigation finished after another tab was selected (a language change
+            // refreshes every tab) leaves the header to the tab shown.
+            if (index is >= 0 and < 4 && index != SelectedTab) return;
+
             // Header state follows the newly shown view model.
             ShowNav = viewModel.HasNavigation;
             Title = viewModel.Title;

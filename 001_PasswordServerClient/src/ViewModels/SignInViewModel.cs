@@ -157,8 +157,10 @@ namespace PasswordServer.Client.ViewModels
             {
                 IsBusy = true;
 
-                // Fields are filled before PropertyChanged is subscribed, so loading the stored
-                // server and username does not trigger the reset to root in OnPropertyChanged.
+                // Fields are filled while PropertyChanged is unsubscribed (this view model lives for
+                // the app and loads again on each lock), so loading the stored server and username
+                // does not trigger the reset to root in OnPropertyChanged.
+                PropertyChanged -= OnPropertyChanged;
                 await SetFields();
                 PropertyChanged += OnPropertyChanged;
                 var biometricsAvailable = await BiometricsService.IsAvailableAsync();

@@ -69,11 +69,10 @@ public class SettingsProvider : ISettingsProvider
     {
         Task.Run(async () =>
         {
-            // A missing or unreadable version counts as 1, so a fresh install runs steps 2 to 5
-            // only.
+            // A missing or unreadable version counts as 0, so a fresh install runs every step.
             if (!int.TryParse(await Storage.GetAsync(SettingsVersionKey), out var version))
             {
-                version = 1;
+                version = 0;
             }
 
             if (version == SettingsVersion)

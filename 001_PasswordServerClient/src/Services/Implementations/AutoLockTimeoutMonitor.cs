@@ -1,5 +1,6 @@
 using System.Timers;
 using Avalonia.Input;
+using Avalonia.Threading;
 using Microsoft.Extensions.Logging;
 using PasswordServer.Client.Extensions;
 using PasswordServer.Client.Providers.Interfaces;
@@ -76,7 +77,8 @@ public class AutoLockTimeoutMonitor : IAutoLockTimeoutMonitor, IDisposable
 
             MainView.PointerMoved -= MainViewOnPointerMoved;
             MainView.PointerPressed -= MainViewOnPointerMoved;
-            // Dropping the reference neither stops nor disposes the timer.
+            // Disposing stops the timer, so it cannot lock after logout or a lock.
+            TimeoutTimer?.Dispose();
             TimeoutTimer = null;
         }
         catch (Exception e)
@@ -129,11 +131,11 @@ public class AutoLockTimeoutMonitor : IAutoLockTimeoutMonitor, IDisposable
     }
 
     /// <summary>
-    /// Runs on a timer thread, not the UI thread.
+    /// Runs on a timer thread, so the lock is posted to the UI thread.
     /// </summary>
     private void OnTimeoutTimerOnElapsed(object? sender, ElapsedEventArgs args)
     {
-        WorkspaceLifecycleService.LockWorkspace();
+        Dispatcher.UIThread.Post(WorkspaceLifecycleService.LockWorkspace);
     }
 
     private void MainViewOnPointerMoved(object? sender, PointerEventArgs e)
