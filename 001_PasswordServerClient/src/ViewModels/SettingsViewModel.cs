@@ -94,6 +94,11 @@ namespace PasswordServer.Client.ViewModels
       var biometricsServiceAvailable = await BiometricsService.IsAvailableAsync();
       IsBiometricsAvailable = biometricsServiceAvailable;
       var isServerListMemoryEnabled = await SettingsProvider.IsServerListMemoryEnabledAsync();
+      if (isServerListMemoryEnabled && !IsServerListMemoryEnabled)
+      {
+        // The remembered servers show once the flag turns on, as its change handler adds them.
+        ServerList.AddRange(await SettingsProvider.GetServerList());
+      }
       IsServerListMemoryEnabled = isServerListMemoryEnabled;
 
       var isBreadcrumbsEnabled = await SettingsProvider.IsBreadcrumbsFeatureEnabledAsync();
