@@ -89,7 +89,8 @@ public abstract class DatabaseBase : IDatabase
             .Where(info => info.IsDefined( typeof(ManyToManyAttribute), inherit: true) && !ignoreTypes.Contains(info.PropertyType)) ?? [];
 
 
-        //already visited the current type
+        //already visited the current type; each child gets its own copy, so every sibling of one
+        //type gets its id
         ignoreTypes.Add(entity!.GetType());
 
         foreach (var childInfo in manyPropertyInfos.Concat(manyToManyPropertyInfos))
@@ -102,14 +103,14 @@ public abstract class DatabaseBase : IDatabase
 
             foreach (var child in children)
             {
-                InitializeModels(child, ignoreTypes);
+                InitializeModels(child, [.. ignoreTypes]);
             }
         }
 
         foreach (var childInfo in oneToOnePropertyInfos)
         {
             // A null child returns at once because it is not an IDataModel.
-            InitializeModels(childInfo.GetValue(model), ignoreTypes);
+            InitializeModels(childInfo.GetValue(model), [.. ignoreTypes]);
         }
     }
 

@@ -70,7 +70,8 @@ public static class DatabaseExtensions
                 .Where(info => info.IsDefined(typeof(ManyToOneAttribute), inherit: true) &&
                                !ignoreTypes.Contains(info.PropertyType)) ?? [];
 
-        // Marks this type as visited so that no relation of this type is followed deeper down.
+        // Marks this type as visited so that no relation of this type is followed deeper down; each
+        // child gets its own copy, so siblings of one type are all walked.
         ignoreTypes.Add(entity!.GetType());
 
         foreach (var childInfo in manyPropertyInfos.Concat(manyToManyPropertyInfos))
@@ -85,7 +86,7 @@ public static class DatabaseExtensions
             foreach (var child in children)
             {
                 //reset relationships
-                connection.ForceUpdateChildren(child, ignoreTypes);
+                connection.ForceUpdateChildren(child, [.. ignoreTypes]);
             }
         }
 
@@ -96,7 +97,7 @@ public static class DatabaseExtensions
             {
                 connection.Update(child);
                 //reset relationships
-                connection.ForceUpdateChildren(child, ignoreTypes);
+                connection.ForceUpdateChildren(child, [.. ignoreTypes]);
             }
         }
 
@@ -107,7 +108,7 @@ public static class DatabaseExtensions
             {
                 connection.Update(child);
                 //reset relationships
-                connection.ForceUpdateChildren(child, ignoreTypes);
+                connection.ForceUpdateChildren(child, [.. ignoreTypes]);
             }
         }
     }
@@ -120,46 +121,17 @@ public static class DatabaseExtensions
     /// <returns></returns>
     public static Task RunAndWaitInTransactionAsync(this SQLiteAsyncConnection connection, Action<SQLiteConnection> action)
     {
-        // Completed from inside the transaction callback, so the returned task ends once the
-        // action has run, even if the action threw.
-        TaskCompletionSource<bool> taskSource = new TaskCompletionSource<bool>();
-
+        // The transaction's own task is returned: it ends once the action has run and the
+        // transaction is committed, or fails with the action's error after the rollback.
         // Quick & dirty way to cast to https://nuget.org/packages/sqlite-net-locking-async
         // to make sure you can use this connection for Multi threading if you change it in the future
         if (connection is SQLiteLockingAsyncConnection wrapper)
         {
             // Goes through the semaphore wrapper so that only one transaction runs at a time on
             // this connection.
-            wrapper.RunInTransactionAsync(con =>
-            {
-                try
-                {
-                    action.Invoke(con);
-                }
-                finally
-                {
-                    // Set in finally so that a caller awaiting this task is released even when the
-                    // action fails.
-                    taskSource.SetResult(true);
-                }
-            });
-        }
-        else
-        {
-            connection.RunInTransactionAsync(con =>
-            {
-                try
-                {
-                    action.Invoke(con);
-                }
-                finally
-                {
-                    taskSource.SetResult(true);
-                }
-            });
+            return wrapper.RunInTransactionAsync(action);
         }
 
-
-        return taskSource.Task;
+        return connection.RunInTransactionAsync(action);
     }
 }

@@ -83,16 +83,17 @@ public class SqliteDatabase : DatabaseBase
     public override async Task<bool> UpdateAsync<T>(T entity, bool includeChildren = true)
     {
         InitializeModels(entity);
+        // No row updated means the entity is not stored yet, so SaveAsync goes on to insert it.
+        if (await Connection.UpdateAsync(entity) == 0)
+        {
+            return false;
+        }
+
         if (includeChildren)
         {
             await Connection.UpdateWithChildrenAsync(entity);
         }
-        else
-        {
-            await Connection.UpdateAsync(entity);
-        }
 
-        // Always returns true, so SaveAsync never goes on to insert.
         return true;
     }
 

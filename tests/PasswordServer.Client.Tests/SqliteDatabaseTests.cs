@@ -30,7 +30,21 @@ public class SqliteDatabaseTests : IAsyncLifetime
 
         [OneToMany(CascadeOperations = CascadeOperation.All)]
         public List<Detail> Details { get; set; } = new();
+
+        [OneToOne(CascadeOperations = CascadeOperation.All)]
+        public Note? Note { get; set; }
     }
+
+    [Table("Notes")]
+    public class Note : DataModelBase
+    {
+        [ForeignKey(typeof(Child))]
+        public Guid? ChildId { get; set; }
+        public string Text { get; set; } = string.Empty;
+    }
+
+    /// <summary>A model whose table the database does not have.</summary>
+    public class Unknown : DataModelBase;
 
     [Table("Details")]
     public class Detail : DataModelBase
@@ -51,6 +65,7 @@ public class SqliteDatabaseTests : IAsyncLifetime
             connection.CreateTable<Parent>();
             connection.CreateTable<Child>();
             connection.CreateTable<Detail>();
+            connection.CreateTable<Note>();
         }
     }
 
@@ -114,5 +129,18 @@ public class SqliteDatabaseTests : IAsyncLifetime
         Assert.Equal("c", Assert.Single(other.Children).Name);
         Assert.Null(other.Detail);
         Assert.Equal(3, (await _database.ReadAsync<Detail>()).Count());
+    }
+
+    [Fact]
+    public async Task SaveInsertsWhatIsNotStoredSiblingsKeepTheirOwnOneToOneRowsAndAFailedWriteFails()
+    {
+        var parent = new Parent { Name = "new", Children = [.. "abc".Select(n => new Child { Name = $"{n}", Note = new Note { Text = $"{n}!" } })] };
+        await _database.SaveAsync(parent);
+
+        var read = await _database.ReadWithChildrenAsync<Parent>(parent.Id);
+        Assert.Equal("new", read?.Name);
+        Assert.All(read!.Children, child => Assert.Equal(child.Name + "!", child.Note?.Text));
+
+        await Assert.ThrowsAsync<SQLiteException>(() => _database.InsertAsync(new Unknown()));
     }
 }

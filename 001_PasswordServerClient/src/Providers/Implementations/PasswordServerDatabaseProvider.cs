@@ -59,5 +59,6 @@ public class PasswordServerDatabaseProvider : SqliteDatabaseProvider
         connection.CreateTable<CommentPromptData>();
         connection.CreateTable<OfflinePackageData>();
         connection.CreateTable<OfflinePasswordPolicyData>();
+        connection.CreateTable<SavedActionData>();
     }
 }
