@@ -1,5 +1,7 @@
 using Avalonia.Headless.XUnit;
 using PasswordServer.Client.DataAccess.Interfaces;
+using PasswordServer.Client.Providers.Interfaces;
+using PasswordServer.Client.Services.Interfaces;
 using PasswordServer.Client.ViewModels;
 using PasswordServer.Client.ViewModels.Dialogs;
 
@@ -58,6 +60,36 @@ public class OfflineTests
         {
             AppSession.Main.WorkOnline();
             await AppSession.WaitFor(() => !AppSession.Main.IsOffline, "online");
+            await AppSession.SignOutAsync();
+        }
+    }
+
+    [AvaloniaFact]
+    public async Task With_automatic_sync_each_sign_in_refreshes_the_offline_copy()
+    {
+        var url = await AppSession.StartServerAsync();
+        AppSession.ShowMainWindow();
+        await AppSession.Service<ISettingsProvider>().SetIsAutomaticOfflineSyncAsync(true);
+        var offline = AppSession.Service<IOfflineService>();
+
+        try
+        {
+            await AppSession.SignInAsync(url);
+            var prompt = await AppSession.DialogAsync();
+            var password = (PasswordPromptDialogViewModel)prompt.Content!;
+            (password.Password, password.ConfirmPassword) = ("Automatic#2026", "Automatic#2026");
+            prompt.OkButtonCommand();
+            for (var i = 0; i < 500 && !await offline.IsValidOfflineKeyAsync(url, "alice", "Automatic#2026"); i++) await Task.Delay(20);
+
+            await offline.WorkOfflineAsync(url, "alice", "Automatic#2026");
+            var servers = (await AppSession.Service<ICredentialGroupDataAccess>().GetRootCredentialGroup()).Children.Single(c => c.Name == "Servers");
+            var mail = (await AppSession.Service<ICredentialGroupDataAccess>().GetCredentialGroup(servers.Id)).Credentials.Single(c => c.Name == "Mail server");
+            Assert.Equal("M@il-Serv3r", await AppSession.Service<ICredentialDataAccess>().GetCredentialPassword(mail.Id));
+        }
+        finally
+        {
+            await AppSession.Service<ISettingsProvider>().SetIsAutomaticOfflineSyncAsync(false);
+            await offline.WorkOnlineAsync();
             await AppSession.SignOutAsync();
         }
     }

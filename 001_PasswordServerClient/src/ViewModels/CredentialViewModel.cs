@@ -383,9 +383,14 @@ namespace PasswordServer.Client.ViewModels
                         breadcrumbs.AddRange(await Breadcrumb.GetBreadcrumbs(CredentialGroupDataAccess, ReAuthenticateAsync, GroupId, true));
                     }
 
-                    // The last crumb is the credential's own level and becomes RootName. With an
-                    // empty GroupId the list stays empty, Last() throws, and the catch below
-                    // reports it.
+                    // With an empty GroupId, or offline (no path info there), there is no trail to
+                    // show.
+                    if (breadcrumbs.Count == 0)
+                    {
+                        return;
+                    }
+
+                    // The last crumb is the credential's own level and becomes RootName.
                     RootName = breadcrumbs.Last().Text;
                     // The visible trail gets every crumb except the last, while the offscreen list
                     // keeps the full trail.

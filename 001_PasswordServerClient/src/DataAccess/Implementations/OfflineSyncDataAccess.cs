@@ -143,7 +143,8 @@ namespace PasswordServer.Client.DataAccess.Implementations
                     
                     // Only one package row is kept per user: the old one is deleted before the new
                     // one is inserted.
-                    var databaseOfflinePackage = (await Database.ReadAsync<OfflinePackageData>()).FirstOrDefault(existingPackage => existingPackage.Username == packageData.Username);
+                    // Read with its tree, so deleting it also removes the old folders, entries and fields.
+                    var databaseOfflinePackage = (await Database.ReadAllWithChildrenAsync<OfflinePackageData>()).FirstOrDefault(existingPackage => existingPackage.Username == packageData.Username);
                     if (databaseOfflinePackage != null)
                     {
                         await Database.DeleteAsync(databaseOfflinePackage);
@@ -215,7 +216,8 @@ namespace PasswordServer.Client.DataAccess.Implementations
                         await offlineService.SaveOfflineTotpSecretAsync(saveOfflinePasswordAsync.Key, saveOfflinePasswordAsync.Value);
                     }
 
-                    var databaseOfflinePackage = (await Database.ReadAsync<OfflinePackageData>()).FirstOrDefault(existingPackage => existingPackage.Username == packageData.Username);
+                    // Read with its tree, so deleting it also removes the old folders, entries and fields.
+                    var databaseOfflinePackage = (await Database.ReadAllWithChildrenAsync<OfflinePackageData>()).FirstOrDefault(existingPackage => existingPackage.Username == packageData.Username);
                     if (databaseOfflinePackage != null)
                     {
                         await Database.DeleteAsync(databaseOfflinePackage);
