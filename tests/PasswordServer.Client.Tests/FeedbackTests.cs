@@ -11,7 +11,7 @@ namespace PasswordServer.Client.Tests;
 public class FeedbackTests
 {
     [AvaloniaFact]
-    public async Task Feedback_asks_for_name_and_message_then_arrives_with_the_logs()
+    public async Task Feedback_asks_for_name_and_message_then_arrives_with_the_logs_or_without()
     {
         var url = await AppSession.StartServerAsync();
         AppSession.ShowMainWindow();
@@ -39,6 +39,15 @@ public class FeedbackTests
             var inbox = AppSession.ServerAt(url).Services.GetRequiredService<FeedbackInbox>();
             var arrived = await AppSession.WaitFor(() => inbox.FirstOrDefault(f => f.Contains("The generator is great")), "the feedback at the server");
             Assert.Contains("Alice", arrived);
+
+            // Sent, the form closes. Without any logs it goes as the message alone.
+            await AppSession.WaitFor(() => AppSession.Main.ActiveViewModel is FolderViewModel, "the folders");
+            AppSession.Main.NavigateFeedback(new Avalonia.Controls.Button());
+            feedback = await AppSession.WaitFor(() => AppSession.Main.ActiveViewModel as FeedbackViewModel, "the feedback form again");
+            (feedback.Name, feedback.Message) = ("Alice", "Offline works too");
+            (feedback.IncludeLogs, feedback.IncludeExtendedLogs, feedback.IncludeDeviceInfo) = (false, false, false);
+            feedback.SubmitFeedbackCommand.Execute(null);
+            await AppSession.WaitFor(() => inbox.FirstOrDefault(f => f.Contains("Offline works too")), "the feedback without logs at the server");
         }
         finally
         {

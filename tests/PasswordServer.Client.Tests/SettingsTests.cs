@@ -22,6 +22,8 @@ public class SettingsTests
         // The server signed in to is remembered, and listed.
         Assert.Contains(url, settings.ServerList);
 
+        var stored = (settings.AutoLockTimeout, settings.AutomaticOfflineSync, settings.SyncOfflineAttachments, settings.ExperimentalBreadcrumbsEnabled, settings.NeverReportErrors);
+
         try
         {
             settings.AutoLockTimeout = 7;
@@ -54,11 +56,7 @@ public class SettingsTests
         }
         finally
         {
-            settings.AutoLockTimeout = 15;
-            settings.AutomaticOfflineSync = false;
-            settings.SyncOfflineAttachments = false;
-            settings.ExperimentalBreadcrumbsEnabled = true;
-            settings.NeverReportErrors = false;
+            (settings.AutoLockTimeout, settings.AutomaticOfflineSync, settings.SyncOfflineAttachments, settings.ExperimentalBreadcrumbsEnabled, settings.NeverReportErrors) = stored;
             await AppSession.SignOutAsync();
         }
     }

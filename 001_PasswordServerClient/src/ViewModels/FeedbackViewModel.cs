@@ -137,11 +137,12 @@ public partial class FeedbackViewModel : IndexedViewModelBase
 
                     // With await using, the stream stays open until this lambda ends, after the
                     // send below. FileShare.ReadWrite lets the file be opened while another handle
-                    // still writes to it.
-                    await using var eFs = new FileStream(LogConfiguration.FilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                    // still writes to it. It is opened only when asked for, so feedback without the
+                    // extended logs needs no log file.
+                    await using var eFs = IncludeExtendedLogs ? new FileStream(LogConfiguration.FilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite) : null;
                     if (IncludeExtendedLogs)
                     {
-                        attachments.Add(("logs.db", eFs));
+                        attachments.Add(("logs.db", eFs!));
                     }
 
                     // With no attachments, the overload without the attachment list is used.

@@ -286,8 +286,10 @@ public class SettingsProvider : ISettingsProvider
     public async Task<DateTimeOffset> GetLastReportedCritical() =>
         DateTimeOffset.TryParse(await Storage.GetAsync(LastReportedCriticalKey), out var time) ? time : DateTimeOffset.MinValue;
 
+    // Kept to the tick ("O"), so an error logged in the same second before the answer is not
+    // offered again.
     public async Task SetLastReportedCritical(DateTimeOffset lastReportedCritical) =>
-        await Storage.SetAsync(LastReportedCriticalKey, lastReportedCritical.ToString());
+        await Storage.SetAsync(LastReportedCriticalKey, lastReportedCritical.ToString("O"));
 
     public async Task<bool> IsNeverReportCriticalSet() =>
         bool.TryParse(await Storage.GetAsync(NeverReportCriticalKey), out var isSet) && isSet;
