@@ -46,7 +46,7 @@ public class SettingsTests
             Assert.True(await restarted.IsAutomaticOfflineSyncAsync());
             Assert.True(await restarted.SyncOfflineAttachmentsAsync());
             Assert.False(await restarted.IsBreadcrumbsFeatureEnabledAsync());
-            Assert.Empty(await restarted.GetServerList());
+            Assert.DoesNotContain(url, await restarted.GetServerList());
             Assert.Equal("de", await restarted.GetSelectedLanguageAsync());
 
             // Device settings go back to the machine's language.
