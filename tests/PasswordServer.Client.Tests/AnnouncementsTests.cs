@@ -8,7 +8,7 @@ namespace PasswordServer.Client.Tests;
 
 public class AnnouncementsTests
 {
-    [AvaloniaFact]
+    [AvaloniaFact(Timeout = 120_000)]
     public async Task An_announcement_for_an_older_server_is_listed_then_read()
     {
         var url = await AppSession.StartServerAsync();

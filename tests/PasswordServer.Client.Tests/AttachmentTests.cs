@@ -9,7 +9,7 @@ namespace PasswordServer.Client.Tests;
 
 public class AttachmentTests
 {
-    [AvaloniaFact]
+    [AvaloniaFact(Timeout = 120_000)]
     public async Task Attachments_are_listed_added_downloaded_and_deleted_and_the_read_only_view_only_lists()
     {
         var url = await AppSession.StartServerAsync();

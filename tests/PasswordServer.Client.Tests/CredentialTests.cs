@@ -32,7 +32,7 @@ public class CredentialTests
         return (value % 1_000_000).ToString("D6");
     }
 
-    [AvaloniaFact]
+    [AvaloniaFact(Timeout = 120_000)]
     public async Task A_credential_is_shown_revealed_copied_and_its_totp_code_is_right()
     {
         var url = await AppSession.StartServerAsync();
@@ -63,7 +63,7 @@ public class CredentialTests
         }
     }
 
-    [AvaloniaFact]
+    [AvaloniaFact(Timeout = 120_000)]
     public async Task A_credential_is_created_with_a_generated_password_edited_and_deleted()
     {
         var url = await AppSession.StartServerAsync();

@@ -6,7 +6,7 @@ namespace PasswordServer.Client.Tests;
 
 public class DesktopStartTests
 {
-    [AvaloniaFact]
+    [AvaloniaFact(Timeout = 120_000)]
     public void Opens_on_the_sign_in_view()
     {
         var window = AppSession.ShowMainWindow();

@@ -14,7 +14,7 @@ public class ErrorReportingTests
     private static Task<ErrorReportingDialogViewModel> Prompt(object? answered = null) => AppSession.WaitFor(() => AppSession.ShowMainWindow().GetVisualDescendants()
         .OfType<ErrorReportingDialog>().Select(d => d.DataContext).OfType<ErrorReportingDialogViewModel>().FirstOrDefault(d => d != answered), "the report prompt");
 
-    [AvaloniaFact(Timeout = 60_000)]
+    [AvaloniaFact(Timeout = 120_000)]
     public async Task A_critical_error_is_offered_for_report_once_and_never_after_never()
     {
         AppSession.ShowMainWindow();

@@ -10,7 +10,7 @@ namespace PasswordServer.Client.Tests;
 
 public class FeedbackTests
 {
-    [AvaloniaFact]
+    [AvaloniaFact(Timeout = 120_000)]
     public async Task Feedback_asks_for_name_and_message_then_arrives_with_the_logs_or_without()
     {
         var url = await AppSession.StartServerAsync();
@@ -55,7 +55,7 @@ public class FeedbackTests
         }
     }
 
-    [AvaloniaFact]
+    [AvaloniaFact(Timeout = 120_000)]
     public async Task About_names_the_desktop_app_and_its_version()
     {
         var url = await AppSession.StartServerAsync();

@@ -10,7 +10,7 @@ public class FolderTests
     private static Task<FolderViewModel> Folder(string name) =>
         AppSession.WaitFor(() => AppSession.Main.HomeContent is FolderViewModel { IsBusy: false } f && f.Items.Any(i => i.Name == name) ? f : null, name);
 
-    [AvaloniaFact]
+    [AvaloniaFact(Timeout = 120_000)]
     public async Task A_folder_is_created_renamed_opened_in_the_web_app_and_deleted()
     {
         var url = await AppSession.StartServerAsync();

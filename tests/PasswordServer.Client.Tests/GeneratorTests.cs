@@ -15,7 +15,7 @@ public class GeneratorTests
         return generator;
     }
 
-    [AvaloniaFact]
+    [AvaloniaFact(Timeout = 120_000)]
     public async Task Passwords_have_the_chosen_length_and_groups_without_the_excluded_characters()
     {
         var generator = await Generator();
@@ -33,7 +33,7 @@ public class GeneratorTests
         }
     }
 
-    [AvaloniaFact]
+    [AvaloniaFact(Timeout = 120_000)]
     public async Task Passphrases_take_the_delimiter_and_capitals_and_simplified_ones_the_word_count()
     {
         var generator = await Generator();
@@ -48,7 +48,7 @@ public class GeneratorTests
         Assert.Equal(4, generator.PasswordList[0].Password.Split('.').Length);
     }
 
-    [AvaloniaFact]
+    [AvaloniaFact(Timeout = 120_000)]
     public async Task Settings_are_stored_and_read_back_and_bad_settings_are_refused()
     {
         var generator = await Generator();

@@ -9,7 +9,7 @@ namespace PasswordServer.Client.Tests;
 
 public class OfflineTests
 {
-    [AvaloniaFact]
+    [AvaloniaFact(Timeout = 120_000)]
     public async Task Working_offline_keeps_the_tree_and_secrets_on_the_device()
     {
         var url = await AppSession.StartServerAsync();
@@ -55,6 +55,11 @@ public class OfflineTests
             AppSession.Main.TabChanged(0);
             await AppSession.WaitFor(() => AppSession.Main.HomeContent as FolderViewModel is { IsBusy: false, Items.Count: > 0 } f ? f : null, "the offline folders");
             Assert.True(AppSession.Main.IsOffline);
+
+            // Online again (signed in offline, there is no session: the user signs in), the server answers.
+            AppSession.Main.WorkOnline();
+            await AppSession.SignInAsync(url);
+            Assert.False(await AppSession.Service<IOfflineService>().IsOfflineAsync());
         }
         finally
         {
@@ -64,7 +69,7 @@ public class OfflineTests
         }
     }
 
-    [AvaloniaFact]
+    [AvaloniaFact(Timeout = 120_000)]
     public async Task With_automatic_sync_each_sign_in_refreshes_the_offline_copy()
     {
         var url = await AppSession.StartServerAsync();

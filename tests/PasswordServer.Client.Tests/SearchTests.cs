@@ -5,7 +5,7 @@ namespace PasswordServer.Client.Tests;
 
 public class SearchTests
 {
-    [AvaloniaFact]
+    [AvaloniaFact(Timeout = 120_000)]
     public async Task A_search_lists_matches_under_their_folder_and_opens_one()
     {
         var url = await AppSession.StartServerAsync();

@@ -11,7 +11,7 @@ namespace PasswordServer.Client.Tests;
 
 public class SettingsTests
 {
-    [AvaloniaFact]
+    [AvaloniaFact(Timeout = 120_000)]
     public async Task Each_setting_changed_is_kept_after_a_restart_and_the_language_follows_the_choice()
     {
         var url = await AppSession.StartServerAsync();

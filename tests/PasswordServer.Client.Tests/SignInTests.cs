@@ -11,7 +11,7 @@ namespace PasswordServer.Client.Tests;
 
 public class SignInTests
 {
-    [AvaloniaFact]
+    [AvaloniaFact(Timeout = 120_000)]
     public async Task Sign_in_lands_on_the_root_folder_and_sign_out_returns_to_sign_in()
     {
         var url = await AppSession.StartServerAsync();
@@ -25,7 +25,7 @@ public class SignInTests
         Assert.False(AppSession.Service<IOfflineAccountAuthenticationService>().IsLoggedIn);
     }
 
-    [AvaloniaFact]
+    [AvaloniaFact(Timeout = 120_000)]
     public async Task Opening_a_subfolder_shows_its_items_and_breadcrumbs()
     {
         var url = await AppSession.StartServerAsync();
@@ -47,7 +47,7 @@ public class SignInTests
         }
     }
 
-    [AvaloniaFact]
+    [AvaloniaFact(Timeout = 120_000)]
     public async Task A_wrong_password_shows_the_form_again_and_the_right_one_signs_in()
     {
         var url = await AppSession.StartServerAsync();
@@ -64,7 +64,7 @@ public class SignInTests
         await AppSession.SignOutAsync();
     }
 
-    [AvaloniaFact]
+    [AvaloniaFact(Timeout = 120_000)]
     public async Task A_stored_refresh_token_brings_the_session_back()
     {
         var url = await AppSession.StartServerAsync();
@@ -85,7 +85,7 @@ public class SignInTests
         }
     }
 
-    [AvaloniaFact]
+    [AvaloniaFact(Timeout = 120_000)]
     public async Task A_server_that_refuses_this_app_restricts_sign_in()
     {
         var url = await AppSession.StartServerAsync("--RefusedClients:0", "{LINUX-APP-IDENTIFIER-PLACEHOLDER}");
@@ -100,7 +100,7 @@ public class SignInTests
         await Assert.ThrowsAsync<AppRestrictedException>(() => authenticating);
     }
 
-    [AvaloniaFact]
+    [AvaloniaFact(Timeout = 120_000)]
     public async Task An_unknown_server_is_reported_and_stops_sign_in()
     {
         AppSession.ShowMainWindow();
@@ -116,7 +116,7 @@ public class SignInTests
         Assert.False(AppSession.Service<IOfflineAccountAuthenticationService>().IsLoggedIn);
     }
 
-    [AvaloniaFact]
+    [AvaloniaFact(Timeout = 120_000)]
     public async Task An_untrusted_certificate_is_asked_about_refused_then_trusted()
     {
         var url = await AppSession.StartServerAsync("--urls", "https://127.0.0.1:0");

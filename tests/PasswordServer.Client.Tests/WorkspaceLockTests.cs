@@ -7,7 +7,7 @@ namespace PasswordServer.Client.Tests;
 
 public class WorkspaceLockTests
 {
-    [AvaloniaFact]
+    [AvaloniaFact(Timeout = 120_000)]
     public async Task A_pin_is_set_the_workspace_locked_and_unlocked_with_it_back_on_the_folder_left_and_it_locks_itself_after_the_timeout()
     {
         var url = await AppSession.StartServerAsync();
