@@ -20,7 +20,7 @@ public class AttachmentTests
         try
         {
             root.NavigateToFolderCommand(root.Items.Single(i => i.Name == "Servers").Id);
-            var servers = await AppSession.WaitFor(() => AppSession.Main.HomeContent is FolderViewModel { RootName: "Servers", IsBusy: false } f
+            var servers = await AppSession.WaitFor(() => AppSession.Main.HomeContent is FolderViewModel { Title: "Servers", IsBusy: false } f
                 && f.Items.Count > 0 ? f : null, "the Servers folder");
             var mail = (Credential)servers.Items.Single(i => i.Name == "Mail server").Data!;
 

@@ -16,7 +16,7 @@ public class CredentialTests
     {
         var root = await AppSession.SignInAsync(url);
         root.NavigateToFolderCommand(root.Items.Single(i => i.Name == "Servers").Id);
-        return await AppSession.WaitFor(() => AppSession.Main.HomeContent is FolderViewModel { RootName: "Servers", IsBusy: false } f
+        return await AppSession.WaitFor(() => AppSession.Main.HomeContent is FolderViewModel { Title: "Servers", IsBusy: false } f
             && f.Items.Count > 0 ? f : null, "the Servers folder");
     }
 

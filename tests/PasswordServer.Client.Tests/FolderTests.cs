@@ -50,4 +50,54 @@ public class FolderTests
             await AppSession.SignOutAsync();
         }
     }
+
+    [AvaloniaFact(Timeout = 120_000)]
+    public async Task Favourites_lists_the_favourite_entries_without_a_favourites_tile()
+    {
+        var url = await AppSession.StartServerAsync();
+        AppSession.ShowMainWindow();
+        var root = await AppSession.SignInAsync(url);
+
+        try
+        {
+            root.NavigateToFolderCommand(FolderViewModel.FavouriteGroupId);
+            var favourites = await Folder("Mail server");
+
+            Assert.Equal(["Mail server", "Shop admin"], favourites.Items.Select(i => i.Name));
+        }
+        finally
+        {
+            await AppSession.SignOutAsync();
+        }
+    }
+
+    [AvaloniaFact(Timeout = 120_000)]
+    public async Task Deleting_the_open_folder_goes_back_to_its_parent_without_it()
+    {
+        var url = await AppSession.StartServerAsync();
+        AppSession.ShowMainWindow();
+        var root = await AppSession.SignInAsync(url);
+
+        try
+        {
+            root.FolderAddCommand();
+            var add = await AppSession.WaitFor(() => AppSession.Main.HomeContent as FolderEditViewModel, "the new folder");
+            add.FolderName = "Scanners";
+            add.SaveCommand.Execute(null);
+            root = await Folder("Scanners");
+            root.NavigateToFolderCommand(root.Items.Single(i => i.Name == "Scanners").Id);
+            var scanners = await AppSession.WaitFor(() => AppSession.Main.HomeContent as FolderViewModel is { Title: "Scanners", IsBusy: false } f ? f : null, "Scanners");
+
+            var deleting = scanners.FolderDeleteCommand();
+            (await AppSession.DialogAsync()).OkButtonCommand();
+            await deleting;
+
+            Assert.Same(root, await Folder("Servers"));
+            Assert.DoesNotContain(root.Items, i => i.Name == "Scanners");
+        }
+        finally
+        {
+            await AppSession.SignOutAsync();
+        }
+    }
 }

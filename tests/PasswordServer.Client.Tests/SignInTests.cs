@@ -35,11 +35,13 @@ public class SignInTests
         try
         {
             root.NavigateToFolderCommand(root.Items.Single(i => i.Name == "Servers").Id);
-            var servers = await AppSession.WaitFor(() => AppSession.Main.HomeContent is FolderViewModel { RootName: "Servers", Items.Count: > 0 } f ? f : null, "the Servers folder");
+            var servers = await AppSession.WaitFor(() => AppSession.Main.HomeContent is FolderViewModel { Title: "Servers", RootName: "Root", Items.Count: > 0 } f ? f : null, "the Servers folder");
 
             Assert.Equal(["Databases", "Backup server", "Mail server"], servers.Items.Select(i => i.Name));
             Assert.Equal([FolderViewItemType.Group, FolderViewItemType.Entry, FolderViewItemType.Entry], servers.Items.Select(i => i.Type));
-            Assert.Contains(servers.OffscreenBreadcrumbs, b => b.Text == "Root");
+            // Root > Servers >: Root is the top link, the rest is laid out right to left.
+            Assert.Equal([">", "Servers", ">"], servers.Breadcrumbs.Select(b => b.Text));
+            Assert.Equal(root.Items.Single(i => i.Name == "Servers").Id, servers.Breadcrumbs[1].FolderId);
         }
         finally
         {

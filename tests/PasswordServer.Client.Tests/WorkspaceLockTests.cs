@@ -34,7 +34,7 @@ public class WorkspaceLockTests
             AppSession.Main.TabChanged(0);
             var root = await AppSession.WaitFor(() => AppSession.Main.ActiveViewModel as FolderViewModel, "the folders");
             root.NavigateToFolderCommand(root.Items.Single(i => i.Name == "Servers").Id);
-            await AppSession.WaitFor(() => AppSession.Main.ActiveViewModel as FolderViewModel is { RootName: "Servers", IsBusy: false } f ? f : null, "Servers");
+            await AppSession.WaitFor(() => AppSession.Main.ActiveViewModel as FolderViewModel is { Title: "Servers", IsBusy: false } f ? f : null, "Servers");
 
             AppSession.Main.LockWorkspace(new Avalonia.Controls.Button());
             var unlock = await AppSession.DialogAsync(setup);
@@ -46,7 +46,7 @@ public class WorkspaceLockTests
             unlock.OkButtonCommand();
 
             // Unlocked, the user is back on the folder they left.
-            await AppSession.WaitFor(() => AppSession.Main.ActiveViewModel as FolderViewModel is { RootName: "Servers", IsBusy: false, Items.Count: > 0 } f ? f : null, "Servers again");
+            await AppSession.WaitFor(() => AppSession.Main.ActiveViewModel as FolderViewModel is { Title: "Servers", IsBusy: false, Items.Count: > 0 } f ? f : null, "Servers again");
             Assert.True(AppSession.Main.ShowTabs);
 
             // Left alone for the auto-lock timeout, the workspace locks by itself.
@@ -54,7 +54,7 @@ public class WorkspaceLockTests
             var autoLock = await AppSession.DialogAsync(unlock, seconds: 90);
             ((UnlockWorkspaceDialogViewModel)autoLock.Content!).Pin = "123456";
             autoLock.OkButtonCommand();
-            await AppSession.WaitFor(() => AppSession.Main.ActiveViewModel as FolderViewModel is { RootName: "Servers", IsBusy: false } f ? f : null, "Servers after the auto-lock");
+            await AppSession.WaitFor(() => AppSession.Main.ActiveViewModel as FolderViewModel is { Title: "Servers", IsBusy: false } f ? f : null, "Servers after the auto-lock");
         }
         finally
         {

@@ -390,7 +390,7 @@ namespace PasswordServer.Client.ViewModels
                         return;
                     }
 
-                    // The last crumb is the credential's own level and becomes RootName.
+                    // The last crumb is the root and becomes RootName.
                     RootName = breadcrumbs.Last().Text;
                     // The visible trail gets every crumb except the last, while the offscreen list
                     // keeps the full trail.

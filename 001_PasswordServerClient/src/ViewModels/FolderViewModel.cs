@@ -157,7 +157,7 @@ namespace PasswordServer.Client.ViewModels
                 // The favourites tile appears only at the root and only when the user has at least
                 // one favourite. It goes first, ahead of the subfolders and then the entries, each
                 // sorted by name.
-                if (IsRootFolder)
+                if (IsRootFolder && _folderId != FavouriteGroupId)
                 {
                     var favourites = await this.CredentialDataAccess.GetUserFavourites();
                     if (favourites.Count != 0)
@@ -322,8 +322,8 @@ namespace PasswordServer.Client.ViewModels
                 {
                     await this.CredentialGroupDataAccess.DeleteCredentialGroup(_group.Id, justification);
                     // The open folder no longer exists after the delete, so the view leaves it
-                    // instead of refreshing.
-                    this.Router.Back(false);
+                    // for its parent, reloaded so that it no longer lists it.
+                    this.Router.Back(true);
                 }
             }
             catch (ReAuthenticationRequiredException reAuthEx)
@@ -737,10 +737,11 @@ namespace PasswordServer.Client.ViewModels
                         breadcrumbs.AddRange(await Breadcrumb.GetBreadcrumbs(this.CredentialGroupDataAccess, ReAuthenticateAsync, _folderId));
                     }
 
-                    // The last crumb is the current folder. For a trail [Root, Work, Email],
-                    // RootName is "Email", Breadcrumbs holds [Root, Work], and
-                    // OffscreenBreadcrumbs holds all three. An empty trail makes Last() throw,
-                    // which the catch below logs.
+                    // The trail runs from the current folder up, the root last. For Root > Work >
+                    // Email it is [>, Email, >, Work, >, Root]: RootName is "Root" (its link goes
+                    // to the top), Breadcrumbs holds the rest, which the bar lays out right to
+                    // left, and OffscreenBreadcrumbs holds all of it. An empty trail makes Last()
+                    // throw, which the catch below logs.
                     RootName = breadcrumbs.Last().Text;
                     Breadcrumbs.Reset(breadcrumbs.Take(breadcrumbs.Count - 1));
                     this.OffscreenBreadcrumbs.Clear();

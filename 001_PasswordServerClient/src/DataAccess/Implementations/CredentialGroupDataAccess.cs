@@ -167,9 +167,9 @@ namespace PasswordServer.Client.DataAccess.Implementations
                 if (ApiSettings.ApiVersion >= 7)
                 {
                     var pathInfo = (await ApiFor<IRestApiV7>().GetPathInfo(id)).Select(x => new Breadcrumb(x.Name, x.Id)).ToList();
-                    // Each name is paired with a ">" separator and the whole list is reversed, so
-                    // for path [C, B, A] the result is A > B > C >, with the separator after the
-                    // last name.
+                    // The server sends the path root first. Each name is paired with a ">"
+                    // separator and the whole list is reversed, so for path [A, B, C] the result
+                    // is [>, C, >, B, >, A], the order the walk below builds: the root last.
                     result.AddRange(pathInfo.Zip(Enumerable.Range(0, pathInfo.Count).Select(x => new Breadcrumb(">")), (f, s) => new[] { f, s }).SelectMany(f => f).Reverse());
                     
                     if (hideLastCarat)
