@@ -1,6 +1,11 @@
+using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
+using Avalonia.Interactivity;
+using Avalonia.LogicalTree;
+using Avalonia.VisualTree;
 using PasswordServer.Client.Resources;
 using PasswordServer.Client.ViewModels;
+using PasswordServer.Client.Views;
 
 namespace PasswordServer.Client.Tests;
 
@@ -13,6 +18,17 @@ public class GeneratorTests
         await generator.LoadSettingsThenGenerateItems();
         generator.GenerateQuantity = 3;
         return generator;
+    }
+
+    /// <summary>The generator tab of the signed-in app, its view and the view model it shows.</summary>
+    private static async Task<(GeneratorView, GeneratorViewModel)> GeneratorTabAsync()
+    {
+        var window = AppSession.ShowMainWindow();
+        await AppSession.SignInAsync(await AppSession.StartServerAsync());
+        AppSession.Main.TabChanged(2);
+        var view = await AppSession.WaitFor(() => window.GetVisualDescendants().OfType<GeneratorView>()
+            .FirstOrDefault(v => v.DataContext is GeneratorViewModel { IsBusy: false }), "the generator tab");
+        return (view, (GeneratorViewModel)view.DataContext!);
     }
 
     [AvaloniaFact(Timeout = 120_000)]
@@ -76,6 +92,59 @@ public class GeneratorTests
         for (var i = 0; i < 50 && (await Generator()) is not { PasswordIncludeLowercase: true, PasswordIncludeUppercase: true, PasswordIncludeNumeric: true }; i++)
         {
             await Task.Delay(20);
+        }
+    }
+
+    [AvaloniaFact(Timeout = 120_000)]
+    public async Task Generating_from_an_emptied_list_with_no_character_group_shows_the_refusal()
+    {
+        var (view, generator) = await GeneratorTabAsync();
+
+        try
+        {
+            (generator.PasswordIncludeLowercase, generator.PasswordIncludeUppercase, generator.PasswordIncludeNumeric) = (false, false, false);
+            (generator.PasswordIncludeSpecialFirst, generator.PasswordIncludeSpecialSecond, generator.PasswordIncludeSpecialThird) = (false, false, false);
+            await generator.ClearPasswordListCommand();
+            view.FindControl<Button>("GeneratePasswordsButton")!.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
+
+            await AppSession.WaitFor(() => generator.ErrorMessage == LocalizableStrings.PasswordGeneratorDialog_NoCharactersAlertMessage, "the refusal");
+            Assert.Empty(generator.PasswordList);
+        }
+        finally
+        {
+            (generator.PasswordIncludeLowercase, generator.PasswordIncludeUppercase, generator.PasswordIncludeNumeric) = (true, true, true);
+            for (var i = 0; i < 50 && (await Generator()) is not { PasswordIncludeLowercase: true, PasswordIncludeUppercase: true, PasswordIncludeNumeric: true }; i++)
+            {
+                await Task.Delay(20);
+            }
+            await AppSession.SignOutAsync();
+        }
+    }
+
+    [AvaloniaFact(Timeout = 120_000)]
+    public async Task An_emptied_quantity_is_read_back_as_the_default()
+    {
+        var (view, generator) = await GeneratorTabAsync();
+
+        try
+        {
+            var passwordPanel = (Control)view.FindControl<Button>("GeneratePasswordsButton")!.Parent!;
+            passwordPanel.GetLogicalDescendants().OfType<NumericUpDown>().Single().Value = null;
+            Assert.Null(generator.GenerateQuantity);
+
+            // The next generator, as the next start makes it, reads the stored settings and is ready.
+            GeneratorViewModel? next = null;
+            for (var i = 0; i < 50 && next is not { GenerateQuantity: 5 }; i++)
+            {
+                await Task.Delay(20);
+                var made = AppSession.Service<GeneratorViewModel>();
+                next = await AppSession.WaitFor(() => made.IsBusy ? null : made, "the generator's settings");
+            }
+            Assert.Equal(5, next!.GenerateQuantity);
+        }
+        finally
+        {
+            await AppSession.SignOutAsync();
         }
     }
 }

@@ -65,24 +65,23 @@ namespace PasswordServer.Client.Views
             // If DataContext is not a GeneratorViewModel, nothing is generated, but the scroll
             // below still runs.
             if (DataContext is ViewModels.GeneratorViewModel vm) await vm.GeneratePasswords();
-            // Items.First() throws on an empty list, so this line assumes the view model has
-            // filled the list by the time the await returns. Scrolling to item 0 shows the newest
-            // result, which means new results go at the front.
-            PasswordBox.ScrollIntoView(PasswordBox.Items.First());
+            // Scrolling to item 0 shows the newest result, which means new results go at the
+            // front. Refused settings add nothing, and an empty list has nothing to scroll to.
+            if (PasswordBox.Items.Count > 0) PasswordBox.ScrollIntoView(PasswordBox.Items.First());
         }
         
         public async void GeneratePassphrases(object sender, RoutedEventArgs args)
         {
             PasswordBox.SelectedItem = null;
             if (DataContext is ViewModels.GeneratorViewModel vm) await vm.GeneratePassphrases();
-            PasswordBox.ScrollIntoView(PasswordBox.Items.First());
+            if (PasswordBox.Items.Count > 0) PasswordBox.ScrollIntoView(PasswordBox.Items.First());
         }
         
         public async void GenerateSimplifiedPassphrases(object sender, RoutedEventArgs args)
         {
             PasswordBox.SelectedItem = null;
             if (DataContext is ViewModels.GeneratorViewModel vm) await vm.GenerateSimplifiedPassphrases();
-            PasswordBox.ScrollIntoView(PasswordBox.Items.First());
+            if (PasswordBox.Items.Count > 0) PasswordBox.ScrollIntoView(PasswordBox.Items.First());
         }
     }
 }

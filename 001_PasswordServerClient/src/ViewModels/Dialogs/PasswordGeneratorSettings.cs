@@ -169,6 +169,6 @@ public class PasswordGeneratorSettings
             ?[1] ?? true.ToString());
 
         generateQuantity = int.Parse(
-            pairs.SingleOrDefault(x => x[0] == nameof(PasswordGeneratorDialogViewModel.GenerateQuantity)) ?[1] ?? "5");
+            pairs.SingleOrDefault(x => x[0] == nameof(PasswordGeneratorDialogViewModel.GenerateQuantity)) ?[1] is { Length: > 0 } quantity ? quantity : "5");
     }
 }
