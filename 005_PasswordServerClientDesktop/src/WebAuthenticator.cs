@@ -31,8 +31,9 @@ public class WebAuthenticator(IBrowserService browserService) : IWebAuthenticato
 
         var context = await listener.GetContextAsync();
         var query = HttpUtility.ParseQueryString(context.Request.Url?.Query ?? string.Empty);
-        var page = Encoding.UTF8.GetBytes(
-            "<html><body><p>Sign-in is complete. You can close this page and go back to the app.</p></body></html>");
+        var page = Encoding.UTF8.GetBytes(query["error"] is null
+            ? "<html><body><p>Sign-in is complete. You can close this page and go back to the app.</p></body></html>"
+            : "<html><body><p>Sign-in did not complete. You can close this page and go back to the app.</p></body></html>");
         context.Response.ContentType = "text/html; charset=utf-8";
         await context.Response.OutputStream.WriteAsync(page);
         context.Response.Close();
