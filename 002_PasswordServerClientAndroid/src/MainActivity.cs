@@ -1,6 +1,7 @@
 using Android.App;
 using Android.Content.PM;
 using Android.OS;
+using Android.Runtime;
 using Avalonia;
 using Avalonia.Android;
 using Microsoft.Extensions.DependencyInjection;
@@ -14,24 +15,15 @@ using PasswordServer.Client.ViewModels;
 
 namespace PasswordServer.Client.Android;
 
-[Activity(Label = "Prisavo Password Server Client"
-    , Theme = "@style/MyTheme.NoActionBar"
-    , Icon = "@drawable/Icon"
-    , MainLauncher = true
-    , ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.UiMode | ConfigChanges.ScreenSize
-)]
-public class MainActivity : AvaloniaMainActivity<App>
+/// <summary>
+/// The application class, which sets up Avalonia and the app once per process; MainActivity only
+/// hosts its view.
+/// </summary>
+[Application]
+public class MainApplication : AvaloniaAndroidApplication<App>
 {
-    private long? _ticksBack;
-
-    /// <summary>
-    /// MAUI Essentials must be initialised before Avalonia starts, because services such as
-    /// SecureStorage and Browser depend on the current activity.
-    /// </summary>
-    protected override void OnCreate(Bundle? savedInstanceState)
+    public MainApplication(nint javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
     {
-        Microsoft.Maui.ApplicationModel.Platform.Init(this, savedInstanceState);
-        base.OnCreate(savedInstanceState);
     }
 
     protected override AppBuilder CustomizeAppBuilder(AppBuilder builder)
@@ -66,18 +58,45 @@ public class MainActivity : AvaloniaMainActivity<App>
         // earlier yields nothing.
         assignServiceProvider(host);
     }
+}
+
+[Activity(Label = "Prisavo Password Server Client"
+    , Theme = "@style/MyTheme.NoActionBar"
+    , Icon = "@drawable/Icon"
+    , MainLauncher = true
+    , ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.UiMode | ConfigChanges.ScreenSize
+)]
+public class MainActivity : AvaloniaMainActivity
+{
+    private long? _ticksBack;
+
+    /// <summary>
+    /// MAUI Essentials must be initialised before Avalonia starts, because services such as
+    /// SecureStorage and Browser depend on the current activity.
+    /// </summary>
+    protected override void OnCreate(Bundle? savedInstanceState)
+    {
+        Microsoft.Maui.ApplicationModel.Platform.Init(this, savedInstanceState);
+        base.OnCreate(savedInstanceState);
+        BackRequested += (_, args) => args.Handled = StepBack();
+    }
 
     /// <summary>
     /// The base handler is never called, so the back button steps back through the screen history
-    /// and does nothing on the first screen.
+    /// and does nothing on the first screen. From Android 13 the press arrives as BackRequested
+    /// instead, which takes the same step and is handled where it stepped back.
     /// </summary>
-    public override void OnBackPressed()
+    public override void OnBackPressed() => StepBack();
+
+    private bool StepBack()
     {
         var router = App.Current.Host?.Services.GetService<HistoryRouterStack<ViewModelBase>>();
         if (router?.HasPrevious == true)
         {
             router.Back(false);
+            return true;
         }
+        return false;
     }
 
     protected override void OnDestroy()

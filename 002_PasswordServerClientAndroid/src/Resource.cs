@@ -3,6 +3,6 @@ namespace PasswordServer.Client.Android;
 /// <summary>
 /// Exposes the generated Android resource constants under this namespace.
 /// </summary>
-public class Resource : _Microsoft.Android.Resource.Designer.ResourceConstant
+public partial class Resource : _Microsoft.Android.Resource.Designer.ResourceConstant
 {
 }
