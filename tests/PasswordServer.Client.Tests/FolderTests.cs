@@ -10,6 +10,15 @@ public class FolderTests
     private static Task<FolderViewModel> Folder(string name) =>
         AppSession.WaitFor(() => AppSession.Main.HomeContent is FolderViewModel { IsBusy: false } f && f.Items.Any(i => i.Name == name) ? f : null, name);
 
+    private static async Task<FolderViewModel> AddFolderAsync(FolderViewModel folder, string name)
+    {
+        folder.FolderAddCommand();
+        var add = await AppSession.WaitFor(() => AppSession.Main.HomeContent as FolderEditViewModel, "the new folder");
+        add.FolderName = name;
+        add.SaveCommand.Execute(null);
+        return await Folder(name);
+    }
+
     [AvaloniaFact(Timeout = 120_000)]
     public async Task A_folder_is_created_renamed_opened_in_the_web_app_and_deleted()
     {
@@ -19,11 +28,7 @@ public class FolderTests
 
         try
         {
-            root.FolderAddCommand();
-            var add = await AppSession.WaitFor(() => AppSession.Main.HomeContent as FolderEditViewModel, "the new folder");
-            add.FolderName = "Printers";
-            add.SaveCommand.Execute(null);
-            root = await Folder("Printers");
+            root = await AddFolderAsync(root, "Printers");
 
             var printers = (CredentialGroup)root.Items.Single(i => i.Name == "Printers").Data!;
             await root.SubfolderEditCommand(printers);
@@ -80,11 +85,7 @@ public class FolderTests
 
         try
         {
-            root.FolderAddCommand();
-            var add = await AppSession.WaitFor(() => AppSession.Main.HomeContent as FolderEditViewModel, "the new folder");
-            add.FolderName = "Scanners";
-            add.SaveCommand.Execute(null);
-            root = await Folder("Scanners");
+            root = await AddFolderAsync(root, "Scanners");
             root.NavigateToFolderCommand(root.Items.Single(i => i.Name == "Scanners").Id);
             var scanners = await AppSession.WaitFor(() => AppSession.Main.HomeContent as FolderViewModel is { Title: "Scanners", IsBusy: false } f ? f : null, "Scanners");
 
