@@ -162,7 +162,7 @@ public static class ServerProgram
             store.Group(id) == null ? Results.NotFound() : Results.Json(store.Tree(id, 1, false)));
 
         api.MapPost("/sapi/credential/{id:guid}/pathinfocache", (Guid id) =>
-            store.Path(id).AsEnumerable().Reverse().Select(g => new { g.Id, g.Name }));
+            store.Path(id).Select(g => new { g.Id, g.Name }));
 
         api.MapGet("/sapi/credential/{id:guid}", (Guid id) => store.Credential(id) is not { } c ? Results.NotFound() : Results.Json(new
         {

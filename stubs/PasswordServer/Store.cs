@@ -150,18 +150,18 @@ public class Store
         return view;
     }
 
-    /// <summary>The folder and its parents, leaf first.</summary>
+    /// <summary>The folder and its parents, root first.</summary>
     public List<CredentialGroup> Path(Guid id)
     {
         var path = new List<CredentialGroup>();
         for (var group = Group(id); group != null; group = group.Id == RootId ? null : Group(group.ParentId))
         {
-            path.Add(group);
+            path.Insert(0, group);
         }
         return path;
     }
 
-    public string PathText(Guid id) => string.Join("/", Path(id).Select(g => g.Name).Reverse());
+    public string PathText(Guid id) => string.Join("/", Path(id).Select(g => g.Name));
 
     public Guid AddGroup(CredentialGroup group, Guid parentId)
     {
