@@ -20,6 +20,19 @@ public class GeneratorTests
         return generator;
     }
 
+    /// <summary>
+    /// The stored settings are shared with later generators: letters and digits back on, once the
+    /// next generator reads them.
+    /// </summary>
+    private static async Task LettersAndDigitsBackOnAsync(GeneratorViewModel generator)
+    {
+        (generator.PasswordIncludeLowercase, generator.PasswordIncludeUppercase, generator.PasswordIncludeNumeric) = (true, true, true);
+        for (var i = 0; i < 50 && (await Generator()) is not { PasswordIncludeLowercase: true, PasswordIncludeUppercase: true, PasswordIncludeNumeric: true }; i++)
+        {
+            await Task.Delay(20);
+        }
+    }
+
     /// <summary>The generator tab of the signed-in app, its view and the view model it shows.</summary>
     private static async Task<(GeneratorView, GeneratorViewModel)> GeneratorTabAsync()
     {
@@ -87,12 +100,7 @@ public class GeneratorTests
         }
         Assert.Equal((17, false), (next!.PasswordLength, next.PasswordIncludeLowercase));
 
-        // The stored settings are shared with later generators: letters and digits back on.
-        (next.PasswordIncludeLowercase, next.PasswordIncludeUppercase, next.PasswordIncludeNumeric) = (true, true, true);
-        for (var i = 0; i < 50 && (await Generator()) is not { PasswordIncludeLowercase: true, PasswordIncludeUppercase: true, PasswordIncludeNumeric: true }; i++)
-        {
-            await Task.Delay(20);
-        }
+        await LettersAndDigitsBackOnAsync(next);
     }
 
     [AvaloniaFact(Timeout = 120_000)]
@@ -112,11 +120,7 @@ public class GeneratorTests
         }
         finally
         {
-            (generator.PasswordIncludeLowercase, generator.PasswordIncludeUppercase, generator.PasswordIncludeNumeric) = (true, true, true);
-            for (var i = 0; i < 50 && (await Generator()) is not { PasswordIncludeLowercase: true, PasswordIncludeUppercase: true, PasswordIncludeNumeric: true }; i++)
-            {
-                await Task.Delay(20);
-            }
+            await LettersAndDigitsBackOnAsync(generator);
             await AppSession.SignOutAsync();
         }
     }
