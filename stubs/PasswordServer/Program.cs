@@ -112,7 +112,7 @@ public static class ServerProgram
             if (form["grant_type"] == "authorization_code" && codes.TryRemove(form["code"].ToString(), out var grant)
                 && grant.ClientId == clientId && grant.Expiry > DateTimeOffset.Now
                 && SameRedirect(grant.RedirectUri, form["redirect_uri"].ToString())
-                && grant.Challenge == Convert.ToBase64String(SHA256.HashData(Encoding.UTF8.GetBytes(form["code_verifier"].ToString()))))
+                && grant.Challenge == System.Buffers.Text.Base64Url.EncodeToString(SHA256.HashData(Encoding.UTF8.GetBytes(form["code_verifier"].ToString()))))
             {
                 session = new Session(grant.UserName, clientId, DateTimeOffset.Now);
             }

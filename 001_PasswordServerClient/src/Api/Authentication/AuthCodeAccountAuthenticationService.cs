@@ -1,4 +1,5 @@
 using System;
+using System.Buffers.Text;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
@@ -64,12 +65,12 @@ public class AuthCodeAccountAuthenticationService : AccountAuthenticationService
 
     /// <summary>
     /// Makes a 64-byte random verifier (128 hex characters) and returns its SHA-256 hash in
-    /// standard Base64, not base64url; UrlEncode later escapes the '+', '/' and '=' characters.
+    /// base64url without padding, as the S256 method asks.
     /// </summary>
     private string CreateCodeChallenge()
     {
         codeVerifier = ToRequestString(RandomNumberGenerator.GetBytes(64));
-        return Convert.ToBase64String(SHA256.HashData(Encoding.UTF8.GetBytes(codeVerifier)));
+        return Base64Url.EncodeToString(SHA256.HashData(Encoding.UTF8.GetBytes(codeVerifier)));
     }
 
     private string CreateAuthState()
@@ -296,7 +297,7 @@ public class AuthCodeAccountAuthenticationService : AccountAuthenticationService
             if (error == "unauthorized_client")
                 throw new AppRestrictedException();
 
-            throw new AuthenticationException($"error:{error} error_description:{result.Properties["error_description"]} error_uri:{result.Properties["error_uri"]}");
+            throw new AuthenticationException($"error:{error} error_description:{result.Properties.GetValueOrDefault("error_description")} error_uri:{result.Properties.GetValueOrDefault("error_uri")}");
         }
 
         // The state must match the value made for this request; a mismatch rejects the callback.
