@@ -3,6 +3,7 @@ using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
 using Avalonia.Input.Platform;
 using PasswordServer.Client.Api.Data;
+using PasswordServer.Client.DataAccess.DataModel;
 using PasswordServer.Client.DataAccess.Interfaces;
 using PasswordServer.Client.Resources;
 using PasswordServer.Client.ViewModels;
@@ -108,6 +109,8 @@ public class CredentialTests
 
             var router = await data.GetCredential(Item(servers, "Router").Id);
             Assert.Equal(("admin", "Router", "R-1"), (router.Username, router.Name, router.CustomUserFields["Serial"]));
+            // Saved with no tags, it comes back with none.
+            Assert.Empty(router.Tags);
             Assert.Equal(add.Password, await data.GetCredentialPassword(router.Id));
 
             await servers.CredentialEditCommand(Item(servers, "Router"));
@@ -133,6 +136,8 @@ public class CredentialTests
             confirm.OkButtonCommand();
             await deleting;
             await AppSession.WaitFor(() => AppSession.Main.HomeContent is FolderViewModel { IsBusy: false } f && f.Items.All(i => i.Name != "Router") ? f : null, "Router gone");
+            // Deleted on the server, it is not kept to be deleted there again.
+            Assert.DoesNotContain(await AppSession.Service<Prisavo.Client.SQLite.IDatabase>().ReadAsync<SavedActionData>(), a => a.ItemId == router.Id);
         }
         finally
         {

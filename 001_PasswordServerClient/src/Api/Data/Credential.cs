@@ -67,7 +67,7 @@ public class Credential
             Password = model.CredentialDetail.Password,
             Notes = model.CredentialDetail.Notes,
             Username = model.CredentialDetail.Username,
-            Tags = model.CredentialDetail.Tags.Split(',').Select(x => new Tag { Name = x }).ToList(),
+            Tags = model.CredentialDetail.Tags.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(x => new Tag { Name = x }).ToList(),
             CustomUserFields = model.CredentialDetail.CustomUserFields.ToDictionary(x => x.Key, x => x.Value),
             HasModifyEntriesAccess = model.CredentialDetail.HasModifyEntriesAccess,
 

@@ -149,9 +149,10 @@ public class CredentialDataAccess : DataAccessBase, ICredentialDataAccess
 
 	public async Task DeleteCredential(Guid id, string usageComment = null, CancellationToken token = default)
 	{
-		// After a server delete the local copy is also removed, but a Delete action is still
-		// recorded in both cases.
-		if (await UseApiAsync())
+		// After a server delete the local copy is also removed; a Delete action is recorded only
+		// offline, to be sent to the server later.
+		var online = await UseApiAsync();
+		if (online)
 		{
 			await ApiFor<IRestApiV6>().DeleteCredential(id, new UsageComment { Comment = usageComment }, token);
 		}
@@ -159,6 +160,11 @@ public class CredentialDataAccess : DataAccessBase, ICredentialDataAccess
 		await Database.DeleteByIdAsync<CredentialData>(id);
 		await Storage.DeletePasswordAsync(id);
 		await Storage.DeleteTotpSecretAsync(id);
+
+		if (online)
+		{
+			return;
+		}
 
 		await Database.InsertAsync(new SavedActionData(
 			id: id,
