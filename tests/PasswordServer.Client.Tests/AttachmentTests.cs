@@ -55,4 +55,32 @@ public class AttachmentTests
             await AppSession.SignOutAsync();
         }
     }
+
+    [AvaloniaFact(Timeout = 120_000)]
+    public async Task A_list_that_cannot_be_fetched_is_reported()
+    {
+        // A server of its own (the same settings, given again), as it is stopped once the credential is open.
+        var url = await AppSession.StartServerAsync("--ServerVersion", "9.5.0");
+        AppSession.ShowMainWindow();
+        var root = await AppSession.SignInAsync(url);
+
+        try
+        {
+            root.NavigateToFolderCommand(root.Items.Single(i => i.Name == "Servers").Id);
+            var servers = await AppSession.WaitFor(() => AppSession.Main.HomeContent is FolderViewModel { Title: "Servers", IsBusy: false } f
+                && f.Items.Count > 0 ? f : null, "the Servers folder");
+            servers.NavigateToCredentialCommand((Credential)servers.Items.Single(i => i.Name == "Backup server").Data!);
+            var view = await AppSession.WaitFor(() => AppSession.Main.HomeContent as CredentialViewModel is { Title: "Backup server" } c ? c : null, "the credential");
+            await AppSession.ServerAt(url).StopAsync();
+
+            view.ViewAttachmentsCommand.Execute(null);
+            var reported = await AppSession.DialogAsync();
+            Assert.Equal(PasswordServer.Client.Resources.LocalizableStrings.MessageBox_Title_Error, reported.Title);
+            reported.OkButtonCommand();
+        }
+        finally
+        {
+            await AppSession.SignOutAsync();
+        }
+    }
 }

@@ -1,5 +1,6 @@
 using Avalonia.Input.Platform;
 using Avalonia;
+using Avalonia.Threading;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using System.ComponentModel;
@@ -348,15 +349,23 @@ namespace PasswordServer.Client.ViewModels
                 SecondTimer.Elapsed += TOTPTimerTickEvent;
                 SecondTimer.Interval = 1000;
                 SecondTimer.AutoReset = true;
-                // Only the time of day is compared, and the result is truncated: an expiry of
-                // 12:00:30 at 12:00:05.4 gives 24 seconds.
-                TotpTimer = (int)(expiry.TimeOfDay - DateTime.Now.TimeOfDay).TotalSeconds;
+                // The whole time is compared, so a period ending after midnight counts too, and the
+                // result is truncated: an expiry of 12:00:30 at 12:00:05.4 gives 24 seconds.
+                TotpTimer = (int)(expiry - DateTime.Now).TotalSeconds;
                 OnPropertyChanged(nameof(TotpTimer));
                 SecondTimer.Start();
             }
 
             private void TOTPTimerTickEvent(Object myObject, EventArgs myEventArgs)
             {
+                // The timer ticks on a thread-pool thread, so the tick is handled again on the UI
+                // thread, where the shared state and the bound properties change.
+                if (!Dispatcher.UIThread.CheckAccess())
+                {
+                    Dispatcher.UIThread.Post(() => TOTPTimerTickEvent(myObject, myEventArgs));
+                    return;
+                }
+
                 // A new code is generated when two or fewer seconds remain, rather than waiting
                 // for zero.
                 if (TotpTimer <= 2)
@@ -396,6 +405,13 @@ namespace PasswordServer.Client.ViewModels
                                 ReAuthenticateAsync,
                                 GroupId,
                                 true));
+                        // With an empty GroupId, or offline (no path info there), there is no
+                        // trail to show.
+                        if (breadcrumbs.Count == 0)
+                        {
+                            return;
+                        }
+
                         // The last crumb becomes RootName and is left out of Breadcrumbs.
                         // OffscreenBreadcrumbs gets the whole list.
                         RootName = breadcrumbs.Last().Text;

@@ -1,6 +1,7 @@
 using Avalonia.Input.Platform;
 using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Threading;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.Extensions.Logging;
@@ -314,12 +315,23 @@ namespace PasswordServer.Client.ViewModels
                     _credential.Attachments = await AttachmentsDataAccess.GetAttachments(_credential.Id);
                 }
             }
+            catch (Exceptions.ReAuthenticationRequiredException ex)
+            {
+                await ex.LogAndReportErrorAsync<CredentialViewModel>(logLevel: LogLevel.Warning);
+                await ReAuthenticateAsync();
+                return;
+            }
+            catch (Exception ex)
+            {
+                await ex.LogAndReportErrorAsync<CredentialViewModel>();
+                return;
+            }
             finally
             {
                 IsBusy = false;
             }
 
-            // This is reached only if the fetch did not throw. The finally block has already
+            // This is reached only if the fetch did not fail. The finally block has already
             // cleared IsBusy either way.
             await Dialog.ShowAttachmentListDialog(_credential.Id, _credential.Attachments, isEditable: false);
         });
@@ -469,18 +481,24 @@ namespace PasswordServer.Client.ViewModels
             SecondTimer.Elapsed += TOTPTimerTickEvent; // Subscribe
             SecondTimer.Interval = 1000;
             SecondTimer.AutoReset = true;
-            // TimeOfDay drops the date, so this is seconds left in the current period, truncated.
-            // For example, an expiry of 10:00:30.0 at 10:00:12.4 gives 17.6, which becomes 17.
-            TotpTimer = (int)(expiry.TimeOfDay - DateTime.Now.TimeOfDay).TotalSeconds;
+            // Seconds left in the current period, truncated, across midnight too. For example, an
+            // expiry of 10:00:30.0 at 10:00:12.4 gives 17.6, which becomes 17.
+            TotpTimer = (int)(expiry - DateTime.Now).TotalSeconds;
             OnPropertyChanged(nameof(TotpTimer));
             SecondTimer.Start();
         }
 
         private void TOTPTimerTickEvent(object myObject, ElapsedEventArgs myEventArgs)
         {
-            // The code is regenerated once two seconds or fewer remain, not at zero. The tick runs
-            // on a thread-pool thread because no SynchronizingObject is set, so these property
-            // changes are raised off the UI thread.
+            // The tick runs on a thread-pool thread because no SynchronizingObject is set, so it is
+            // handled again on the UI thread, where the bound properties change.
+            if (!Dispatcher.UIThread.CheckAccess())
+            {
+                Dispatcher.UIThread.Post(() => TOTPTimerTickEvent(myObject, myEventArgs));
+                return;
+            }
+
+            // The code is regenerated once two seconds or fewer remain, not at zero.
             if (TotpTimer <= 2)
             {
                 SecondTimer.Stop();

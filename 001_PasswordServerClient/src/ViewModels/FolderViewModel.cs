@@ -581,11 +581,25 @@ namespace PasswordServer.Client.ViewModels
 
             // The secret already on the credential is tried first, and the data access is called
             // only when it is empty. The result may be null, hence the null-conditional check
-            // below.
+            // below. The fetch can need re-authentication, handled as for the password copy.
             var totp = Api.Data.SApi.Totp.FromCredential(credential);
             if (string.IsNullOrEmpty(totp.Secret))
             {
-                totp = await this.CredentialDataAccess.GetCredentialTotp(credential.Id);
+                try
+                {
+                    totp = await this.CredentialDataAccess.GetCredentialTotp(credential.Id);
+                }
+                catch (ReAuthenticationRequiredException reAuthEx)
+                {
+                    await reAuthEx.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Warning);
+                    await ReAuthenticateAsync();
+                    return;
+                }
+                catch (Exception ex)
+                {
+                    await ex.LogAndReportErrorAsync<FolderViewModel>(logLevel: LogLevel.Error);
+                    return;
+                }
             }
 
             if (string.IsNullOrWhiteSpace(totp?.Secret))
