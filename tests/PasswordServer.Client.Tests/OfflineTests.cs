@@ -24,8 +24,8 @@ public class OfflineTests
             confirm.OkButtonCommand();
             var prompt = await AppSession.DialogAsync(confirm);
             var password = (PasswordPromptDialogViewModel)prompt.Content!;
-            // The server's policy: at least 8 characters, with lower and upper case and a digit.
-            password.Password = "short";
+            // The server's policy: at least 8 characters, with lower and upper case and a digit;
+            // nothing typed is refused.
             prompt.OkButtonCommand();
             await AppSession.WaitFor(() => password.ErrorMessage, "the policy refusal");
             password.Password = "Offline#2026";

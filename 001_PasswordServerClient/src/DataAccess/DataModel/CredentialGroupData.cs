@@ -116,9 +116,8 @@ public class CredentialGroupData : DataModelBase
         List<CredentialGroup> children = new List<CredentialGroup>();
         foreach (var child in Children)
         {
-            // Child folders are called without loadPasswords, so passwords are filled in only for
-            // entries directly in this folder.
-            children.Add(await child.ToApiModelAsync(offlineService));
+            // Child folders get the same loadPasswords, so their entries are filled in alike.
+            children.Add(await child.ToApiModelAsync(offlineService, loadPasswords));
         }
 
         List<Credential> credentials = new List<Credential>();

@@ -43,7 +43,7 @@ public class AttachmentsDataAccess : DataAccessBase, IAttachmentsDataAccess
 			}
 
 			// Version 6 and later return a zip that holds a JSON manifest and the file itself.
-			var response = await ApiFor<IRestApiV6>().GetAttachment(credentialId, attachmentId, token);
+			using var response = await ApiFor<IRestApiV6>().GetAttachment(credentialId, attachmentId, token);
 			using var responseStream = await response.Content.ReadAsStreamAsync(token);
 			using var archive = new ZipArchive(responseStream);
 			Attachment attachment = null;
@@ -55,14 +55,16 @@ public class AttachmentsDataAccess : DataAccessBase, IAttachmentsDataAccess
 			{
 				if (entry.Name == manifestName)
 				{
-					attachment = JsonSerializer.Deserialize<Attachment>(entry.Open());
+					await using var entryStream = entry.Open();
+					attachment = JsonSerializer.Deserialize<Attachment>(entryStream);
 				}
 				else
 				{
 					// Any entry that is not the manifest is taken as the file content; if there
 					// are several, the last one wins.
 					await using var ms = new MemoryStream();
-					await entry.Open().CopyToAsync(ms, token);
+					await using var entryStream = entry.Open();
+					await entryStream.CopyToAsync(ms, token);
 					attachmentContent = ms.ToArray();
 				}
 			}

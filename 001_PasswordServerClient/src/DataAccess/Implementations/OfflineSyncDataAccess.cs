@@ -173,7 +173,7 @@ namespace PasswordServer.Client.DataAccess.Implementations
                         Directory.Delete(await GetOfflinePackagePathAsync(), true);
                     }
 
-                    var manifestName = response.Headers.GetValues("Manifest-Name").FirstOrDefault() ?? "manifest.json";
+                    var manifestName = (response.Headers.TryGetValues("Manifest-Name", out var manifestNames) ? manifestNames.FirstOrDefault() : null) ?? "manifest.json";
                     
                     OfflinePackage? offlinePackage = null;
 
@@ -186,13 +186,15 @@ namespace PasswordServer.Client.DataAccess.Implementations
                             if (entry.Name != manifestName)
                             {
                                 await using var ms = new MemoryStream();
-                                await entry.Open().CopyToAsync(ms);
+                                await using var entryStream = entry.Open();
+                                await entryStream.CopyToAsync(ms);
                                 await ApplicationDataProvider.WriteFileAsync(Path.Combine(await GetOfflinePackageRelativePathAsync(), entry.Name),
                                                                              EncryptionService.Encrypt(ms.ToArray(), password));
                             }
                             else
                             {
-                                offlinePackage = JsonSerializer.Deserialize<OfflinePackage>(entry.Open());
+                                await using var entryStream = entry.Open();
+                                offlinePackage = JsonSerializer.Deserialize<OfflinePackage>(entryStream);
                             }
                         }
                     }

@@ -147,8 +147,8 @@ public partial class PasswordPromptDialogViewModel : ViewModelBase, IDialogViewM
         }
 
         // Lengths are measured in UTF-8 bytes, not characters. For example, "é" counts as 2 toward
-        // both the minimum and the maximum.
-        var passwordBytes = Encoding.UTF8.GetBytes(Password);
+        // both the minimum and the maximum. Nothing typed counts as empty.
+        var passwordBytes = Encoding.UTF8.GetBytes(Password ?? string.Empty);
         var varietyCount = 0;
 
         if (passwordBytes.Length < Policy.PasswordMinLength)
