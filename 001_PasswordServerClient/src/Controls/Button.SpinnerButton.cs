@@ -23,7 +23,8 @@ public class SpinnerButton : Button
     public SpinnerButton()
     {
         // Built on Initialized so that XAML-set properties are already applied. When
-        // InitialContent is unset, the existing Content control is moved into it.
+        // InitialContent is unset, the existing Content is moved into it; plain content such as
+        // text is shown in a TextBlock.
         this.Initialized += (sender, args) =>
         {
             var grid = new Grid();
@@ -32,9 +33,9 @@ public class SpinnerButton : Button
             {
                 grid.Children.Add(InitialContent);
             }
-            else if (Content is Control contentControl)
+            else if (Content != null)
             {
-                InitialContent = contentControl;
+                InitialContent = Content as Control ?? new TextBlock { Text = Content.ToString() };
                 // Content is cleared before the control is added to the grid, because an Avalonia
                 // control can have only one parent.
                 Content = null;

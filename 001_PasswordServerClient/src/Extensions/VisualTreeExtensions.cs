@@ -32,15 +32,15 @@ public static class VisualTreeExtensions
 	/// <exception cref="ArgumentException">Thrown when not an ancestor of <paramref name="child"/>.</exception>
 	public static Rect GetAbsoluteBoundsOf(this Visual ancestor, Visual child)
 	{
-		// Each parent's offset is added until the ancestor is reached, and the ancestor's own
-		// offset is included.
+		// Each parent's offset is added until the ancestor is reached; the ancestor's own offset
+		// is not, as the result is in its coordinates.
 		var result = child.Bounds;
 		do
 		{
 			child = child.GetVisualParent();
 			// If the ancestor is never found, the loop stops at the root and returns the
 			// root-relative bounds without throwing.
-			if (child == null)
+			if (child == null || child == ancestor)
 				break;
 
 			result = new Rect(

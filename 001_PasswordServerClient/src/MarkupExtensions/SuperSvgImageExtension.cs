@@ -19,8 +19,8 @@ namespace PasswordServer.Client.MarkupExtensions;
 public class SuperSvgImageExtension : SvgImageExtension
 {
     /// <summary>
-    /// Keyed by path only, so the first image created for a path is returned for every later
-    /// request, whatever colour was asked for.
+    /// Keyed by path and colour, so a request for another colour, as after a theme change, gets
+    /// its own image.
     /// </summary>
     private static Dictionary<string, IImage> _imageCache = new(); //cache generated images for use isn ui controls that may inquire about image multiple times during its live
     public SuperSvgImageExtension(string path) : base(path)
@@ -77,14 +77,15 @@ public class SuperSvgImageExtension : SvgImageExtension
     private static IImage CreateImage(string path, Uri baseUri, Control targetControl, string color)
     {
         // A cache hit skips both the recolouring and the CSS bindings.
-        if (_imageCache.TryGetValue(path, out var cachedImage))
+        if (_imageCache.TryGetValue(path + color, out var cachedImage))
         {
             return cachedImage;
         }
         // A null target control (as from FromSvg) loads the SVG unchanged.
         if (targetControl is not null)
         {
-            string svg = new StreamReader(AssetLoader.Open(new Uri(baseUri, path))).ReadToEnd();
+            using var reader = new StreamReader(AssetLoader.Open(new Uri(baseUri, path)));
+            string svg = reader.ReadToEnd();
             try
             {
                 // Only the first .st0 style block is rewritten; if it is missing, start is -1 and
@@ -93,7 +94,7 @@ public class SuperSvgImageExtension : SvgImageExtension
                 var end = svg.IndexOf("}", start, StringComparison.Ordinal) + 1;
                 if (start == -1 || end == -1)
                 {
-                    return CreateSvgImage(path, SvgSource.Load(path, baseUri), targetControl);
+                    return CreateSvgImage(path + color, SvgSource.Load(path, baseUri), targetControl);
                 }
                 // An empty colour string is treated like null and falls back to #FFFFFF.
                 if (color == "")
@@ -110,7 +111,7 @@ public class SuperSvgImageExtension : SvgImageExtension
                 svg = svg.Replace("fill=\"#fff\"", "fill=\"" + (color ?? "#FFFFFF") + "\"");
             }
             var source = SvgSource.LoadFromSvg(svg);
-            return CreateSvgImage(path, source, targetControl);
+            return CreateSvgImage(path + color, source, targetControl);
         }
 
         var s = SvgSource.Load(path, baseUri);

@@ -26,6 +26,8 @@ public partial class MainView : PrisavoView
 
     private Dictionary<UserControl, Thickness> PaddingCache { get; } = new();
 
+    private System.Threading.Timer? _waitTimer;
+
     private IEnumerable<ContentControl> TabContent => Tabs.Items.Cast<TabItem>()
         .Where(item => item.Content != null && item.Content is ContentControl)
         .Select(item => (ContentControl)item.Content);
@@ -89,10 +91,10 @@ public partial class MainView : PrisavoView
                             var focusedTextBox = userControl.FindDescendantOfType<TextBox>(box => box.IsKeyboardFocusWithin);
                             if (focusedTextBox != null)
                             {
-                                // The new bottom padding is the keyboard height minus delta minus
+                                // The new bottom padding is the keyboard height minus delta plus
                                 // the old bottom padding. With a keyboard 300 high ending at 800,
                                 // a control ending at 760 and an old bottom padding of 10, delta
-                                // is 40 and the new padding is 250.
+                                // is 40 and the new padding is 270.
                                 var delta = args.EndRect.Bottom - userControl.Bounds.Bottom;
                                 var scrollViewer = userControl.FindDescendantOfType<ScrollViewer>();
 
@@ -104,7 +106,7 @@ public partial class MainView : PrisavoView
                                     userControl.Padding.Left, 
                                     userControl.Padding.Top, 
                                     userControl.Padding.Right, 
-                                    args.EndRect.Height - delta - userControl.Padding.Bottom);
+                                    args.EndRect.Height - delta + userControl.Padding.Bottom);
 
                                 if (scrollViewer != null)
                                 {
@@ -125,15 +127,16 @@ public partial class MainView : PrisavoView
                                     // This is a one-shot timer, since the infinite period stops it
                                     // repeating. It fires after the keyboard animation ends, once
                                     // the padding is in place. The callback runs off the UI
-                                    // thread, so it must go through the dispatcher.
-                                    var waitTimer = new System.Threading.Timer((state) =>
+                                    // thread, so it must go through the dispatcher. The field
+                                    // keeps the timer from being collected before it fires.
+                                    _waitTimer = new System.Threading.Timer((state) =>
                                         {
                                             Avalonia.Threading.Dispatcher.UIThread.Invoke(() =>
                                             {
                                                 // The rect is as wide as the box and twice its
                                                 // height, so the space just below the box also
                                                 // scrolls into view.
-                                                focusedTextBox.BringIntoView(new Rect(new Size(focusedTextBox.Width, focusedTextBox.Height * 2)));
+                                                focusedTextBox.BringIntoView(new Rect(new Size(focusedTextBox.Bounds.Width, focusedTextBox.Bounds.Height * 2)));
                                             });
                                         }, null, args.AnimationDuration, System.Threading.Timeout.InfiniteTimeSpan);
                                 }
@@ -149,9 +152,9 @@ public partial class MainView : PrisavoView
                         {
                             var scrollViewer = userControl.FindDescendantOfType<ScrollViewer>();
                             
-                            // Controls that had no focused box were never cached, and they are
-                            // reset to zero padding.
-                            userControl.Padding = PaddingCache.TryGetValue(userControl, out var padding) ? padding : new Thickness(0, 0, 0, 0);
+                            // Controls that had no focused box were never cached, and they keep
+                            // their padding.
+                            userControl.Padding = PaddingCache.TryGetValue(userControl, out var padding) ? padding : userControl.Padding;
                             PaddingCache.Remove(userControl);
                             if (scrollViewer != null)
                             {
