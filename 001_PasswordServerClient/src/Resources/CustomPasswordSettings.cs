@@ -152,10 +152,10 @@ public class CustomPasswordSettings : IPasswordSettings
         {
             if (CharacterSet.Contains(characterToRemove))
             {
-                // Only the last occurrence of each character is removed, so a character that
-                // appears twice in CharacterSet (for example one passed to AddCharacters that is
-                // also in a default group) stays in the set once.
-                CharacterSet = CharacterSet.Remove(CharacterSet.LastIndexOf(characterToRemove), 1);
+                // Every occurrence is removed, also of a character that appears twice in
+                // CharacterSet (for example one passed to AddCharacters that is also in a default
+                // group).
+                CharacterSet = CharacterSet.Replace(characterToRemove.ToString(), string.Empty);
             }
         }
         return this;

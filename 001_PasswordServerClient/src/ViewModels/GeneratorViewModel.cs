@@ -187,9 +187,8 @@ namespace PasswordServer.Client.ViewModels
                 {
                     mutators.Add(new CapitalizeMutator());
                 }
-                // A null GenerateQuantity compares as false against i, so this loop generates
-                // nothing. The password path uses 1 in that case.
-                for(int i = 0; i < GenerateQuantity; i++)
+                // A null GenerateQuantity generates one, as the password path does.
+                for(int i = 0; i < (GenerateQuantity ?? 1); i++)
                 {
                     PasswordList.Insert(0, new GeneratedPassword(generator.Generate(PassphraseStrength.ToPhraseStrength(),
                             string.IsNullOrEmpty(PassphraseWordDelimiter) ? " " : PassphraseWordDelimiter,
@@ -208,7 +207,7 @@ namespace PasswordServer.Client.ViewModels
             try
             {
                 var generator = PrisavoDictionary.Load();
-                for (int q = 0; q < GenerateQuantity; q++)
+                for (int q = 0; q < (GenerateQuantity ?? 1); q++)
                 {
                     var list = new List<string>();
                     for (int i = 0; i < SimplifiedPassphraseWordCount; i++)

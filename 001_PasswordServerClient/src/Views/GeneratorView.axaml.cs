@@ -342,8 +342,8 @@ public partial class GeneratorView : UserControl
 
     private StackPanel CreatePassphraseOptionsPanel(INameScope nameScope)
     {
-        // The strength choices come from the view model through the selected-item binding. This
-        // panel sets no item source itself.
+        // The strength choices are added by the GeneratorView constructor; the selected item binds
+        // the view model's PassphraseStrength.
         PassphraseStrengthComboBox = Register(nameScope, "PassphraseStrengthComboBox", new ComboBox
         {
             [!SelectingItemsControl.SelectedItemProperty] = new Binding("PassphraseStrength")
