@@ -5,11 +5,8 @@ namespace PasswordServer.Client.Exceptions;
 
 public class CannotOpenUrlException : PPassException
 {
-    /// <summary>
-    /// The innerException parameter is accepted but not passed to the base class.
-    /// </summary>
     public CannotOpenUrlException(string url, Exception innerException = null) 
-        : base(string.Format(LocalizableStrings.ExternalLink_InvalidUrlMessage, url), null)
+        : base(string.Format(LocalizableStrings.ExternalLink_InvalidUrlMessage, url), innerException)
     {
     }
 }

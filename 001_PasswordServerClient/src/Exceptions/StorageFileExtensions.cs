@@ -9,8 +9,8 @@ public static class StorageFileExtensions
     public static async Task<byte[]> ReadAllBytesAsync(this IStorageFile file)
     {
         using var ms = new MemoryStream();
-        // The read stream returned by OpenReadAsync is never disposed here.
-        await (await file.OpenReadAsync()).CopyToAsync(ms);
+        await using var stream = await file.OpenReadAsync();
+        await stream.CopyToAsync(ms);
         return ms.ToArray();
     }
 

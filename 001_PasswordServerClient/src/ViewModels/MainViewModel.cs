@@ -265,9 +265,8 @@ public partial class MainViewModel : ViewModelBase
                 // The file name is fixed, so each share overwrites the previous temp file.
                 var tempFilePath = Path.Combine(Path.GetTempPath(), "log.txt");
                 await File.WriteAllTextAsync(tempFilePath, logText);
-                await ShareWithEmail(tempFilePath);
-                
-                ToastService.ToastSuccess(Resources.LocalizableStrings.ToastSuccess_EmailLogs);
+                if (await ShareWithEmail(tempFilePath))
+                    ToastService.ToastSuccess(Resources.LocalizableStrings.ToastSuccess_EmailLogs);
                 return;
             }
             
@@ -318,7 +317,7 @@ public partial class MainViewModel : ViewModelBase
         }
     }
     
-    private async Task ShareWithEmail(string filePath)
+    private async Task<bool> ShareWithEmail(string filePath)
     {
         try
         {
@@ -333,12 +332,14 @@ public partial class MainViewModel : ViewModelBase
             };
 
             await Email.ComposeAsync(message); 
+            return true;
         }
         catch (Exception exception)
         {
-            // Errors are handled here and not rethrown, so ShareLogs continues after this call.
+            // Errors are handled here and not rethrown; false tells ShareLogs not to report success.
             await exception.LogErrorAsync<MainViewModel>();
             ToastService.ToastError(Resources.LocalizableStrings.ToastError_ShareLogs);
+            return false;
         }
     }
 
