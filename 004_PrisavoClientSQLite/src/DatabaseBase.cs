@@ -62,7 +62,7 @@ public abstract class DatabaseBase : IDatabase
         }
 
         // Holds the types already visited so that circular relations end, e.g. a parent whose
-        // children point back to it.
+        // children point back to it; a many-to-many collection is compared by its element type.
         ignoreTypes ??= [];
 
         // A record that already has an id keeps it, so saving it again replaces the same row.
@@ -86,7 +86,7 @@ public abstract class DatabaseBase : IDatabase
         
         var manyToManyPropertyInfos = entity?.GetType()
             .GetProperties()
-            .Where(info => info.IsDefined( typeof(ManyToManyAttribute), inherit: true) && !ignoreTypes.Contains(info.PropertyType)) ?? [];
+            .Where(info => info.IsDefined( typeof(ManyToManyAttribute), inherit: true) && !ignoreTypes.Contains(info.PropertyType.GetElementType() ?? info.PropertyType.GenericTypeArguments.FirstOrDefault() ?? info.PropertyType)) ?? [];
 
 
         //already visited the current type; each child gets its own copy, so every sibling of one

@@ -61,7 +61,7 @@ public static class DatabaseExtensions
                 .GetType()
                 .GetProperties()
                 .Where(info => info.IsDefined(typeof(ManyToManyAttribute), inherit: true) &&
-                               !ignoreTypes.Contains(info.PropertyType)) ?? [];
+                               !ignoreTypes.Contains(info.PropertyType.GetElementType() ?? info.PropertyType.GenericTypeArguments.FirstOrDefault() ?? info.PropertyType)) ?? [];
 
         var manyToOneInfos =
             entity?
@@ -70,8 +70,9 @@ public static class DatabaseExtensions
                 .Where(info => info.IsDefined(typeof(ManyToOneAttribute), inherit: true) &&
                                !ignoreTypes.Contains(info.PropertyType)) ?? [];
 
-        // Marks this type as visited so that no relation of this type is followed deeper down; each
-        // child gets its own copy, so siblings of one type are all walked.
+        // Marks this type as visited so that no relation of this type is followed deeper down (a
+        // many-to-many collection by its element type); each child gets its own copy, so siblings
+        // of one type are all walked.
         ignoreTypes.Add(entity!.GetType());
 
         foreach (var childInfo in manyPropertyInfos.Concat(manyToManyPropertyInfos))

@@ -43,6 +43,20 @@ public class SqliteDatabaseTests : IAsyncLifetime
         public string Text { get; set; } = string.Empty;
     }
 
+    [Table("Authors")]
+    public class Author : DataModelBase
+    {
+        [ManyToMany]
+        public List<Book> Books { get; set; } = new();
+    }
+
+    [Table("Books")]
+    public class Book : DataModelBase
+    {
+        [ManyToMany]
+        public List<Author> Authors { get; set; } = new();
+    }
+
     /// <summary>A model whose table the database does not have.</summary>
     public class Unknown : DataModelBase;
 
@@ -66,6 +80,8 @@ public class SqliteDatabaseTests : IAsyncLifetime
             connection.CreateTable<Child>();
             connection.CreateTable<Detail>();
             connection.CreateTable<Note>();
+            connection.CreateTable<Author>();
+            connection.CreateTable<Book>();
         }
     }
 
@@ -142,5 +158,18 @@ public class SqliteDatabaseTests : IAsyncLifetime
         Assert.All(read!.Children, child => Assert.Equal(child.Name + "!", child.Note?.Text));
 
         await Assert.ThrowsAsync<SQLiteException>(() => _database.InsertAsync(new Unknown()));
+    }
+
+    [Fact]
+    public async Task RecordsThatListEachOtherAreSavedOnce()
+    {
+        var author = new Author();
+        var book = new Book { Authors = [author] };
+        author.Books.Add(book);
+
+        await _database.SaveAllAsync([author]);
+
+        Assert.NotEqual(Guid.Empty, book.Id);
+        Assert.Equal(author.Id, Assert.Single(await _database.ReadAsync<Author>()).Id);
     }
 }
