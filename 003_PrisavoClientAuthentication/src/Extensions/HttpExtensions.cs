@@ -8,9 +8,11 @@ namespace Prisavo.Client.Authentication.Extensions
         {
             var clone = new HttpRequestMessage(request.Method, request.RequestUri);
 
-            // The body is buffered fully into memory so the clone owns its own readable copy.
+            // The body is buffered fully into memory so the clone owns its own readable copy; the
+            // original is buffered first, so a body that can be read only once is still sent.
             var ms = new MemoryStream();
             if (request.Content != null) {
+                await request.Content.LoadIntoBufferAsync().ConfigureAwait(false);
                 await request.Content.CopyToAsync(ms).ConfigureAwait(false);
                 ms.Position = 0;
                 clone.Content = new StreamContent(ms); 
