@@ -8,12 +8,16 @@ namespace PasswordServer.Client.Android;
 public class DeviceInfoProvider : IDeviceInfoProvider
 {
     /// <summary>
-    /// Returns the Build.Serial value as the device identifier.
+    /// Returns the Android ID as the device identifier: Build.Serial reads "unknown" from Android 8
+    /// on.
     /// </summary>
     public Task<string> GetDeviceId()
     {
-        return Task.FromResult(global::Android.OS.Build.Serial);
+        return Task.FromResult(AndroidId);
     }
+
+    private static string AndroidId => global::Android.Provider.Settings.Secure.GetString(
+        global::Android.App.Application.Context.ContentResolver, global::Android.Provider.Settings.Secure.AndroidId)!;
 
     public Task<string> GetDeviceName()
     {
@@ -32,18 +36,11 @@ public class DeviceInfoProvider : IDeviceInfoProvider
     }
 
     /// <summary>
-    /// Returns null when there is no current activity, Wi-Fi manager or connection info.
+    /// The Android ID, which is kept per app signing key, user and device: the Wi-Fi MAC address
+    /// reads 02:00:00:00:00:00 from Android 6 on.
     /// </summary>
     public string? GetVendorIdentifier()
     {
-        // Get internal android device identifier:
-        // https://stackoverflow.com/a/5050484/3186129
-        var manager = (WifiManager?) Microsoft
-            .Maui
-            .ApplicationModel
-            .Platform
-            .CurrentActivity?
-            .GetSystemService(Context.WifiService);
-        return manager?.ConnectionInfo?.MacAddress;
+        return AndroidId;
     }
 }

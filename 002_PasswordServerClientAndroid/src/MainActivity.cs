@@ -102,7 +102,12 @@ public class MainActivity : AvaloniaMainActivity
     protected override void OnDestroy()
     {
         base.OnDestroy();
-        // The host is disposed after the activity is torn down, which releases its singletons.
-        App.Current.Host?.Dispose();
+        // The host is disposed after the activity is torn down for good, which releases its
+        // singletons; not when it is only destroyed to be recreated (a changed locale or window
+        // size), as the application keeps the same host for the new activity.
+        if (IsFinishing)
+        {
+            App.Current.Host?.Dispose();
+        }
     }
 }
