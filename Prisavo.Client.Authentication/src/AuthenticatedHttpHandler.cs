@@ -43,8 +43,7 @@ namespace Prisavo.Client.Authentication
                 await AuthenticationService.ClearAccessToken();
                 var accessToken = await AuthenticationService.GetOrRefreshAccessToken();
                 retryMessage.Headers.Authorization = new AuthenticationHeaderValue(auth.Scheme, accessToken);
-                response = await base.SendAsync(retryMessage, cancellationToken);
-                return response;
+                return await base.SendAsync(retryMessage, cancellationToken);
             }
             catch (Exception )
             {

@@ -23,8 +23,7 @@ namespace Prisavo.Client.Authentication
         protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request,
             CancellationToken cancellationToken)
         {
-            var req = request;
-            Logger?.LogDebug("Request to: {PathAndQuery}", req.RequestUri.PathAndQuery);
+            Logger?.LogDebug("Request to: {PathAndQuery}", request.RequestUri.PathAndQuery);
 
             var timer = Stopwatch.StartNew();
             HttpResponseMessage response;
@@ -51,7 +50,7 @@ namespace Prisavo.Client.Authentication
             }
 
             // The status is cast to int so the numeric code is logged, e.g. 401.
-            Logger?.LogDebug("Response from: {RequestUriPathAndQuery}: {ResponseStatusCode} {ResponseReasonPhrase} in {TimerElapsed}", req.RequestUri.PathAndQuery, (int)response.StatusCode, response.ReasonPhrase, timer.Elapsed);
+            Logger?.LogDebug("Response from: {RequestUriPathAndQuery}: {ResponseStatusCode} {ResponseReasonPhrase} in {TimerElapsed}", request.RequestUri.PathAndQuery, (int)response.StatusCode, response.ReasonPhrase, timer.Elapsed);
             return response;
         }
         
