@@ -36,7 +36,7 @@ public class MainApplication : AvaloniaAndroidApplication<App>
             .AfterSetup(RegisterPlatformDependencies);
     }
 
-    private void RegisterPlatformDependencies(AppBuilder obj)
+    private void RegisterPlatformDependencies(AppBuilder builder)
     {
         // Common registrations come first, so the Android implementations added afterwards take
         // precedence for single-service resolution.
