@@ -21,4 +21,13 @@ namespace PasswordServer.Client.Router
     public interface IDialogViewModel<TSettings> : IDialogViewModel, IViewModel<TSettings>
     {
     }
+
+    /// <summary>
+    /// TReturn is covariant, so a dialog with a derived result can be used where a base result is
+    /// expected.
+    /// </summary>
+    public interface IDialogViewModel<TSettings, out TReturn> : IDialogViewModel<TSettings>
+    {
+        TReturn Result { get; }
+    }
 }

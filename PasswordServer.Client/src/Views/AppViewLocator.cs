@@ -79,7 +79,7 @@ public class AppViewLocator : IDataTemplate
 
             PasswordPromptDialogViewModel passwordPromptDialogViewModel => new PasswordPromptDialog { DataContext = passwordPromptDialogViewModel },
 
-            OfflineSignInDialogViewModel offlineSignInDialogViewModel => new OfflineSIgninDialog { DataContext = offlineSignInDialogViewModel },
+            OfflineSignInDialogViewModel offlineSignInDialogViewModel => new OfflineSignInDialog { DataContext = offlineSignInDialogViewModel },
 
             MessageBoxViewModel messageBoxViewModel => new MessageBoxDialog { DataContext = messageBoxViewModel },
 

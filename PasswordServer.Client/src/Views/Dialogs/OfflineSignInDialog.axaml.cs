@@ -6,9 +6,9 @@ namespace PasswordServer.Client.Views.Dialogs
     /// <summary>
     /// Name must stay identical to x:Class in the paired markup file.
     /// </summary>
-    public partial class OfflineSIgninDialog : UserControl
+    public partial class OfflineSignInDialog : UserControl
     {
-        public OfflineSIgninDialog()
+        public OfflineSignInDialog()
         {
             InitializeComponent();
         }
