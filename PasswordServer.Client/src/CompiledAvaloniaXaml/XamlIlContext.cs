@@ -79,74 +79,74 @@ public static class XamlIlContext
 public static class XamlIlHelpers
 {
     // Setter.Value
-    public static object dga() => new ClrPropertyInfo("Value", o => ((Setter)o).Value, (o, v) => ((Setter)o).Value = v, typeof(object));
+    public static object SetterValuePropertyInfo() => new ClrPropertyInfo("Value", o => ((Setter)o).Value, (o, v) => ((Setter)o).Value = v, typeof(object));
 
     // TemplateBinding.Converter
-    public static object dgd() => new ClrPropertyInfo("Converter", o => ((TemplateBinding)o).Converter,
+    public static object TemplateBindingConverterPropertyInfo() => new ClrPropertyInfo("Converter", o => ((TemplateBinding)o).Converter,
         (o, v) => ((TemplateBinding)o).Converter = (Avalonia.Data.Converters.IValueConverter?)v, typeof(Avalonia.Data.Converters.IValueConverter));
 
     // Rect.Height
-    public static IPropertyInfo dgh() => new ClrPropertyInfo("Height", o => ((Rect)o).Height, null, typeof(double));
+    public static IPropertyInfo RectHeightPropertyInfo() => new ClrPropertyInfo("Height", o => ((Rect)o).Height, null, typeof(double));
 }
 
 namespace CompiledAvaloniaXaml
 {
-    public partial class os
+    public partial class CompiledStyles
     {
         // The XML namespace providers handed to each context; the styles resolve no type names at run time.
-        public class pk { public static readonly object Singleton = new(); }
-        public class po { public static readonly object Singleton = new(); }
-        public class ps { public static readonly object Singleton = new(); }
-        public class pe { public static readonly object Singleton = new(); }
-        public class pf { public static readonly object Singleton = new(); }
-        public class pm { public static readonly object Singleton = new(); }
-        public class ov { public static readonly object Singleton = new(); }
+        public class PanelNamespaceInfo { public static readonly object Singleton = new(); }
+        public class ProgressBarNamespaceInfo { public static readonly object Singleton = new(); }
+        public class TextBoxNamespaceInfo { public static readonly object Singleton = new(); }
+        public class GridNamespaceInfo { public static readonly object Singleton = new(); }
+        public class ImageNamespaceInfo { public static readonly object Singleton = new(); }
+        public class PrisavoControlStylesNamespaceInfo { public static readonly object Singleton = new(); }
+        public class ColorsNamespaceInfo { public static readonly object Singleton = new(); }
 
         // The deferred brushes of Colors.axaml: Default (light) theme.
-        public class XamlClosure_18 { public static object Build(IServiceProvider _) => Plain(0xFFD3D3D3); } // TextEntryBackgroundBrush
-        public class XamlClosure_19 { public static object Build(IServiceProvider _) => Plain(0xFFFFFFFF); } // TextSelectListBackgroundBrush
-        public class XamlClosure_20 { public static object Build(IServiceProvider _) => Plain(0xFFDDDDDD); } // BreadcrumbBackgroundBrush
-        public class XamlClosure_21 { public static object Build(IServiceProvider _) => Plain(0xFF000000); } // BreadcrumbForegroundBrush
-        public class XamlClosure_22 { public static object Build(IServiceProvider _) => Plain(0xFF907AFF); } // SelectionBrush
-        public class XamlClosure_23 { public static object Build(IServiceProvider _) => Plain(0xFF74AEFF); } // ButtonBorderBrush
-        public class XamlClosure_24 { public static object Build(IServiceProvider _) => Plain(0x89000000); } // MaterialBodyLightBrush
-        public class XamlClosure_25 { public static object Build(IServiceProvider _) => Plain(0x6674AEFF); } // HoverHighlightBrush
-        public class XamlClosure_26 { public static object Build(IServiceProvider _) => Plain(0xFF907AFF); } // SearchHeaderBrush
-        public class XamlClosure_27 { public static object Build(IServiceProvider _) => Plain(0xFF74AEFF); } // BooleanSwitchOffCircleBackgroundBrush
-        public class XamlClosure_28 { public static object Build(IServiceProvider _) => Plain(0xFF907AFF); } // BooleanSwitchOnTrackBackgroundBrush
-        public class XamlClosure_29 { public static object Build(IServiceProvider _) => Plain(0xFF000000); } // BooleanSwitchOnCircleBackgroundBrush
-        public class XamlClosure_30 { public static object Build(IServiceProvider _) => Plain(0x6674AEFF); } // MenuButtonHighlightBackgroundBrush
+        public class DefaultTextEntryBackgroundBrush { public static object Build(IServiceProvider _) => Plain(0xFFD3D3D3); }
+        public class DefaultTextSelectListBackgroundBrush { public static object Build(IServiceProvider _) => Plain(0xFFFFFFFF); }
+        public class DefaultBreadcrumbBackgroundBrush { public static object Build(IServiceProvider _) => Plain(0xFFDDDDDD); }
+        public class DefaultBreadcrumbForegroundBrush { public static object Build(IServiceProvider _) => Plain(0xFF000000); }
+        public class DefaultSelectionBrush { public static object Build(IServiceProvider _) => Plain(0xFF907AFF); }
+        public class DefaultButtonBorderBrush { public static object Build(IServiceProvider _) => Plain(0xFF74AEFF); }
+        public class DefaultMaterialBodyLightBrush { public static object Build(IServiceProvider _) => Plain(0x89000000); }
+        public class DefaultHoverHighlightBrush { public static object Build(IServiceProvider _) => Plain(0x6674AEFF); }
+        public class DefaultSearchHeaderBrush { public static object Build(IServiceProvider _) => Plain(0xFF907AFF); }
+        public class DefaultBooleanSwitchOffCircleBackgroundBrush { public static object Build(IServiceProvider _) => Plain(0xFF74AEFF); }
+        public class DefaultBooleanSwitchOnTrackBackgroundBrush { public static object Build(IServiceProvider _) => Plain(0xFF907AFF); }
+        public class DefaultBooleanSwitchOnCircleBackgroundBrush { public static object Build(IServiceProvider _) => Plain(0xFF000000); }
+        public class DefaultMenuButtonHighlightBackgroundBrush { public static object Build(IServiceProvider _) => Plain(0x6674AEFF); }
 
         // The deferred brushes of Colors.axaml: Dark theme.
-        public class XamlClosure_31 { public static object Build(IServiceProvider _) => Plain(0x26FFFFFF); } // TextEntryBackgroundBrush
-        public class XamlClosure_32 { public static object Build(IServiceProvider _) => Plain(0xFF2E3F4F); } // TextSelectListBackgroundBrush
-        public class XamlClosure_33 { public static object Build(IServiceProvider _) => Plain(0xFF2C3946); } // BreadcrumbBackgroundBrush
-        public class XamlClosure_34 { public static object Build(IServiceProvider _) => Plain(0xFFFFFFFF); } // BreadcrumbForegroundBrush
-        public class XamlClosure_35 { public static object Build(IServiceProvider _) => Plain(0xFF343D49); } // SelectionBrush
-        public class XamlClosure_36 { public static object Build(IServiceProvider _) => Plain(0x666078BA); } // LightSelectionBrush
-        public class XamlClosure_37 { public static object Build(IServiceProvider _) => Plain(0xFF9B2735); } // ButtonBorderBrush
-        public class XamlClosure_38 { public static object Build(IServiceProvider _) => Plain(0xB3FFFFFF); } // MaterialBodyLightBrush
-        public class XamlClosure_39 { public static object Build(IServiceProvider _) => Plain(0x33FFFFFF); } // HoverHighlightBrush
-        public class XamlClosure_40 { public static object Build(IServiceProvider _) => Plain(0xFF164D5B); } // SearchHeaderBrush
-        public class XamlClosure_41 { public static object Build(IServiceProvider _) => Plain(0xFF31466B); } // BooleanSwitchOffTrackBackgroundBrush
-        public class XamlClosure_42 { public static object Build(IServiceProvider _) => Plain(0xFFC7CCD5); } // BooleanSwitchOffCircleBackgroundBrush
-        public class XamlClosure_43 { public static object Build(IServiceProvider _) => Plain(0xFF8A2D3C); } // BooleanSwitchOnTrackBackgroundBrush
-        public class XamlClosure_44 { public static object Build(IServiceProvider _) => Plain(0xFFCFD3DB); } // BooleanSwitchOnCircleBackgroundBrush
-        public class XamlClosure_45 { public static object Build(IServiceProvider _) => Plain(0x33FFFFFF); } // MenuButtonHighlightBackgroundBrush
+        public class DarkTextEntryBackgroundBrush { public static object Build(IServiceProvider _) => Plain(0x26FFFFFF); }
+        public class DarkTextSelectListBackgroundBrush { public static object Build(IServiceProvider _) => Plain(0xFF2E3F4F); }
+        public class DarkBreadcrumbBackgroundBrush { public static object Build(IServiceProvider _) => Plain(0xFF2C3946); }
+        public class DarkBreadcrumbForegroundBrush { public static object Build(IServiceProvider _) => Plain(0xFFFFFFFF); }
+        public class DarkSelectionBrush { public static object Build(IServiceProvider _) => Plain(0xFF343D49); }
+        public class DarkLightSelectionBrush { public static object Build(IServiceProvider _) => Plain(0x666078BA); }
+        public class DarkButtonBorderBrush { public static object Build(IServiceProvider _) => Plain(0xFF9B2735); }
+        public class DarkMaterialBodyLightBrush { public static object Build(IServiceProvider _) => Plain(0xB3FFFFFF); }
+        public class DarkHoverHighlightBrush { public static object Build(IServiceProvider _) => Plain(0x33FFFFFF); }
+        public class DarkSearchHeaderBrush { public static object Build(IServiceProvider _) => Plain(0xFF164D5B); }
+        public class DarkBooleanSwitchOffTrackBackgroundBrush { public static object Build(IServiceProvider _) => Plain(0xFF31466B); }
+        public class DarkBooleanSwitchOffCircleBackgroundBrush { public static object Build(IServiceProvider _) => Plain(0xFFC7CCD5); }
+        public class DarkBooleanSwitchOnTrackBackgroundBrush { public static object Build(IServiceProvider _) => Plain(0xFF8A2D3C); }
+        public class DarkBooleanSwitchOnCircleBackgroundBrush { public static object Build(IServiceProvider _) => Plain(0xFFCFD3DB); }
+        public class DarkMenuButtonHighlightBackgroundBrush { public static object Build(IServiceProvider _) => Plain(0x33FFFFFF); }
 
         private static SolidColorBrush Plain(uint argb) => new(Color.FromUInt32(argb));
 
         // The AutoCompleteBox.Server text box takes the app's TextBox template.
-        private class XamlClosure_46
+        private class ServerTextBoxTemplate
         {
-            public static object Build(IServiceProvider serviceProvider) => XamlClosure_51.Build(serviceProvider);
+            public static object Build(IServiceProvider serviceProvider) => TextBoxTemplate.Build(serviceProvider);
         }
     }
 
-    public partial class __XamlIlPopulateTrampoline
+    public partial class ButtonStyles
     {
         // The Button.Link template: the button's content alone, without the button's chrome.
-        private class XamlClosure_47
+        private class LinkTemplate
         {
             public static object Build(IServiceProvider serviceProvider)
             {

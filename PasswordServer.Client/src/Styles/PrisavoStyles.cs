@@ -26,7 +26,7 @@ public class PrisavoStyles : Avalonia.Styling.Styles
         };
         context.PushParent(this);
 
-        var colors = os.eji(context);
+        var colors = CompiledStyles.BuildColors(context);
         foreach (var theme in colors.ThemeDictionaries.Values.OfType<ResourceDictionary>())
         {
             theme["PrisavoGradientBrush"] = new LinearGradientBrush
@@ -52,15 +52,15 @@ public class PrisavoStyles : Avalonia.Styling.Styles
         Resources["EditorBorderBrush"] = new SolidColorBrush(Color.FromUInt32(0x80808080));
         Resources["EditorBackgroundBrush"] = Brushes.Transparent;
 
-        Add(os.ejk(context));
-        __XamlIlPopulateTrampoline.PopulateButtonStyles(context, this);
-        Add(os.BuildNotificationStyles(context));
-        Add(os.BuildAutoCompleteBoxStyles(context));
-        Add(os.BuildPopupStyles(context));
-        Add(os.BuildNumericUpDownStyles(context));
-        Add(os.BuildScrollViewerStyles(context));
-        Add(os.BuildListBoxStyles(context));
-        Add(os.BuildItemsControlStyles(context));
+        Add(CompiledStyles.BuildPrisavoControlStyles(context));
+        ButtonStyles.PopulateButtonStyles(context, this);
+        Add(CompiledStyles.BuildNotificationStyles(context));
+        Add(CompiledStyles.BuildAutoCompleteBoxStyles(context));
+        Add(CompiledStyles.BuildPopupStyles(context));
+        Add(CompiledStyles.BuildNumericUpDownStyles(context));
+        Add(CompiledStyles.BuildScrollViewerStyles(context));
+        Add(CompiledStyles.BuildListBoxStyles(context));
+        Add(CompiledStyles.BuildItemsControlStyles(context));
         // A form section: its header above its content.
         Add(new Avalonia.Styling.Style(x => Avalonia.Styling.Selectors.OfType<FormSection>(x))
         {

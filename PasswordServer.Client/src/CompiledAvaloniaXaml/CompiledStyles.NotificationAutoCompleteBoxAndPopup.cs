@@ -15,7 +15,7 @@ using Material.Icons.Avalonia;
 
 namespace CompiledAvaloniaXaml
 {
-    public partial class os
+    public partial class CompiledStyles
     {
         // Styles/ControlStyles/Notification.axaml
         public static void PopulateNotificationStyles(IServiceProvider serviceProvider, Styles rootInstance)
@@ -149,7 +149,7 @@ namespace CompiledAvaloniaXaml
                     new Setter(TextBox.TextAlignmentProperty, TextAlignment.Center),
                     new Setter(TemplatedControl.TemplateProperty, new ControlTemplate
                     {
-                        Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlClosure_46.Build, serviceProvider)
+                        Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(ServerTextBoxTemplate.Build, serviceProvider)
                     })
                 }
             });

@@ -14,11 +14,11 @@ using Avalonia.Styling;
 
 namespace CompiledAvaloniaXaml
 {
-    public partial class os
+    public partial class CompiledStyles
     {
-        public static void ehp(global::System.IServiceProvider sp, global::Avalonia.Styling.Styles parent)
+        public static void PopulateGridStyles(global::System.IServiceProvider sp, global::Avalonia.Styling.Styles parent)
         {
-            var __avalonia_xaml_ctx = new global::XamlIlContext.Context<global::Avalonia.Styling.Styles>(sp, new object[] { os.pe.Singleton },
+            var __avalonia_xaml_ctx = new global::XamlIlContext.Context<global::Avalonia.Styling.Styles>(sp, new object[] { GridNamespaceInfo.Singleton },
                     "avares://PasswordServer.Client/Styles/ControlStyles/Grid.axaml");
             __avalonia_xaml_ctx.RootObject = parent;
             __avalonia_xaml_ctx.IntermediateRoot = parent;
@@ -45,7 +45,7 @@ namespace CompiledAvaloniaXaml
                 var __x3        = new global::Avalonia.Styling.Setter();
                 __avalonia_xaml_ctx.PushParent(__x3);
                 __x3.Property = global::Avalonia.Controls.Panel.BackgroundProperty;
-                __avalonia_xaml_ctx.ProvideTargetProperty = global::XamlIlHelpers.dga();
+                __avalonia_xaml_ctx.ProvideTargetProperty = global::XamlIlHelpers.SetterValuePropertyInfo();
                 __x3.Value = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("PrisavoGradientBrush")
                 .ProvideValue(__avalonia_xaml_ctx);
                 __avalonia_xaml_ctx.ProvideTargetProperty = null;
@@ -67,7 +67,7 @@ namespace CompiledAvaloniaXaml
                 var __x7        = new global::Avalonia.Styling.Setter();
                 __avalonia_xaml_ctx.PushParent(__x7);
                 __x7.Property = global::Avalonia.Controls.Panel.BackgroundProperty;
-                __avalonia_xaml_ctx.ProvideTargetProperty = global::XamlIlHelpers.dga();
+                __avalonia_xaml_ctx.ProvideTargetProperty = global::XamlIlHelpers.SetterValuePropertyInfo();
                 __x7.Value = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("PrisavoDesktopBackgroundColor")
                 .ProvideValue(__avalonia_xaml_ctx);
                 __avalonia_xaml_ctx.ProvideTargetProperty = null;
@@ -89,7 +89,7 @@ namespace CompiledAvaloniaXaml
                 var __x11        = new global::Avalonia.Styling.Setter();
                 __avalonia_xaml_ctx.PushParent(__x11);
                 __x11.Property = global::Avalonia.Controls.Panel.BackgroundProperty;
-                __avalonia_xaml_ctx.ProvideTargetProperty = global::XamlIlHelpers.dga();
+                __avalonia_xaml_ctx.ProvideTargetProperty = global::XamlIlHelpers.SetterValuePropertyInfo();
                 __x11.Value = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("BackgroundColor")
                 .ProvideValue(__avalonia_xaml_ctx);
                 __avalonia_xaml_ctx.ProvideTargetProperty = null;
@@ -111,7 +111,7 @@ namespace CompiledAvaloniaXaml
                 var __x15        = new global::Avalonia.Styling.Setter();
                 __avalonia_xaml_ctx.PushParent(__x15);
                 __x15.Property = global::Avalonia.Controls.Panel.BackgroundProperty;
-                __avalonia_xaml_ctx.ProvideTargetProperty = global::XamlIlHelpers.dga();
+                __avalonia_xaml_ctx.ProvideTargetProperty = global::XamlIlHelpers.SetterValuePropertyInfo();
                 __x15.Value = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("NavBarColor")
                 .ProvideValue(__avalonia_xaml_ctx);
                 __avalonia_xaml_ctx.ProvideTargetProperty = null;
@@ -129,15 +129,15 @@ namespace CompiledAvaloniaXaml
 
             __avalonia_xaml_ctx.AvaloniaNameScope.Complete();
         }
-        public static Avalonia.Styling.Styles ehq(global::System.IServiceProvider sp)
+        public static Avalonia.Styling.Styles BuildGridStyles(global::System.IServiceProvider sp)
         {
             global::Avalonia.Styling.Styles __root = new global::Avalonia.Styling.Styles();
-            ehp(sp, __root);
+            PopulateGridStyles(sp, __root);
             return __root;
         }
-        public static void ehr(global::System.IServiceProvider sp, global::Avalonia.Styling.Styles parent)
+        public static void PopulateImageStyles(global::System.IServiceProvider sp, global::Avalonia.Styling.Styles parent)
         {
-            var __avalonia_xaml_ctx = new global::XamlIlContext.Context<global::Avalonia.Styling.Styles>(sp, new object[] { os.pf.Singleton },
+            var __avalonia_xaml_ctx = new global::XamlIlContext.Context<global::Avalonia.Styling.Styles>(sp, new object[] { ImageNamespaceInfo.Singleton },
                     "avares://PasswordServer.Client/Styles/ControlStyles/Image.axaml");
             __avalonia_xaml_ctx.RootObject = parent;
             __avalonia_xaml_ctx.IntermediateRoot = parent;
@@ -156,7 +156,7 @@ namespace CompiledAvaloniaXaml
                 var __x2        = new global::Avalonia.Styling.Setter();
                 __avalonia_xaml_ctx.PushParent(__x2);
                 __x2.Property = global::Avalonia.Controls.Image.SourceProperty;
-                __avalonia_xaml_ctx.ProvideTargetProperty = global::XamlIlHelpers.dga();
+                __avalonia_xaml_ctx.ProvideTargetProperty = global::XamlIlHelpers.SetterValuePropertyInfo();
                 __x2.Value = new global::Avalonia.Svg.Skia.SvgImageExtension("/Assets/PPASS_DualLogo_White.svg")
                 .ProvideValue(__avalonia_xaml_ctx);
                 __avalonia_xaml_ctx.ProvideTargetProperty = null;
@@ -179,7 +179,7 @@ namespace CompiledAvaloniaXaml
                 var __x7        = new global::Avalonia.Styling.Setter();
                 __avalonia_xaml_ctx.PushParent(__x7);
                 __x7.Property = global::Avalonia.Layout.Layoutable.MaxWidthProperty;
-                __avalonia_xaml_ctx.ProvideTargetProperty = global::XamlIlHelpers.dga();
+                __avalonia_xaml_ctx.ProvideTargetProperty = global::XamlIlHelpers.SetterValuePropertyInfo();
                 __x7.Value = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("LogoWidth")
                 .ProvideValue(__avalonia_xaml_ctx);
                 __avalonia_xaml_ctx.ProvideTargetProperty = null;
@@ -296,10 +296,10 @@ namespace CompiledAvaloniaXaml
 
             __avalonia_xaml_ctx.AvaloniaNameScope.Complete();
         }
-        public static Avalonia.Styling.Styles ehs(global::System.IServiceProvider sp)
+        public static Avalonia.Styling.Styles BuildImageStyles(global::System.IServiceProvider sp)
         {
             global::Avalonia.Styling.Styles __root = new global::Avalonia.Styling.Styles();
-            ehr(sp, __root);
+            PopulateImageStyles(sp, __root);
             return __root;
         }
     }

@@ -14,7 +14,7 @@ using Material.Styles.Controls;
 
 namespace CompiledAvaloniaXaml
 {
-    public partial class os
+    public partial class CompiledStyles
     {
         public static void PopulateNumericUpDownStyles(IServiceProvider serviceProvider, Styles styles)
         {

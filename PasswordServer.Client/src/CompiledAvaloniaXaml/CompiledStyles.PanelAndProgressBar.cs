@@ -3,14 +3,14 @@
 namespace CompiledAvaloniaXaml
 {
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-    public partial class os
+    public partial class CompiledStyles
     {
-        public static void eip(System.IServiceProvider serviceProvider, Avalonia.Styling.Styles target)
+        public static void PopulatePanelStyles(System.IServiceProvider serviceProvider, Avalonia.Styling.Styles target)
         {
             // The resource URI ties everything this method builds to Panel.axaml, and resource
             // lookups made through this context are resolved relative to that file. Keep it in
             // step if the file is moved or renamed.
-            XamlIlContext.Context<Avalonia.Styling.Styles> context = new XamlIlContext.Context<Avalonia.Styling.Styles>(serviceProvider, new object[]{os.pk.Singleton}, "avares://PasswordServer.Client/Styles/ControlStyles/Panel.axaml");
+            XamlIlContext.Context<Avalonia.Styling.Styles> context = new XamlIlContext.Context<Avalonia.Styling.Styles>(serviceProvider, new object[]{PanelNamespaceInfo.Singleton}, "avares://PasswordServer.Client/Styles/ControlStyles/Panel.axaml");
             context.RootObject = target;
             context.IntermediateRoot = target;
             Avalonia.Styling.Styles root = target;
@@ -77,7 +77,7 @@ namespace CompiledAvaloniaXaml
             XamlIlContext.Context<Avalonia.Styling.Styles> borderBrushContext = context;
             // The target property is set only for the duration of ProvideValue, then cleared. This
             // keeps a later extension from seeing the target property of this one.
-            context.ProvideTargetProperty = XamlIlHelpers.dga();
+            context.ProvideTargetProperty = XamlIlHelpers.SetterValuePropertyInfo();
             Avalonia.Data.BindingBase borderBrushBinding = borderBrushResource.ProvideValue(borderBrushContext);
             context.ProvideTargetProperty = null;
             borderBrushTarget.Value = borderBrushBinding;
@@ -95,7 +95,7 @@ namespace CompiledAvaloniaXaml
             Avalonia.Styling.Setter backgroundTarget = setter;
             Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension backgroundResource = new Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension(@"EditorBackgroundBrush");
             XamlIlContext.Context<Avalonia.Styling.Styles> backgroundContext = context;
-            context.ProvideTargetProperty = XamlIlHelpers.dga();
+            context.ProvideTargetProperty = XamlIlHelpers.SetterValuePropertyInfo();
             Avalonia.Data.BindingBase backgroundBinding = backgroundResource.ProvideValue(backgroundContext);
             context.ProvideTargetProperty = null;
             backgroundTarget.Value = backgroundBinding;
@@ -147,18 +147,18 @@ namespace CompiledAvaloniaXaml
         /// This method creates a new Styles collection and fills it with the panel rules. Each call
         /// produces a separate instance.
         /// </summary>
-        public static Avalonia.Styling.Styles eiq(System.IServiceProvider serviceProvider)
+        public static Avalonia.Styling.Styles BuildPanelStyles(System.IServiceProvider serviceProvider)
         {
             Avalonia.Styling.Styles styles = new Avalonia.Styling.Styles();
-            eip(serviceProvider, styles);
+            PopulatePanelStyles(serviceProvider, styles);
             return styles;
         }
 
-        public static void eir(System.IServiceProvider serviceProvider, Avalonia.Styling.Styles target)
+        public static void PopulateProgressBarStyles(System.IServiceProvider serviceProvider, Avalonia.Styling.Styles target)
         {
             // This context is tied to ProgressBar.axaml. Unlike the panel method, this one pushes
             // no parents, because it uses no markup extensions.
-            XamlIlContext.Context<Avalonia.Styling.Styles> context = new XamlIlContext.Context<Avalonia.Styling.Styles>(serviceProvider, new object[]{os.po.Singleton}, "avares://PasswordServer.Client/Styles/ControlStyles/ProgressBar.axaml");
+            XamlIlContext.Context<Avalonia.Styling.Styles> context = new XamlIlContext.Context<Avalonia.Styling.Styles>(serviceProvider, new object[]{ProgressBarNamespaceInfo.Singleton}, "avares://PasswordServer.Client/Styles/ControlStyles/ProgressBar.axaml");
             context.RootObject = target;
             context.IntermediateRoot = target;
             Avalonia.Styling.Styles root = target;
@@ -218,10 +218,10 @@ namespace CompiledAvaloniaXaml
         /// This method creates a new Styles collection and fills it with the progress bar rules.
         /// Each call produces a separate instance.
         /// </summary>
-        public static Avalonia.Styling.Styles eis(System.IServiceProvider serviceProvider)
+        public static Avalonia.Styling.Styles BuildProgressBarStyles(System.IServiceProvider serviceProvider)
         {
             Avalonia.Styling.Styles styles = new Avalonia.Styling.Styles();
-            eir(serviceProvider, styles);
+            PopulateProgressBarStyles(serviceProvider, styles);
             return styles;
         }
     }

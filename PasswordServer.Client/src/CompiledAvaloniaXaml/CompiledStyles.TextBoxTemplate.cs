@@ -1,14 +1,14 @@
 namespace CompiledAvaloniaXaml
 {
-    public partial class os
+    public partial class CompiledStyles
     {
-        private class XamlClosure_51
+        private class TextBoxTemplate
         {
             public static global::System.Object Build(global::System.IServiceProvider serviceProvider)
             {
                 // The context carries the service provider and the source path of this template so
                 // resource and name lookups resolve against the right scope.
-                XamlIlContext.Context<global::Avalonia.Styling.Styles> context = new XamlIlContext.Context<global::Avalonia.Styling.Styles>(serviceProvider, new object[] { os.ps.Singleton }, "avares://PasswordServer.Client/Styles/ControlStyles/TextBox.axaml");
+                XamlIlContext.Context<global::Avalonia.Styling.Styles> context = new XamlIlContext.Context<global::Avalonia.Styling.Styles>(serviceProvider, new object[] { TextBoxNamespaceInfo.Singleton }, "avares://PasswordServer.Client/Styles/ControlStyles/TextBox.axaml");
                 object rootProvider;
                 // When the caller supplies a root object provider, the styles root is recorded so
                 // resource lookups can walk up from it.
@@ -77,7 +77,7 @@ namespace CompiledAvaloniaXaml
                 // The converter is looked up as a static resource, so it is resolved once at build
                 // time and must already exist in the resource scope, unlike the dynamic resources
                 // that follow theme changes.
-                context.ProvideTargetProperty = XamlIlHelpers.dgd();
+                context.ProvideTargetProperty = XamlIlHelpers.TemplateBindingConverterPropertyInfo();
                 var leftConverter = leftConverterResource.ProvideValue(context);
                 context.ProvideTargetProperty = null;
                 leftVisibilityBinding.Converter = (global::Avalonia.Data.Converters.IValueConverter)leftConverter;
@@ -120,7 +120,7 @@ namespace CompiledAvaloniaXaml
                     new global::Avalonia.Data.CompiledBindingPathBuilder()
                         .ElementName(context.AvaloniaNameScope, "PART_TextPresenter")
                         .Property((global::Avalonia.Data.Core.IPropertyInfo)global::Avalonia.Visual.BoundsProperty, global::Avalonia.Markup.Xaml.MarkupExtensions.CompiledBindings.PropertyInfoAccessorFactory.CreateAvaloniaPropertyAccessor)
-                        .Property(XamlIlHelpers.dgh(), global::Avalonia.Markup.Xaml.MarkupExtensions.CompiledBindings.PropertyInfoAccessorFactory.CreateInpcPropertyAccessor)
+                        .Property(XamlIlHelpers.RectHeightPropertyInfo(), global::Avalonia.Markup.Xaml.MarkupExtensions.CompiledBindings.PropertyInfoAccessorFactory.CreateInpcPropertyAccessor)
                         .Build());
                 context.ProvideTargetProperty = global::Avalonia.Layout.Layoutable.HeightProperty;
                 var providedHeightBinding = heightBinding.ProvideValue(context);
@@ -217,7 +217,7 @@ namespace CompiledAvaloniaXaml
                 var rightVisibilityBinding = new global::Avalonia.Data.TemplateBinding(global::Avalonia.Controls.TextBox.InnerRightContentProperty);
                 context.PushParent(rightVisibilityBinding);
                 var rightConverterResource = new global::Avalonia.Markup.Xaml.MarkupExtensions.StaticResourceExtension(@"IsNotNullConverter");
-                context.ProvideTargetProperty = XamlIlHelpers.dgd();
+                context.ProvideTargetProperty = XamlIlHelpers.TemplateBindingConverterPropertyInfo();
                 var rightConverter = rightConverterResource.ProvideValue(context);
                 context.ProvideTargetProperty = null;
                 rightVisibilityBinding.Converter = (global::Avalonia.Data.Converters.IValueConverter)rightConverter;

@@ -18,7 +18,7 @@ using Material.Icons.Avalonia;
 
 namespace CompiledAvaloniaXaml
 {
-    public partial class __XamlIlPopulateTrampoline
+    public partial class ButtonStyles
     {
         /// <summary>
         /// Registers every shared button look into the given collection. When two styles here match
@@ -175,7 +175,7 @@ namespace CompiledAvaloniaXaml
             // template uses.
             linkStyle.Setters.Add(new Setter(TemplatedControl.TemplateProperty, new ControlTemplate
             {
-                Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(new Func<IServiceProvider, object>(XamlClosure_47.Build), serviceProvider)
+                Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(new Func<IServiceProvider, object>(LinkTemplate.Build), serviceProvider)
             }));
             styles.Add(linkStyle);
 
