@@ -8,7 +8,6 @@ public static class StringExtensions
 		// "6.1"; it throws if there is no colon.
 		var split = text.Split('\n');
 		var versionEntry = split.First();
-		var version = versionEntry.Split(':')[1].Trim();
-		return version;
+		return versionEntry.Split(':')[1].Trim();
 	}
 }

@@ -17,6 +17,6 @@ public class LocalizationExtension : Binding
 
     public string ProvideValue(IServiceProvider provider)
     {
-        return (string)((TranslationSource)base.Source)[_name];
+        return ((TranslationSource)base.Source)[_name];
     }
 }

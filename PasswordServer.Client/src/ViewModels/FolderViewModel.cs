@@ -692,9 +692,8 @@ namespace PasswordServer.Client.ViewModels
 
             try
             {
-                var browserController = this.BrowserService;
                 var link = await group.GetDirectWebAppLink(Settings);
-                await browserController.OpenAsync(link);
+                await BrowserService.OpenAsync(link);
             }
             catch (Exception ex)
             {
@@ -711,9 +710,8 @@ namespace PasswordServer.Client.ViewModels
 
             try
             {
-                var browserController = this.BrowserService;
                 var link = await credential.GetDirectWebAppLink(Settings);
-                await browserController.OpenAsync(link);
+                await BrowserService.OpenAsync(link);
             }
             catch (Exception ex)
             {

@@ -242,12 +242,11 @@ namespace PasswordServer.Client.ViewModels
     protected override void OnPropertyChanged(System.ComponentModel.PropertyChangedEventArgs e)
     {
       base.OnPropertyChanged(e);
-      var name = e.PropertyName;
       // This is the single path by which any property change is persisted; the values OnLoad shows
       // are already stored.
       if (!_loading)
       {
-        DoOnPropertyChanged(name);
+        DoOnPropertyChanged(e.PropertyName);
       }
     }
   }

@@ -288,15 +288,13 @@ namespace PasswordServer.Client.ViewModels
             }
             catch (ServerHostNotFoundException ex)
             {
-                var httpRequestError = LocalizableStrings.SignInView_ServerNotFoundErrorTitle;
-                await ex.LogAndReportErrorAsync<ServerHostNotFoundException>(LocalizableStrings.SignInView_ServerNotFoundError, httpRequestError);
+                await ex.LogAndReportErrorAsync<ServerHostNotFoundException>(LocalizableStrings.SignInView_ServerNotFoundError, LocalizableStrings.SignInView_ServerNotFoundErrorTitle);
                 return false;
             }
             catch (ApiException ex)
             {
-                var title = LocalizableStrings.SignInView_ServerNotFoundErrorTitle;
                 // An ApiException is reported with the same not-found message as an unknown host.
-                await ex.LogAndReportErrorAsync<ServerHostNotFoundException>(LocalizableStrings.SignInView_ServerNotFoundError, title);
+                await ex.LogAndReportErrorAsync<ServerHostNotFoundException>(LocalizableStrings.SignInView_ServerNotFoundError, LocalizableStrings.SignInView_ServerNotFoundErrorTitle);
                 return false;
             }
         }
@@ -447,8 +445,7 @@ namespace PasswordServer.Client.ViewModels
         {
             if (await SettingsProvider.IsServerListMemoryEnabledAsync())
             {
-                var serverList = await SettingsProvider.GetServerList();
-                return serverList;
+                return await SettingsProvider.GetServerList();
             }
             return new List<string>();
         }

@@ -45,9 +45,7 @@ namespace PasswordServer.Client.DataAccess.Implementations
 
         public async Task<string> GetOfflinePackagePathAsync()
         {
-            var path1 = ApplicationDataProvider.ApplicationDataFolder;
-            var path2 = await GetOfflinePackageRelativePathAsync();
-            return Path.Combine(path1, path2);
+            return Path.Combine(ApplicationDataProvider.ApplicationDataFolder, await GetOfflinePackageRelativePathAsync());
         }
 
         public async Task<OfflineAvailability> IsOfflineAvailableAsync(CancellationToken token = default)

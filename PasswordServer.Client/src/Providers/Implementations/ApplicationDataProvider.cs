@@ -23,7 +23,6 @@ public class ApplicationDataProvider : IApplicationDataProvider
 
     public async Task<byte[]> ReadFileAsync(string relativePath)
     {
-        var data = await File.ReadAllBytesAsync(Path.Combine(ApplicationDataFolder, relativePath));
-        return data;
+        return await File.ReadAllBytesAsync(Path.Combine(ApplicationDataFolder, relativePath));
     }
 }

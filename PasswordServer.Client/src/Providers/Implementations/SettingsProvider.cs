@@ -84,9 +84,8 @@ public class SettingsProvider : ISettingsProvider
             // 3, 4 and 5, and only step 5 writes anything.
             version++;
 
-            // The upper bound must track SettingsVersion; a version above it skips the loop and is
-            // overwritten with SettingsVersion.
-            while (version <= 5)
+            // A version above SettingsVersion skips the loop and is overwritten with SettingsVersion.
+            while (version <= SettingsVersion)
             {
                 switch (version)
                 {

@@ -53,7 +53,6 @@ public class EncryptionService : IEncryptionService
     private byte[] GenerateKey(string? key, int keyLength = 32)
     {
         using var keyDerivation = new Rfc2898DeriveBytes(key!, Salt, 300, HashAlgorithmName.SHA512);
-        var outputKey = keyDerivation.GetBytes(keyLength);
-        return outputKey;
+        return keyDerivation.GetBytes(keyLength);
     }
 }

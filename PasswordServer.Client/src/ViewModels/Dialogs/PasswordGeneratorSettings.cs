@@ -22,7 +22,7 @@ public class PasswordGeneratorSettings
     {
         // Values are written raw, so a delimiter or custom character string containing ';' splits
         // into an extra pair on load, and the text after that ';' is lost.
-        var obj =   $"{nameof(model.Mode)}={model.Mode};" +
+        return $"{nameof(model.Mode)}={model.Mode};" +
 
                     $"{nameof(model.PasswordLength)}={model.PasswordLength};" +
                     $"{nameof(model.PasswordIncludeLowercase)}={model.PasswordIncludeLowercase};" +
@@ -43,7 +43,6 @@ public class PasswordGeneratorSettings
                     $"{nameof(model.SimplifiedPassphraseCapitalize)}={model.SimplifiedPassphraseCapitalize};" +
 
                     $"{nameof(model.GenerateQuantity)}={model.GenerateQuantity}";
-        return obj;
     }
 
     /// <summary>
@@ -52,7 +51,7 @@ public class PasswordGeneratorSettings
     /// </summary>
     public static string Serialize(GeneratorViewModel model)
     {
-        var obj =   $"{nameof(model.Mode)}={model.Mode};" +
+        return $"{nameof(model.Mode)}={model.Mode};" +
 
                     $"{nameof(model.PasswordLength)}={model.PasswordLength};" +
                     $"{nameof(model.PasswordIncludeLowercase)}={model.PasswordIncludeLowercase};" +
@@ -73,14 +72,13 @@ public class PasswordGeneratorSettings
                     $"{nameof(model.SimplifiedPassphraseCapitalize)}={model.SimplifiedPassphraseCapitalize};" +
 
                     $"{nameof(model.GenerateQuantity)}={model.GenerateQuantity}";
-        return obj;
     }
 
     /// <summary>
     /// Null or empty input yields every default: Password mode, length 15, lowercase, uppercase,
     /// numeric and first special set on, delimiter "-", three simplified words, quantity 5.
     /// </summary>
-    public static void Deserialize(string? obj,
+    public static void Deserialize(string? serialized,
         out PasswordGeneratorMode mode,
         out int passwordLength,
         out bool passwordIncludeLowercase,
@@ -102,10 +100,9 @@ public class PasswordGeneratorSettings
         // Splitting on the first '=' only keeps values that contain '=' intact, e.g.
         // "PassphraseWordDelimiter==" gives "=".
         List<string[]>?
-            parsed = obj?.Split(';').Select(x => x.Split('=', 2)).ToList();
+            pairs = serialized?.Split(';').Select(x => x.Split('=', 2)).ToList();
         // A null input becomes an empty list so every lookup below returns its default.
-        parsed ??= new List<string[]>();
-        var pairs = parsed;
+        pairs ??= new List<string[]>();
 
         // SingleOrDefault throws if a key appears twice; Enum.Parse and the bool and int parses
         // throw on malformed values rather than falling back.
