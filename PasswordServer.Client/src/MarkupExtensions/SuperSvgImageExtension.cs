@@ -114,8 +114,7 @@ public class SuperSvgImageExtension : SvgImageExtension
             return CreateSvgImage(path + color, source, targetControl);
         }
 
-        var s = SvgSource.Load(path, baseUri);
-        return CreateSvgImage(path, s, targetControl);
+        return CreateSvgImage(path, SvgSource.Load(path, baseUri), targetControl);
     }
 
     /// <summary>

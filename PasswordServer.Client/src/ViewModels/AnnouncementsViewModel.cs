@@ -29,9 +29,9 @@ public partial class AnnouncementsViewModel : IndexedViewModelBase
 
     public override async void OnLoad(bool reload)
     {
-        var v = await AsyncEnumerableExtensions.ToListAsync(_announcementService.GetAnnouncementsForPlatformAsync(_announcementService.GetPlatform()));
+        var announcements = await AsyncEnumerableExtensions.ToListAsync(_announcementService.GetAnnouncementsForPlatformAsync(_announcementService.GetPlatform()));
         // A new collection is assigned on each load, so items from an earlier load never remain.
-        Announcements = new SmartObservableCollection<Announcement>(v);
+        Announcements = new SmartObservableCollection<Announcement>(announcements);
 
         // This runs only after the list was fetched and shown, so a failed fetch leaves
         // announcements unread.
