@@ -5,302 +5,210 @@ using System.Linq;
 using Avalonia;
 using Avalonia.Animation;
 using Avalonia.Collections;
+using Avalonia.Controls;
 using Avalonia.Data;
+using Avalonia.Layout;
+using Avalonia.Markup.Xaml.MarkupExtensions;
 using Avalonia.Media;
 using Avalonia.Media.Immutable;
 using Avalonia.Media.Transformation;
 using Avalonia.Platform;
 using Avalonia.Styling;
+using Avalonia.Svg.Skia;
 
 namespace CompiledAvaloniaXaml
 {
     public partial class CompiledStyles
     {
-        public static void PopulateGridStyles(global::System.IServiceProvider sp, global::Avalonia.Styling.Styles parent)
+        public static void PopulateGridStyles(IServiceProvider serviceProvider, Styles target)
         {
-            var __avalonia_xaml_ctx = new global::XamlIlContext.Context<global::Avalonia.Styling.Styles>(sp, new object[] { GridNamespaceInfo.Singleton },
+            var context = new XamlIlContext.Context<Styles>(serviceProvider, new object[] { GridNamespaceInfo.Singleton },
                     "avares://PasswordServer.Client/Styles/ControlStyles/Grid.axaml");
-            __avalonia_xaml_ctx.RootObject = parent;
-            __avalonia_xaml_ctx.IntermediateRoot = parent;
-            global::Avalonia.Styling.Styles __root = parent;
-            var __parentStyles_0 = __root;
-            __avalonia_xaml_ctx.PushParent(__parentStyles_0);
+            context.RootObject = target;
+            context.IntermediateRoot = target;
+            context.PushParent(target);
 
-                {
-                    var __x = __parentStyles_0;
-                
-                {
-                    var __x_0 = __parentStyles_0;
-                
-                var __x0        = new global::Avalonia.Styling.Style { Selector = global::Avalonia.Styling.Selectors.OfType(null        , typeof(global::Avalonia.Controls.Grid))};
-                __x0.Add(new global::Avalonia.Styling.Setter() { Property = global::Avalonia.Layout.Layoutable.MarginProperty, Value = new global::Avalonia.Thickness(0, 0, 0, 0)});
-                __x_0.Add(__x0);
-            }
-                
-                var __x1        = new global::Avalonia.Styling.Style();
-                __avalonia_xaml_ctx.PushParent(__x1);
-                __x1.Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.OfType(null        , typeof(global::Avalonia.Controls.Grid)), "PrisavoGradient");
-                    var __x2 = __x1;
-                
-                var __x3        = new global::Avalonia.Styling.Setter();
-                __avalonia_xaml_ctx.PushParent(__x3);
-                __x3.Property = global::Avalonia.Controls.Panel.BackgroundProperty;
-                __avalonia_xaml_ctx.ProvideTargetProperty = global::XamlIlHelpers.SetterValuePropertyInfo();
-                __x3.Value = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("PrisavoGradientBrush")
-                .ProvideValue(__avalonia_xaml_ctx);
-                __avalonia_xaml_ctx.ProvideTargetProperty = null;
-                __avalonia_xaml_ctx.PopParent();
-                    __x2.Add(__x3);
-                __avalonia_xaml_ctx.PopParent();
-                
-                    __x.Add(__x1);
-            }
-                
-                {
-                    var __x4 = __parentStyles_0;
-                
-                var __x5        = new global::Avalonia.Styling.Style();
-                __avalonia_xaml_ctx.PushParent(__x5);
-                __x5.Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.OfType(null        , typeof(global::Avalonia.Controls.Grid)), "PrisavoDesktopBackground");
-                    var __x6 = __x5;
-                
-                var __x7        = new global::Avalonia.Styling.Setter();
-                __avalonia_xaml_ctx.PushParent(__x7);
-                __x7.Property = global::Avalonia.Controls.Panel.BackgroundProperty;
-                __avalonia_xaml_ctx.ProvideTargetProperty = global::XamlIlHelpers.SetterValuePropertyInfo();
-                __x7.Value = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("PrisavoDesktopBackgroundColor")
-                .ProvideValue(__avalonia_xaml_ctx);
-                __avalonia_xaml_ctx.ProvideTargetProperty = null;
-                __avalonia_xaml_ctx.PopParent();
-                    __x6.Add(__x7);
-                __avalonia_xaml_ctx.PopParent();
-                
-                    __x4.Add(__x5);
-            }
-                
-                {
-                    var __x8 = __parentStyles_0;
-                
-                var __x9        = new global::Avalonia.Styling.Style();
-                __avalonia_xaml_ctx.PushParent(__x9);
-                __x9.Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.OfType(null        , typeof(global::Avalonia.Controls.Grid)), "MainContent");
-                    var __x10 = __x9;
-                
-                var __x11        = new global::Avalonia.Styling.Setter();
-                __avalonia_xaml_ctx.PushParent(__x11);
-                __x11.Property = global::Avalonia.Controls.Panel.BackgroundProperty;
-                __avalonia_xaml_ctx.ProvideTargetProperty = global::XamlIlHelpers.SetterValuePropertyInfo();
-                __x11.Value = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("BackgroundColor")
-                .ProvideValue(__avalonia_xaml_ctx);
-                __avalonia_xaml_ctx.ProvideTargetProperty = null;
-                __avalonia_xaml_ctx.PopParent();
-                    __x10.Add(__x11);
-                __avalonia_xaml_ctx.PopParent();
-                
-                    __x8.Add(__x9);
-            }
-                
-                {
-                    var __x12 = __parentStyles_0;
-                
-                var __x13        = new global::Avalonia.Styling.Style();
-                __avalonia_xaml_ctx.PushParent(__x13);
-                __x13.Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.OfType(null        , typeof(global::Avalonia.Controls.Grid)), "NavBar");
-                    var __x14 = __x13;
-                
-                var __x15        = new global::Avalonia.Styling.Setter();
-                __avalonia_xaml_ctx.PushParent(__x15);
-                __x15.Property = global::Avalonia.Controls.Panel.BackgroundProperty;
-                __avalonia_xaml_ctx.ProvideTargetProperty = global::XamlIlHelpers.SetterValuePropertyInfo();
-                __x15.Value = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("NavBarColor")
-                .ProvideValue(__avalonia_xaml_ctx);
-                __avalonia_xaml_ctx.ProvideTargetProperty = null;
-                __avalonia_xaml_ctx.PopParent();
-                    __x14.Add(__x15);
-                __avalonia_xaml_ctx.PopParent();
-                
-                    __x12.Add(__x13);
-            }
-            
-            __avalonia_xaml_ctx.PopParent();
-            if ((object)__root is global::Avalonia.StyledElement ___styledRoot_0) {
-                global::Avalonia.Controls.NameScope.SetNameScope(___styledRoot_0, __avalonia_xaml_ctx.AvaloniaNameScope);
+            var gridStyle = new Style { Selector = Selectors.OfType(null, typeof(Grid)) };
+            gridStyle.Add(new Setter() { Property = Layoutable.MarginProperty, Value = new Thickness(0, 0, 0, 0) });
+            target.Add(gridStyle);
+
+            var gradientStyle = new Style();
+            context.PushParent(gradientStyle);
+            gradientStyle.Selector = Selectors.Class(Selectors.OfType(null, typeof(Grid)), "PrisavoGradient");
+            var gradientBackground = new Setter();
+            context.PushParent(gradientBackground);
+            gradientBackground.Property = Panel.BackgroundProperty;
+            context.ProvideTargetProperty = XamlIlHelpers.SetterValuePropertyInfo();
+            gradientBackground.Value = new DynamicResourceExtension("PrisavoGradientBrush").ProvideValue(context);
+            context.ProvideTargetProperty = null;
+            context.PopParent();
+            gradientStyle.Add(gradientBackground);
+            context.PopParent();
+            target.Add(gradientStyle);
+
+            var desktopBackgroundStyle = new Style();
+            context.PushParent(desktopBackgroundStyle);
+            desktopBackgroundStyle.Selector = Selectors.Class(Selectors.OfType(null, typeof(Grid)), "PrisavoDesktopBackground");
+            var desktopBackground = new Setter();
+            context.PushParent(desktopBackground);
+            desktopBackground.Property = Panel.BackgroundProperty;
+            context.ProvideTargetProperty = XamlIlHelpers.SetterValuePropertyInfo();
+            desktopBackground.Value = new DynamicResourceExtension("PrisavoDesktopBackgroundColor").ProvideValue(context);
+            context.ProvideTargetProperty = null;
+            context.PopParent();
+            desktopBackgroundStyle.Add(desktopBackground);
+            context.PopParent();
+            target.Add(desktopBackgroundStyle);
+
+            var mainContentStyle = new Style();
+            context.PushParent(mainContentStyle);
+            mainContentStyle.Selector = Selectors.Class(Selectors.OfType(null, typeof(Grid)), "MainContent");
+            var mainContentBackground = new Setter();
+            context.PushParent(mainContentBackground);
+            mainContentBackground.Property = Panel.BackgroundProperty;
+            context.ProvideTargetProperty = XamlIlHelpers.SetterValuePropertyInfo();
+            mainContentBackground.Value = new DynamicResourceExtension("BackgroundColor").ProvideValue(context);
+            context.ProvideTargetProperty = null;
+            context.PopParent();
+            mainContentStyle.Add(mainContentBackground);
+            context.PopParent();
+            target.Add(mainContentStyle);
+
+            var navBarStyle = new Style();
+            context.PushParent(navBarStyle);
+            navBarStyle.Selector = Selectors.Class(Selectors.OfType(null, typeof(Grid)), "NavBar");
+            var navBarBackground = new Setter();
+            context.PushParent(navBarBackground);
+            navBarBackground.Property = Panel.BackgroundProperty;
+            context.ProvideTargetProperty = XamlIlHelpers.SetterValuePropertyInfo();
+            navBarBackground.Value = new DynamicResourceExtension("NavBarColor").ProvideValue(context);
+            context.ProvideTargetProperty = null;
+            context.PopParent();
+            navBarStyle.Add(navBarBackground);
+            context.PopParent();
+            target.Add(navBarStyle);
+
+            context.PopParent();
+            if ((object)target is StyledElement styledRoot)
+            {
+                NameScope.SetNameScope(styledRoot, context.AvaloniaNameScope);
             }
 
-            __avalonia_xaml_ctx.AvaloniaNameScope.Complete();
+            context.AvaloniaNameScope.Complete();
         }
-        public static Avalonia.Styling.Styles BuildGridStyles(global::System.IServiceProvider sp)
+        public static Styles BuildGridStyles(IServiceProvider serviceProvider)
         {
-            global::Avalonia.Styling.Styles __root = new global::Avalonia.Styling.Styles();
-            PopulateGridStyles(sp, __root);
-            return __root;
+            var styles = new Styles();
+            PopulateGridStyles(serviceProvider, styles);
+            return styles;
         }
-        public static void PopulateImageStyles(global::System.IServiceProvider sp, global::Avalonia.Styling.Styles parent)
+        public static void PopulateImageStyles(IServiceProvider serviceProvider, Styles target)
         {
-            var __avalonia_xaml_ctx = new global::XamlIlContext.Context<global::Avalonia.Styling.Styles>(sp, new object[] { ImageNamespaceInfo.Singleton },
+            var context = new XamlIlContext.Context<Styles>(serviceProvider, new object[] { ImageNamespaceInfo.Singleton },
                     "avares://PasswordServer.Client/Styles/ControlStyles/Image.axaml");
-            __avalonia_xaml_ctx.RootObject = parent;
-            __avalonia_xaml_ctx.IntermediateRoot = parent;
-            global::Avalonia.Styling.Styles __root = parent;
-            var __parentStyles_0 = __root;
-            __avalonia_xaml_ctx.PushParent(__parentStyles_0);
+            context.RootObject = target;
+            context.IntermediateRoot = target;
+            context.PushParent(target);
 
-                {
-                    var __x = __parentStyles_0;
-                
-                var __x0        = new global::Avalonia.Styling.Style();
-                __avalonia_xaml_ctx.PushParent(__x0);
-                __x0.Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.OfType(null        , typeof(global::Avalonia.Controls.Image)), "Logo");
-                    var __x1 = __x0;
-                
-                var __x2        = new global::Avalonia.Styling.Setter();
-                __avalonia_xaml_ctx.PushParent(__x2);
-                __x2.Property = global::Avalonia.Controls.Image.SourceProperty;
-                __avalonia_xaml_ctx.ProvideTargetProperty = global::XamlIlHelpers.SetterValuePropertyInfo();
-                __x2.Value = new global::Avalonia.Svg.Skia.SvgImageExtension("/Assets/PPASS_DualLogo_White.svg")
-                .ProvideValue(__avalonia_xaml_ctx);
-                __avalonia_xaml_ctx.ProvideTargetProperty = null;
-                __avalonia_xaml_ctx.PopParent();
-                    __x1.Add(__x2);
-                __avalonia_xaml_ctx.PopParent();
-                
-                    __x.Add(__x0);
-            }
-                
-                {
-                    var __x3 = __parentStyles_0;
-                
-                var __x4        = new global::Avalonia.Styling.Style();
-                __avalonia_xaml_ctx.PushParent(__x4);
-                __x4.Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.OfType(null        , typeof(global::Avalonia.Controls.Image)), "SignIn");
-                    var __x5 = __x4;
-                    var __x6 = __x4;
-                
-                var __x7        = new global::Avalonia.Styling.Setter();
-                __avalonia_xaml_ctx.PushParent(__x7);
-                __x7.Property = global::Avalonia.Layout.Layoutable.MaxWidthProperty;
-                __avalonia_xaml_ctx.ProvideTargetProperty = global::XamlIlHelpers.SetterValuePropertyInfo();
-                __x7.Value = new global::Avalonia.Markup.Xaml.MarkupExtensions.DynamicResourceExtension("LogoWidth")
-                .ProvideValue(__avalonia_xaml_ctx);
-                __avalonia_xaml_ctx.ProvideTargetProperty = null;
-                __avalonia_xaml_ctx.PopParent();
-                    __x6.Add(__x7);
-                    __x5.Add(new global::Avalonia.Styling.Setter() { Property = global::Avalonia.Layout.Layoutable.HorizontalAlignmentProperty, Value = global::Avalonia.Layout.HorizontalAlignment.Center});
-                __avalonia_xaml_ctx.PopParent();
-                
-                    __x3.Add(__x4);
-            }
-                
-                {
-                    var __x8 = __parentStyles_0;
-                
-                var __x9        = new global::Avalonia.Styling.Style { Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.OfType(null        , typeof(global::Avalonia.Controls.Image)), "LeftMargin")};
-                __x9.Add(new global::Avalonia.Styling.Setter() { Property = global::Avalonia.Layout.Layoutable.MarginProperty, Value = new global::Avalonia.Thickness(20, 0, 0, 0)});
-                __x8.Add(__x9);
-            }
-                
-                {
-                    var __x10 = __parentStyles_0;
-                
-                var __x11        = new global::Avalonia.Styling.Style { Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.OfType(null        , typeof(global::Avalonia.Controls.Image)), "Icon")};
-                    var __x12 = __x11;
-                __x12.Add(new global::Avalonia.Styling.Setter() { Property = global::Avalonia.Layout.Layoutable.WidthProperty, Value = 20d});
-                __x12.Add(new global::Avalonia.Styling.Setter() { Property = global::Avalonia.Layout.Layoutable.HeightProperty, Value = 20d});
-                    __x10.Add(__x11);
-            }
-                
-                {
-                    var __x13 = __parentStyles_0;
-                
-                var __x14        = new global::Avalonia.Styling.Style { Selector = global::Avalonia.Styling.Selectors.Or(new List<global::Avalonia.Styling.Selector>{global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.OfType(null        , typeof(global::Avalonia.Controls.Image)), "Icon"), "Entry"), global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.OfType(null        , typeof(global::Avalonia.Controls.Image)), "Icon"), "Folder")})};
-                __x14.Add(new global::Avalonia.Styling.Setter() { Property = global::Avalonia.Layout.Layoutable.WidthProperty, Value = 30d});
-                __x14.Add(new global::Avalonia.Styling.Setter() { Property = global::Avalonia.Layout.Layoutable.HeightProperty, Value = 30d});
-                __x14.Add(new global::Avalonia.Styling.Setter() { Property = global::Avalonia.Layout.Layoutable.MarginProperty, Value = new global::Avalonia.Thickness(5, 0, 10, 0)});
-                __x13.Add(__x14);
-            }
-                
-                {
-                    var __x15 = __parentStyles_0;
-                
-                var __x16        = new global::Avalonia.Styling.Style { Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.OfType(null        , typeof(global::Avalonia.Controls.Image)), "Icon"), "Entry")};
-                __x16.Add(new global::Avalonia.Styling.Setter() { Property = global::Avalonia.Layout.Layoutable.MarginProperty, Value = new global::Avalonia.Thickness(5, 0, 10, -10)});
-                __x15.Add(__x16);
-            }
-                
-                {
-                    var __x17 = __parentStyles_0;
-                
-                var __x18        = new global::Avalonia.Styling.Style { Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.OfType(null        , typeof(global::Avalonia.Controls.Image)), "Icon"), "Smaller")};
-                    var __x19 = __x18;
-                __x19.Add(new global::Avalonia.Styling.Setter() { Property = global::Avalonia.Layout.Layoutable.WidthProperty, Value = 10d});
-                __x19.Add(new global::Avalonia.Styling.Setter() { Property = global::Avalonia.Layout.Layoutable.HeightProperty, Value = 10d});
-                    __x17.Add(__x18);
-            }
-                
-                {
-                    var __x20 = __parentStyles_0;
-                
-                var __x21        = new global::Avalonia.Styling.Style { Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.OfType(null        , typeof(global::Avalonia.Controls.Image)), "Icon"), "Popup")};
-                    var __x22 = __x21;
-                __x22.Add(new global::Avalonia.Styling.Setter() { Property = global::Avalonia.Layout.Layoutable.WidthProperty, Value = 20d});
-                __x22.Add(new global::Avalonia.Styling.Setter() { Property = global::Avalonia.Layout.Layoutable.HeightProperty, Value = 20d});
-                __x22.Add(new global::Avalonia.Styling.Setter() { Property = global::Avalonia.Visual.RenderTransformProperty, Value = new global::Avalonia.Media.RotateTransform() {Angle = 90}});
-                    __x20.Add(__x21);
-            }
-                
-                {
-                    var __x23 = __parentStyles_0;
-                
-                var __x24        = new global::Avalonia.Styling.Style { Selector = global::Avalonia.Styling.Selectors.Or(new List<global::Avalonia.Styling.Selector>{global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.OfType(null        , typeof(global::Avalonia.Controls.Image)), "Icon"), "Tabs"), global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.OfType(null        , typeof(global::Avalonia.Controls.Image)), "Icon"), "NavBar")})};
-                __x24.Add(new global::Avalonia.Styling.Setter() { Property = global::Avalonia.Layout.Layoutable.WidthProperty, Value = 20d});
-                __x24.Add(new global::Avalonia.Styling.Setter() { Property = global::Avalonia.Layout.Layoutable.HeightProperty, Value = 20d});
-                __x24.Add(new global::Avalonia.Styling.Setter() { Property = global::Avalonia.Layout.Layoutable.MarginProperty, Value = new global::Avalonia.Thickness(8, 8, 8, 8)});
-                __x23.Add(__x24);
-            }
-                
-                {
-                    var __x25 = __parentStyles_0;
-                
-                var __x26        = new global::Avalonia.Styling.Style { Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.OfType(null        , typeof(global::Avalonia.Controls.Image)), "Icon"), "Flyout")};
-                    var __x27 = __x26;
-                __x27.Add(new global::Avalonia.Styling.Setter() { Property = global::Avalonia.Layout.Layoutable.WidthProperty, Value = 45d});
-                __x27.Add(new global::Avalonia.Styling.Setter() { Property = global::Avalonia.Layout.Layoutable.HeightProperty, Value = 45d});
-                    __x25.Add(__x26);
-            }
-                
-                {
-                    var __x28 = __parentStyles_0;
-                
-                var __x29        = new global::Avalonia.Styling.Style { Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.OfType(null        , typeof(global::Avalonia.Controls.Image)), "Icon"), "Flyout"), "Simple")};
-                    var __x30 = __x29;
-                __x30.Add(new global::Avalonia.Styling.Setter() { Property = global::Avalonia.Layout.Layoutable.WidthProperty, Value = 25d});
-                __x30.Add(new global::Avalonia.Styling.Setter() { Property = global::Avalonia.Layout.Layoutable.MarginProperty, Value = new global::Avalonia.Thickness(10, 0, 10, 0)});
-                    __x28.Add(__x29);
-            }
-                
-                var __x31        = new global::Avalonia.Styling.Style { Selector = global::Avalonia.Styling.Selectors.Class(global::Avalonia.Styling.Selectors.OfType(null        , typeof(global::Avalonia.Controls.Image)), "AnimateRotate")};
-                var __x32        = new global::Avalonia.Animation.Animation { Duration = global::System.TimeSpan.FromTicks(5000000), IterationCount = IterationCount.Parse("Infinite"), FillMode = FillMode.Forward};
-                var __x33        = new global::Avalonia.Animation.KeyFrame { Cue = Avalonia.Animation.Cue.Parse("0%", global::System.Globalization.CultureInfo.InvariantCulture)};
-                __x33.Setters.Add(new global::Avalonia.Styling.Setter { Property = global::Avalonia.Media.RotateTransform.AngleProperty, Value = 0d});
-                __x32.Children.Add(__x33);
-                var __x34        = new global::Avalonia.Animation.KeyFrame { Cue = Avalonia.Animation.Cue.Parse("100%", global::System.Globalization.CultureInfo.InvariantCulture)};
-                __x34.Setters.Add(new global::Avalonia.Styling.Setter { Property = global::Avalonia.Media.RotateTransform.AngleProperty, Value = 360d});
-                __x32.Children.Add(__x34);
-                __x31.Animations.Add(__x32);
-                    __parentStyles_0.Add(__x31);
-            
-            __avalonia_xaml_ctx.PopParent();
-            if ((object)__root is global::Avalonia.StyledElement ___styledRoot_0) {
-                global::Avalonia.Controls.NameScope.SetNameScope(___styledRoot_0, __avalonia_xaml_ctx.AvaloniaNameScope);
+            var logoStyle = new Style();
+            context.PushParent(logoStyle);
+            logoStyle.Selector = Selectors.Class(Selectors.OfType(null, typeof(Image)), "Logo");
+            var logoSource = new Setter();
+            context.PushParent(logoSource);
+            logoSource.Property = Image.SourceProperty;
+            context.ProvideTargetProperty = XamlIlHelpers.SetterValuePropertyInfo();
+            logoSource.Value = new SvgImageExtension("/Assets/PPASS_DualLogo_White.svg").ProvideValue(context);
+            context.ProvideTargetProperty = null;
+            context.PopParent();
+            logoStyle.Add(logoSource);
+            context.PopParent();
+            target.Add(logoStyle);
+
+            var signInStyle = new Style();
+            context.PushParent(signInStyle);
+            signInStyle.Selector = Selectors.Class(Selectors.OfType(null, typeof(Image)), "SignIn");
+            var signInMaxWidth = new Setter();
+            context.PushParent(signInMaxWidth);
+            signInMaxWidth.Property = Layoutable.MaxWidthProperty;
+            context.ProvideTargetProperty = XamlIlHelpers.SetterValuePropertyInfo();
+            signInMaxWidth.Value = new DynamicResourceExtension("LogoWidth").ProvideValue(context);
+            context.ProvideTargetProperty = null;
+            context.PopParent();
+            signInStyle.Add(signInMaxWidth);
+            signInStyle.Add(new Setter() { Property = Layoutable.HorizontalAlignmentProperty, Value = HorizontalAlignment.Center });
+            context.PopParent();
+            target.Add(signInStyle);
+
+            var leftMarginStyle = new Style { Selector = Selectors.Class(Selectors.OfType(null, typeof(Image)), "LeftMargin") };
+            leftMarginStyle.Add(new Setter() { Property = Layoutable.MarginProperty, Value = new Thickness(20, 0, 0, 0) });
+            target.Add(leftMarginStyle);
+
+            var iconStyle = new Style { Selector = Selectors.Class(Selectors.OfType(null, typeof(Image)), "Icon") };
+            iconStyle.Add(new Setter() { Property = Layoutable.WidthProperty, Value = 20d });
+            iconStyle.Add(new Setter() { Property = Layoutable.HeightProperty, Value = 20d });
+            target.Add(iconStyle);
+
+            var entryOrFolderIconStyle = new Style { Selector = Selectors.Or(new List<Selector> { Selectors.Class(Selectors.Class(Selectors.OfType(null, typeof(Image)), "Icon"), "Entry"), Selectors.Class(Selectors.Class(Selectors.OfType(null, typeof(Image)), "Icon"), "Folder") }) };
+            entryOrFolderIconStyle.Add(new Setter() { Property = Layoutable.WidthProperty, Value = 30d });
+            entryOrFolderIconStyle.Add(new Setter() { Property = Layoutable.HeightProperty, Value = 30d });
+            entryOrFolderIconStyle.Add(new Setter() { Property = Layoutable.MarginProperty, Value = new Thickness(5, 0, 10, 0) });
+            target.Add(entryOrFolderIconStyle);
+
+            var entryIconStyle = new Style { Selector = Selectors.Class(Selectors.Class(Selectors.OfType(null, typeof(Image)), "Icon"), "Entry") };
+            entryIconStyle.Add(new Setter() { Property = Layoutable.MarginProperty, Value = new Thickness(5, 0, 10, -10) });
+            target.Add(entryIconStyle);
+
+            var smallerIconStyle = new Style { Selector = Selectors.Class(Selectors.Class(Selectors.OfType(null, typeof(Image)), "Icon"), "Smaller") };
+            smallerIconStyle.Add(new Setter() { Property = Layoutable.WidthProperty, Value = 10d });
+            smallerIconStyle.Add(new Setter() { Property = Layoutable.HeightProperty, Value = 10d });
+            target.Add(smallerIconStyle);
+
+            var popupIconStyle = new Style { Selector = Selectors.Class(Selectors.Class(Selectors.OfType(null, typeof(Image)), "Icon"), "Popup") };
+            popupIconStyle.Add(new Setter() { Property = Layoutable.WidthProperty, Value = 20d });
+            popupIconStyle.Add(new Setter() { Property = Layoutable.HeightProperty, Value = 20d });
+            popupIconStyle.Add(new Setter() { Property = Visual.RenderTransformProperty, Value = new RotateTransform() { Angle = 90 } });
+            target.Add(popupIconStyle);
+
+            var tabsOrNavBarIconStyle = new Style { Selector = Selectors.Or(new List<Selector> { Selectors.Class(Selectors.Class(Selectors.OfType(null, typeof(Image)), "Icon"), "Tabs"), Selectors.Class(Selectors.Class(Selectors.OfType(null, typeof(Image)), "Icon"), "NavBar") }) };
+            tabsOrNavBarIconStyle.Add(new Setter() { Property = Layoutable.WidthProperty, Value = 20d });
+            tabsOrNavBarIconStyle.Add(new Setter() { Property = Layoutable.HeightProperty, Value = 20d });
+            tabsOrNavBarIconStyle.Add(new Setter() { Property = Layoutable.MarginProperty, Value = new Thickness(8, 8, 8, 8) });
+            target.Add(tabsOrNavBarIconStyle);
+
+            var flyoutIconStyle = new Style { Selector = Selectors.Class(Selectors.Class(Selectors.OfType(null, typeof(Image)), "Icon"), "Flyout") };
+            flyoutIconStyle.Add(new Setter() { Property = Layoutable.WidthProperty, Value = 45d });
+            flyoutIconStyle.Add(new Setter() { Property = Layoutable.HeightProperty, Value = 45d });
+            target.Add(flyoutIconStyle);
+
+            var simpleFlyoutIconStyle = new Style { Selector = Selectors.Class(Selectors.Class(Selectors.Class(Selectors.OfType(null, typeof(Image)), "Icon"), "Flyout"), "Simple") };
+            simpleFlyoutIconStyle.Add(new Setter() { Property = Layoutable.WidthProperty, Value = 25d });
+            simpleFlyoutIconStyle.Add(new Setter() { Property = Layoutable.MarginProperty, Value = new Thickness(10, 0, 10, 0) });
+            target.Add(simpleFlyoutIconStyle);
+
+            var animateRotateStyle = new Style { Selector = Selectors.Class(Selectors.OfType(null, typeof(Image)), "AnimateRotate") };
+            var rotation = new Animation { Duration = TimeSpan.FromTicks(5000000), IterationCount = IterationCount.Parse("Infinite"), FillMode = FillMode.Forward };
+            var rotationStart = new KeyFrame { Cue = Cue.Parse("0%", System.Globalization.CultureInfo.InvariantCulture) };
+            rotationStart.Setters.Add(new Setter { Property = RotateTransform.AngleProperty, Value = 0d });
+            rotation.Children.Add(rotationStart);
+            var rotationEnd = new KeyFrame { Cue = Cue.Parse("100%", System.Globalization.CultureInfo.InvariantCulture) };
+            rotationEnd.Setters.Add(new Setter { Property = RotateTransform.AngleProperty, Value = 360d });
+            rotation.Children.Add(rotationEnd);
+            animateRotateStyle.Animations.Add(rotation);
+            target.Add(animateRotateStyle);
+
+            context.PopParent();
+            if ((object)target is StyledElement styledRoot)
+            {
+                NameScope.SetNameScope(styledRoot, context.AvaloniaNameScope);
             }
 
-            __avalonia_xaml_ctx.AvaloniaNameScope.Complete();
+            context.AvaloniaNameScope.Complete();
         }
-        public static Avalonia.Styling.Styles BuildImageStyles(global::System.IServiceProvider sp)
+        public static Styles BuildImageStyles(IServiceProvider serviceProvider)
         {
-            global::Avalonia.Styling.Styles __root = new global::Avalonia.Styling.Styles();
-            PopulateImageStyles(sp, __root);
-            return __root;
+            var styles = new Styles();
+            PopulateImageStyles(serviceProvider, styles);
+            return styles;
         }
     }
 }
