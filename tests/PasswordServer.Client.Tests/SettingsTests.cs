@@ -39,8 +39,9 @@ public class SettingsTests
             var storage = new SecureStorage();
             storage.Initialize($"{await AppSession.Service<IDeviceInfoProvider>().GetDeviceId()}.{typeof(App).Assembly.GetName().Name}");
             var restarted = new SettingsProvider(storage);
-            // The language is stored last.
-            for (var i = 0; i < 500 && await restarted.GetSelectedLanguageAsync() != "de"; i++) await Task.Delay(20);
+            // The language is stored last. The running app may be rewriting the file while it is
+            // read here, so a read that meets it half-written is tried again.
+            for (var i = 0; i < 500 && await ReadLanguageOrNull(restarted) != "de"; i++) await Task.Delay(20);
             Assert.True(await restarted.IsNeverReportCriticalSet());
             Assert.Equal(7, await restarted.GetAutoLockTimeoutAsync());
             Assert.True(await restarted.IsAutomaticOfflineSyncAsync());
@@ -58,6 +59,18 @@ public class SettingsTests
         {
             (settings.AutoLockTimeout, settings.AutomaticOfflineSync, settings.SyncOfflineAttachments, settings.ExperimentalBreadcrumbsEnabled, settings.NeverReportErrors) = stored;
             await AppSession.SignOutAsync();
+        }
+    }
+
+    private static async Task<string?> ReadLanguageOrNull(SettingsProvider settings)
+    {
+        try
+        {
+            return await settings.GetSelectedLanguageAsync();
+        }
+        catch (System.Text.Json.JsonException)
+        {
+            return null;
         }
     }
 }
