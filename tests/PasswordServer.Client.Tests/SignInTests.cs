@@ -88,6 +88,45 @@ public class SignInTests
     }
 
     [AvaloniaFact(Timeout = 120_000)]
+    public async Task A_session_the_server_no_longer_accepts_asks_to_sign_in_again_and_returns()
+    {
+        var url = await AppSession.StartServerAsync("--AccessTokenLifetimeSeconds", "3");
+        AppSession.ShowMainWindow();
+        await AppSession.SignInAsync(url);
+        var auth = AppSession.Service<IOfflineAccountAuthenticationService>();
+
+        try
+        {
+            // Someone else uses the app's refresh token up, and the access token runs out.
+            using var other = new HttpClient();
+            var used = await other.PostAsync(url + "connect/token", new FormUrlEncodedContent(new Dictionary<string, string>
+            {
+                ["client_id"] = AppSession.Service<PasswordServer.Client.Api.IApiSettings>().AppIdentifier,
+                ["grant_type"] = "refresh_token",
+                ["refresh_token"] = (await ((AuthCodeAccountAuthenticationService)auth).GetRefreshTokenAsync())!
+            }));
+            Assert.True(used.IsSuccessStatusCode);
+            await AppSession.WaitFor(() => auth.AccessToken == null, "the access token to run out");
+
+            AppSession.Main.TabChanged(1);
+            var dialog = await AppSession.DialogAsync();
+            Assert.Equal(LocalizableStrings.ServerSessionTimeout, ((MessageBoxViewModel)dialog.Content!).Message);
+            dialog.OkButtonCommand();
+            var signIn = await AppSession.WaitFor(() => AppSession.Main.GlobalContent as SignInViewModel, "the sign-in view");
+
+            Assert.Equal(url, signIn.Server);
+            var signingIn = signIn.SignIn();
+            Assert.Empty(await AppSession.PlayBrowserAsync("alice", "alice-password"));
+            await signingIn;
+            await AppSession.WaitFor(() => AppSession.Main is { ShowTabs: true, SelectedTab: 1, ActiveViewModel: SearchViewModel }, "the Search tab again");
+        }
+        finally
+        {
+            await AppSession.SignOutAsync();
+        }
+    }
+
+    [AvaloniaFact(Timeout = 120_000)]
     public async Task A_server_that_refuses_this_app_restricts_sign_in()
     {
         var url = await AppSession.StartServerAsync("--RefusedClients:0", "{LINUX-APP-IDENTIFIER-PLACEHOLDER}");

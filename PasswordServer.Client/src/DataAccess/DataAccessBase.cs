@@ -50,6 +50,8 @@ public abstract class DataAccessBase
             new RefitSettings(new SystemTextJsonContentSerializer(nonCamelCasingOptions))
             {
                 Buffered = true,
+                // The handler's own exceptions (re-authentication required, untrusted certificate, unknown host) reach the callers unwrapped.
+                TransportExceptionFactory = (_, exception, _) => exception,
                 ContentSerializer = new SystemTextJsonContentSerializer(new JsonSerializerOptions
                 {
                     PropertyNameCaseInsensitive = false,
